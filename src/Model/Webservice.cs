@@ -1,0 +1,6 @@
+namespace ElreTec.Model
+{
+    public class Webservice
+    {
+    }
+}
