@@ -160,7 +160,7 @@ namespace ElreTec
         private DeviceInformation _deviceInfo = new DeviceInformation();
         private Logging _logSettings = new Logging();
         private Tester _tester = new Tester();
-        private AnalogOutput _analogOutput = new AnalogOutput();
+        private View.AnalogOutput _analogOutput = new View.AnalogOutput();
         private Microphone _microphone = new Microphone();
         private LiveMeasurement _liveMeasurement = new LiveMeasurement(true);
         private LiveMultiple _liveMultiple = new LiveMultiple();

@@ -3,8 +3,8 @@ using System.Collections.Generic;
 using System.Linq;
 using System.IO;
 using ElreTec.Model;
-using ElreTec.Model.Common;
-using ElreTec.Model.Library;
+using static ElreTec.Model.Common;
+using static ElreTec.Model.Library;
 
 namespace ElreTec.Controller
 {

@@ -1,8 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using ElreTec.Model.Common;
-using ElreTec.Model.Library;
+using static ElreTec.Model.Common;
+using static ElreTec.Model.Library;
 
 namespace ElreTec.Controller
 {

@@ -13,8 +13,8 @@ using Newtonsoft.Json;
 using ElreTec.DebugTools;
 using ElreTec.Interfaces;
 using ElreTec.Model;
-using ElreTec.Model.Common;
-using ElreTec.Model.Library;
+using static ElreTec.Model.Common;
+using static ElreTec.Model.Library;
 
 namespace ElreTec.Controller
 {
@@ -1370,11 +1370,11 @@ namespace ElreTec.Controller
                 String path = Common.PathFromDevice(device, date);
                 lock (fileLock)
                 {
-                    DeviceMeasurements deviceMeasurements = Library.GetDeviceMeasurements(device.UniqueId, device.Name, device.MeasPointName);
+                    DeviceMeasurements deviceMeasurements = Model.Library.GetDeviceMeasurements(device.UniqueId, device.Name, device.MeasPointName);
                     bool ok = LoadAllMeasurements(path, deviceMeasurements, date, measStart, measEnd);
                     if (ok)
                     {
-                        Library.AddDeviceMeasurements(requestId, deviceMeasurements);
+                        Model.Library.AddDeviceMeasurements(requestId, deviceMeasurements);
                     }
                 }
             }
@@ -1455,7 +1455,7 @@ namespace ElreTec.Controller
                 {
                     mc.SortAscending();
                 }
-                Library.AddDeviceMeasurements(requestId, devMeasAll);
+                Model.Library.AddDeviceMeasurements(requestId, devMeasAll);
             });
         }
 

@@ -1,6 +1,6 @@
 using ElreTec.DebugTools;
-using ElreTec.Model.Common;
-using ElreTec.Model.Library;
+using static ElreTec.Model.Common;
+using static ElreTec.Model.Library;
 using System;
 using System.Collections.Generic;
 using System.Drawing.Imaging;
@@ -128,7 +128,7 @@ namespace ElreTec.Controller
         /// </summary>
         /// <param name="m"></param>
         /// <returns></returns>
-        public static string UnitFromMeasurement(Measurement m)
+        public static string UnitFromMeasurement(this Measurement m)
         {
             string unit = "dB(A)";
             switch (m)

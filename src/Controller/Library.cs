@@ -1,8 +1,10 @@
 using Newtonsoft.Json;
 using ElreTec.DebugTools;
-using ElreTec.Model.Common;
-using ElreTec.Model.Library;
+using ElreTec.Model;
+using static ElreTec.Model.Common;
+using static ElreTec.Model.Library;
 using ElreTec.Model.NoiseWebService;
+using MeasurementCollection = ElreTec.Model.Library.MeasurementCollection;
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -1,4 +1,5 @@
-using ElreTec.Model.Common;
+using ElreTec.Model;
+using static ElreTec.Model.Common;
 using System;
 
 namespace ElreTec.Controller

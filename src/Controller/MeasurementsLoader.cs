@@ -5,8 +5,9 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using ElreTec.DebugTools;
-using ElreTec.Model.Common;
-using ElreTec.Model.Library;
+using ElreTec.Model;
+using static ElreTec.Model.Common;
+using static ElreTec.Model.Library;
 
 namespace ElreTec.Controller
 {
@@ -25,7 +26,7 @@ namespace ElreTec.Controller
         /// </summary>
         public MeasurementsLoader()
         {
-            Model.Library.Library.OnDeviceMeasurementsAdded += Library_OnDeviceMeasurementsAdded;
+            Model.Library.OnDeviceMeasurementsAdded += Library_OnDeviceMeasurementsAdded;
             _requestId = new Random().Next();
         }
 
@@ -170,7 +171,7 @@ namespace ElreTec.Controller
             return measurements;
         }
 
-        public List<DeviceMeasurements> Load(List<KnownLibraryDevice> devices, DateTime start, DateTime end, TimeSpan startOfDay, TimeSpan endOfDay, List<Common.Measurement> types, bool forceCompactFile = false)
+        public List<DeviceMeasurements> Load(List<KnownLibraryDevice> devices, DateTime start, DateTime end, TimeSpan startOfDay, TimeSpan endOfDay, List<Common.Measurement> types, bool forceCompactFile = false, bool evaluateLimits = false)
         {
             _start = start;
             _end = end;
@@ -180,7 +181,7 @@ namespace ElreTec.Controller
             {
                 foreach (KnownLibraryDevice dev in devices)
                 {
-                    Model.Library.Library.RemoveDeviceMeasurements(_requestId, dev, date);
+                    Model.Library.RemoveDeviceMeasurements(_requestId, dev, date);
                 }
             }
             DataFileCsv dataReader = new DataFileCsv();

@@ -4,10 +4,8 @@ using System.Linq;
 using System.Windows.Forms.DataVisualization.Charting;
 using ElreTec;
 using ElreTec.Properties;
-using ElreTec.Model.Library;
-using ElreTec.View.Measurements;
+using static ElreTec.Model.Library;
 using ElreTec.DebugTools;
-using ElreTec.Model.Audio;
 
 namespace ElreTec.Controller
 {

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
-using ElreTec.Model.Library;
-using ElreTec.Model.Microserver;
+using static ElreTec.Model.Library;
 using System.Threading.Tasks;
 using Newtonsoft.Json;
 using System.Net;

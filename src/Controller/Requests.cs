@@ -1,5 +1,3 @@
-using ElreTec.Model.Devices;
-using ElreTec.Model.Network;
 
 namespace ElreTec.Controller
 {

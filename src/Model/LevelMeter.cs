@@ -558,6 +558,7 @@ namespace ElreTec.Model
         /// </summary>
         public enum UsbStates
         {
+            Unknown = -1,
             Error = 0,
             Insert = 1,
             Fw1Copy = 2,

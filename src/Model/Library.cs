@@ -1,4 +1,4 @@
-using Common;
+using static ElreTec.Model.Common;
 using ElreTec.Controller;
 using ElreTec.DebugTools;
 using System;

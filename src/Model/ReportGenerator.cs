@@ -1,4 +1,4 @@
-using Common;
+using static ElreTec.Model.Common;
 using System;
 using System.Collections.Generic;
 

@@ -1,4 +1,4 @@
-using Common;
+using static ElreTec.Model.Common;
 
 namespace ElreTec.Model
 {

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using ElreTec.Controller;
-using ElreTec.Controller.WirelessProtocol.AmberProtocol;
+using static ElreTec.Controller.WirelessProtocol.AmberProtocol;
 using ElreTec.DebugTools;
 using System.IO;
 using System.Threading;
@@ -17,7 +17,10 @@ namespace ElreTec.Model
         {
             f868MHz,
             Mqtt,
-            None
+            None,
+            EarWl,
+            LevelMeter,
+            soundPROnRF
         }
 
         public class AdvertisedDevice

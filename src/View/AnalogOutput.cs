@@ -1,5 +1,4 @@
 using Microsoft.Win32;
-using SharedModel.Model;
 using ElreTec.Controller;
 using ElreTec.Controller.UsbSockets;
 using ElreTec.Controller.WirelessProtocol;
@@ -10,9 +9,6 @@ using System.Threading;
 using System.Windows.Forms;
 using static ElreTec.Model.AnalogOutput;
 using static ElreTec.Model.Common;
-using static ElreTec.Model.KnownDevices;
-using static ElreTec.Model.ProductInfo;
-using static ElreTec.Model.Statistics;
 using static ElreTec.Model.WirelessDevices;
 
 namespace ElreTec.View

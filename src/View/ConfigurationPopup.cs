@@ -272,7 +272,7 @@ namespace ElreTec.View
         /// locks the connection type to Dongle. Failures, such as an unknown receiver, are only
         /// logged.
         /// </summary>
-        public void AddDevice(LevelMeter.MountingVariant variant, string name, string id, bool wireless, int wirelessId, WirelessDevices.WirelessType type)
+        public void AddDevice(LevelMeter.MountingVariant variant, string name, string id, bool isWireLess, int netId, WirelessDevices.WirelessType wirelessType)
         {
             try
             {
@@ -281,9 +281,9 @@ namespace ElreTec.View
                 dev.Variant = variant;
                 dev.UniqueId = id;
                 dev.Name = name;
-                dev.ConnectedOnUsb = !wireless;
-                dev.WirelessDeviceType = type;
-                if (variant != LevelMeter.MountingVariant.WirelessReceiver && wireless)
+                dev.ConnectedOnUsb = !isWireLess;
+                dev.WirelessDeviceType = wirelessType;
+                if (variant != LevelMeter.MountingVariant.WirelessReceiver && isWireLess)
                 {
                     if (WirelessDevices.Receiver != null)
                     {
@@ -713,7 +713,7 @@ namespace ElreTec.View
             string siteId = "";
             if(Common.NoiseWebService.IsLoggedIn())
             {
-                siteId = NoiseWebService.Login.SiteId;
+                siteId = Model.NoiseWebService.Login.SiteId;
             }
             else
             {

@@ -4,7 +4,7 @@ using System.Windows.Forms;
 using ElreTec.Controller.UsbSockets;
 using ElreTec.DebugTools;
 using ElreTec.Model;
-using ElreTec.Model.Common;
+using static ElreTec.Model.Common;
 
 namespace ElreTec.View
 {

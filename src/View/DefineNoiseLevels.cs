@@ -547,7 +547,7 @@ namespace ElreTec.View
 			_redNight.NoiseMeasurement = ((string)cmbMeasurement2.SelectedItem).GetValueFromDescription<Measurement>();
 			if (LevelMeter.IsConnected)
 			{
-				Thread thread = new Thread(delegate
+				Thread thread = new Thread(delegate ()
 				{
 					try
 					{
@@ -600,7 +600,7 @@ namespace ElreTec.View
 				{
 					return;
 				}
-				Thread thread2 = new Thread(delegate
+				Thread thread2 = new Thread(delegate ()
 				{
 					// Each device has its own try, so a failure moves on to the next device. The
 					// flag is reset per device, so only the last device's outcome decides whether
@@ -675,7 +675,7 @@ namespace ElreTec.View
 		{
 			if (LevelMeter.IsConnected)
 			{
-				Thread thread = new Thread(delegate
+				Thread thread = new Thread(delegate ()
 				{
 					try
 					{

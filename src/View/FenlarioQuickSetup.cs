@@ -533,16 +533,16 @@ namespace ElreTec.View
 
         private byte[] DefaultAnalogConfig()
         {
-            AnalogOutput.Config config = new AnalogOutput.Config();
+            Model.AnalogOutput.Config config = new Model.AnalogOutput.Config();
             config.Out1 = Measurement.laeq1s;
             config.Out2 = Measurement.leq15min;
             // Both outputs are scaled to 0–10 V over 0–100 dB. Out1 carries the fast laeq1s level
             // and Out2 the 15-minute level.
-            config.outputType = AnalogOutput.OutputType.U0_10V;
+            config.outputType = Model.AnalogOutput.OutputType.U0_10V;
             config.minimumDB = 0.0f;
             config.maximumDB = 100.0f;
 
-            byte[] buffer = Helpers.SerializeMessage<AnalogOutput.Config>(config);
+            byte[] buffer = Helpers.SerializeMessage<Model.AnalogOutput.Config>(config);
             return buffer;
         }
 

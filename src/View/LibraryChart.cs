@@ -3,7 +3,8 @@ using iTextSharp.text.pdf;
 using ElreTec.Controller;
 using ElreTec.DebugTools;
 using ElreTec.Model;
-using ElreTec.Model.Common;
+using static ElreTec.Model.Common;
+using static ElreTec.Model.Library;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -72,10 +73,10 @@ namespace ElreTec.View
             mddPeaks.OpenMenu();
             mddShowInChart.OpenMenu();
             realTimeData1.OnViewChanged += RealTimeData1_OnViewChanged;
-            Library.OnDeviceMeasurementsAdded += Library_OnDeviceMeasurementsAdded;
+            Model.Library.OnDeviceMeasurementsAdded += Library_OnDeviceMeasurementsAdded;
             // Removal shares the add handler. A DeviceMeasurements whose Measurements is null
             // means "remove this device".
-            Library.OnDeviceMeasurementsRemoved += Library_OnDeviceMeasurementsAdded;
+            Model.Library.OnDeviceMeasurementsRemoved += Library_OnDeviceMeasurementsAdded;
             mddShowAs.Title = "Show as: Chart";
         }
 
@@ -92,7 +93,7 @@ namespace ElreTec.View
             // thread.
             if (this.InvokeRequired)
             {
-                this.Invoke(new Library.DeviceMeasurementsChanged(Library_OnDeviceMeasurementsAdded), requestId, deviceMeasurements);
+                this.Invoke(new Model.Library.DeviceMeasurementsChanged(Library_OnDeviceMeasurementsAdded), requestId, deviceMeasurements);
                 return;
             }
 
@@ -243,7 +244,7 @@ namespace ElreTec.View
         void _laeqSlider_OnLaeqValueChange(int valueMinutes)
         {
             _laeqMinutes = valueMinutes;
-            _currMeasure = MeasurementExtensions.MeasurementFromInterval(valueMinutes);
+            _currMeasure = Common.MeasurementFromInterval(valueMinutes);
             _peaks.SetActiveMeasurement(_currMeasure);
             _peaks.ResetPeaks();
             if (OnLoadMeasurement != null)
@@ -543,12 +544,12 @@ namespace ElreTec.View
                 document.Open();
                 // The chart bitmap is embedded as BMP data and scaled afterwards, so its pixel
                 // size does not set the page size.
-                iTextSharp.text.Image imgJpg = iTextSharp.text.Image.GetInstance(realTimeData1.GetImage(), System.Drawing.Imaging.ImageFormat.Bmp);
+                iTextSharp.text.Image imgJpg = Controller.Reporting.ReportingHelpers.PdfImage(realTimeData1.GetImage(), System.Drawing.Imaging.ImageFormat.Bmp);
                 
                 // The image is fitted into 90% of an A4 landscape page. For example, 842 × 595
                 // points gives a box of 757.8 × 535.5 points, leaving a margin.
                 iTextSharp.text.Rectangle sz = new iTextSharp.text.Rectangle(document.PageSize.Width * 0.9f, document.PageSize.Height * 0.9f);
-                imgJpg.ScaleToFit(sz);
+                imgJpg.ScaleToFit(sz.Width, sz.Height);
                 document.Add(imgJpg);
                 document.Close();
             }

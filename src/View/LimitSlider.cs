@@ -2,7 +2,7 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 using ElreTec.Properties;
-using ElreTec.Model.Common;
+using static ElreTec.Model.Common;
 
 namespace ElreTec.View
 {

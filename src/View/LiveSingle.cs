@@ -57,7 +57,7 @@ namespace ElreTec.View
             _laeqSlider.SetValue(0, true);
             mddShowInChart.OpenMenu();
             mddPeaks.OpenMenu();
-            Library.OnDeviceMeasurementsAdded += Library_OnDeviceMeasurementsAdded;
+            Model.Library.OnDeviceMeasurementsAdded += Library_OnDeviceMeasurementsAdded;
         }
 
         public bool IsActive { get; set; }
@@ -66,7 +66,7 @@ namespace ElreTec.View
         {
             if (this.InvokeRequired)
             {
-                this.Invoke(new Library.DeviceMeasurementsChanged(Library_OnDeviceMeasurementsAdded), requestId, d);
+                this.Invoke(new Model.Library.DeviceMeasurementsChanged(Library_OnDeviceMeasurementsAdded), requestId, d);
                 return;
             }
 
@@ -219,7 +219,7 @@ namespace ElreTec.View
                 lblUnit.Text = _device.MeasPointName + "( Device Id: " + _device.UniqueId + " )";
 
                 // Devices of type soundPROnRF get the low-res interval choices on the slider.
-                if (newDev.WirelessDeviceType == KnownDevice.DeviceType.soundPROnRF)
+                if (newDev.WirelessDeviceType == WirelessDevices.WirelessType.soundPROnRF)
                 {
                     _laeqSlider.SetLowResIntervals();
                 }
@@ -431,11 +431,11 @@ namespace ElreTec.View
                     _device.MeasPointName = _device.MeasPointName;
                 }
 
-                Library.RemoveDeviceMeasurements(_device.UniqueId);
+                Model.Library.RemoveDeviceMeasurements(_device.UniqueId);
 
                 // First throws if the device is missing from the library. The catch below then
                 // reports the error.
-                var libDevice = Library.LibraryDevices.First(x => x.UniqueId == _device.UniqueId);
+                var libDevice = Model.Library.LibraryDevices.First(x => x.UniqueId == _device.UniqueId);
 
                 libDevice.MeasPointName = _device.MeasPointName;
                 libDevice.MeasPointName = _device.MeasPointName;

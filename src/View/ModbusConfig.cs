@@ -1,5 +1,5 @@
 using ElreTec.DebugTools;
-using ElreTec.Model.Common;
+using static ElreTec.Model.Common;
 using System;
 using System.Windows.Forms;
 
@@ -8,9 +8,9 @@ namespace ElreTec.View
 {
     public partial class ModbusConfig : UserControl
     {
-        private delegate void dUpdateConfig(ConnectivityConfig config);
+        private delegate void dUpdateConfig(Model.Common.ConnectivityConfig config);
 
-        public ConnectivityConfig Config
+        public Model.Common.ConnectivityConfig Config
         {
             get
             {
@@ -31,7 +31,7 @@ namespace ElreTec.View
                 UpdateConfig(_config);
             }
         }
-        public void UpdateConfig(ConnectivityConfig config)
+        public void UpdateConfig(Model.Common.ConnectivityConfig config)
         {
             // Controls must be updated on the thread that created them, so calls from other
             // threads are passed to it with Invoke.
@@ -75,7 +75,7 @@ namespace ElreTec.View
             numMBIp3.Value = ip[2];
             numMBIp4.Value = ip[3];
         }
-        private ConnectivityConfig _config = new ConnectivityConfig();
+        private Model.Common.ConnectivityConfig _config = new Model.Common.ConnectivityConfig();
     
     public ModbusConfig()
         {
@@ -88,7 +88,7 @@ namespace ElreTec.View
 
         public void ClearFields()
         {
-            ConnectivityConfig config = new ConnectivityConfig();
+            Model.Common.ConnectivityConfig config = new Model.Common.ConnectivityConfig();
             DeviceInformation di = new DeviceInformation();
 
             config.Modbus_Use = false;

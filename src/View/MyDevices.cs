@@ -211,7 +211,7 @@ namespace ElreTec.View
 
                             if(Common.NoiseWebService.IsLoggedIn())
                             {
-                                Common.NoiseWebService.DeleteMeasLocationName(NoiseWebService.Login.SiteId, name);
+                                Common.NoiseWebService.DeleteMeasLocationName(Model.NoiseWebService.Login.SiteId, name);
 
                             } else
                             {

@@ -1,11 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
-using ElreTec.LanguageControls;
 using System.Threading.Tasks;
-using ElreTec.Model.Library;
+using static ElreTec.Model.Library;
 using ElreTec.Model;
-using ElreTec.Model.Common;
+using static ElreTec.Model.Common;
 using ElreTec.DebugTools;
 using ElreTec.Controller;
 using System.Linq;
@@ -247,6 +246,20 @@ namespace ElreTec.View
         /// Xvals always holds DateTime ticks; time here is ticks or an OLE Automation date
         /// depending on isTimeTicks.
         /// </summary>
+        /// <summary>
+        /// Live sample whose time is DateTime ticks or an OLE Automation date; no OA date reaches
+        /// DateTime.MaxValue's, so a larger time is ticks. alwaysAdd also stores it in the series.
+        /// </summary>
+        public void AddMinMaxMeasurement(string device, double time, double value, bool alwaysAdd = false)
+        {
+            AddMinMaxMeasurement(device, time, value, alwaysAdd, time > DateTime.MaxValue.ToOADate());
+        }
+
+        public void AddLcPeakMeasurement(string device, double time, double value)
+        {
+            AddLcPeakMeasurement(device, time, value, false, time > DateTime.MaxValue.ToOADate());
+        }
+
         public void AddMinMaxMeasurement(string device, double time, double value, bool preserve, bool isTimeTicks, bool keepHighDef = false)
         {
             // Values below 10 are dropped before the device is registered, so a device that only

@@ -5,14 +5,12 @@ using System.Threading;
 using System.Windows.Forms;
 using ElreTec.Controller;
 using ElreTec.Model;
-using ElreTec.Model.DataBaseEntities;
-using ElreTec.Model.Model;
 using System.Windows.Forms.DataVisualization.Charting;
 using System.Drawing;
 using System.IO;
 using System.Collections.ObjectModel;
-using ElreTec.Model.Library;
-using ElreTec.Model.Common;
+using static ElreTec.Model.Library;
+using static ElreTec.Model.Common;
 
 namespace ElreTec.View
 {

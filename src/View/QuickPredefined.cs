@@ -394,7 +394,7 @@ namespace ElreTec.View
             public Common.LedConfig PreLedConfigRed { get; set; }
             public Common.LogConfig PreLogConfig { get; set; }
             public byte PreDisplayConfig { get; set; }
-            public AnalogOutput.Config PreAnalogConfig { get; set; }
+            public Model.AnalogOutput.Config PreAnalogConfig { get; set; }
             public Common.NightConfig PreNightInterval { get; set; }
             public Common.LedConfig PreLedConfig2Green { get; set; }
             public Common.LedConfig PreLedConfig2Yellow { get; set; }

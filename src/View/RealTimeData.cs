@@ -58,7 +58,8 @@ namespace ElreTec.View
             Day,
             Week,
             Continous,
-            Other
+            Other,
+            Default
         }
         private delegate void OnSetView(double startX, double startY, double EndX, double EndY, double xInterval, double yInterval);
         private delegate void OnBindMeasurementsToChart(string name, Measurement type, double[] xcol, double[] ycol);

@@ -8,7 +8,7 @@ using System.Linq;
 using System.Windows.Forms;
 using static ElreTec.Model.Common;
 using ElreTec.Controller;
-using ElreTec.Model.LevelMeter;
+using static ElreTec.Model.LevelMeter;
 using ElreTec.Properties;
 
 namespace ElreTec.View
@@ -307,7 +307,7 @@ namespace ElreTec.View
 
                 switch (sender.Device.WirelessDeviceType)
                 {
-                    case WirelessDeviceType.LevelMeter:
+                    case WirelessDevices.WirelessType.LevelMeter:
 
                         // Signal images run from five bars above -30 down to none above -100. At
                         // -100 or lower no image is set, so the previous one stays.
@@ -630,7 +630,7 @@ namespace ElreTec.View
                                     // Per-second and time-weighted values are plotted only for
                                     // LevelMeter devices. Other device types leave the bar
                                     // unchanged for these choices.
-                                    if (s.Device.WirelessDeviceType == WirelessDeviceType.LevelMeter)
+                                    if (s.Device.WirelessDeviceType == WirelessDevices.WirelessType.LevelMeter)
                                     {
                                         SetValue(id, meas.MeasurementTime, meas.LAeq1sMax, rssi);
                                     }
@@ -638,7 +638,7 @@ namespace ElreTec.View
                                     break;
                                 case Common.Measurement.LCpeak:
 
-                                    if (s.Device.WirelessDeviceType == WirelessDeviceType.LevelMeter)
+                                    if (s.Device.WirelessDeviceType == WirelessDevices.WirelessType.LevelMeter)
                                     {
                                         SetValue(id, meas.MeasurementTime, meas.LCpeak, rssi);
                                     }
@@ -683,25 +683,25 @@ namespace ElreTec.View
                                     SetValue(id, meas.MeasurementTime, meas.LCeq60min, rssi);
                                     break;
                                 case Common.Measurement.slowdBA:
-                                    if (s.Device.WirelessDeviceType == WirelessDeviceType.LevelMeter)
+                                    if (s.Device.WirelessDeviceType == WirelessDevices.WirelessType.LevelMeter)
                                     {
                                         SetValue(id, meas.MeasurementTime, meas.LASmax, rssi);
                                     }
                                     break;
                                 case Common.Measurement.fastdBA:
-                                    if (s.Device.WirelessDeviceType == WirelessDeviceType.LevelMeter)
+                                    if (s.Device.WirelessDeviceType == WirelessDevices.WirelessType.LevelMeter)
                                     {
                                         SetValue(id, meas.MeasurementTime, meas.LAFmax, rssi);
                                     }
                                     break;
                                 case Common.Measurement.slowdBC:
-                                    if (s.Device.WirelessDeviceType == WirelessDeviceType.LevelMeter)
+                                    if (s.Device.WirelessDeviceType == WirelessDevices.WirelessType.LevelMeter)
                                     {
                                         SetValue(id, meas.MeasurementTime, meas.LCSmax, rssi);
                                     }
                                     break;
                                 case Common.Measurement.fastdBC:
-                                    if (s.Device.WirelessDeviceType == WirelessDeviceType.LevelMeter)
+                                    if (s.Device.WirelessDeviceType == WirelessDevices.WirelessType.LevelMeter)
                                     {
                                         SetValue(id, meas.MeasurementTime, meas.LCFmax, rssi);
                                     }

@@ -8,8 +8,8 @@ using System.Windows.Forms;
 using ElreTec.Controller;
 using ElreTec.DebugTools;
 using ElreTec.Model;
-using ElreTec.Model.Common;
-using ElreTec.Model.Library;
+using static ElreTec.Model.Common;
+using static ElreTec.Model.Library;
 using ElreTec.Model.Reporting;
 using ElreTec.Properties;
 
@@ -188,7 +188,7 @@ namespace ElreTec.View
             btnConfigDailyCharts.Enabled = false;
 
             _reportDevices.Clear();
-            foreach (KnownLibraryDevice knownDevice in Library.LibraryDevices)
+            foreach (KnownLibraryDevice knownDevice in Model.Library.LibraryDevices)
             {
                 // Devices missing from the known devices, and wireless receivers, are left out of
                 // the list.
@@ -433,7 +433,7 @@ namespace ElreTec.View
                         {
                             // First throws if the device is no longer in the library. The catch
                             // below shows the message and the dialog stays open.
-                            _periodicReport.Devices.Add(Library.LibraryDevices.First(x => x.UniqueId == dev.UniqueId));
+                            _periodicReport.Devices.Add(Model.Library.LibraryDevices.First(x => x.UniqueId == dev.UniqueId));
                         }
                     }
                 }

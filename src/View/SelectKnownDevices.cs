@@ -1,6 +1,6 @@
 using ElreTec.DebugTools;
 using ElreTec.Model;
-using ElreTec.Model.WirelessDevices;
+using static ElreTec.Model.WirelessDevices;
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;

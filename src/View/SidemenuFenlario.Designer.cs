@@ -28,7 +28,7 @@ namespace ElreTec.View
         /// </summary>
         private void InitializeComponent()
         {
-            this.noFlickerTableLayout1 = new ElreTec.NoFlickerTableLayout();
+            this.noFlickerTableLayout1 = new ElreTec.View.NoFlickerTableLayout();
             this.panel2 = new System.Windows.Forms.Panel();
             this.label2 = new System.Windows.Forms.Label();
             this.panel5 = new System.Windows.Forms.Panel();
@@ -43,7 +43,7 @@ namespace ElreTec.View
             this.btnNoisy = new System.Windows.Forms.Button();
             this.btnNormal = new System.Windows.Forms.Button();
             this.btnQuiet = new System.Windows.Forms.Button();
-            this.noFlickerTableLayout2 = new ElreTec.NoFlickerTableLayout();
+            this.noFlickerTableLayout2 = new ElreTec.View.NoFlickerTableLayout();
             this.label1 = new System.Windows.Forms.Label();
             this.btnQuickHelp = new System.Windows.Forms.Button();
             this.mtbnAbout = new ElreTec.View.MenuButton();

@@ -1,4 +1,3 @@
-using AlnoTorCommon;
 using ElreTec.Model;
 using ElreTec.Properties;
 using System;

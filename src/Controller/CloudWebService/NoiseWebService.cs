@@ -6,7 +6,8 @@ using RestSharp;
 using Newtonsoft.Json;
 using System.Net;
 using ElreTec.Model.NoiseWebService;
-using ElreTec.Model.Library;
+using MeasurementCollection = ElreTec.Model.Library.MeasurementCollection;
+using static ElreTec.Model.Library;
 using System.IO.Compression;
 using RestSharp.Authenticators;
 using ElreTec.DebugTools;
@@ -434,7 +435,7 @@ namespace ElreTec.Controller.CloudWebService
                 DebugLog.Log("Adding date " + date.ToString());
 
             }
-            MeasurementsLibrary.AddDeviceMeasurements(requestId, dbi);
+            Model.Library.AddDeviceMeasurements(requestId, dbi);
         }
 
         private List<DateTime> CreateDateList(DateTime start, DateTime end)

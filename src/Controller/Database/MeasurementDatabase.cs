@@ -67,7 +67,7 @@ namespace ElreTec.Controller.Database
         /// </summary>
         public void UpdateDatabase()
         {
-            List<KnownLibraryDevice> devices = Library.LibraryDevices;
+            List<KnownLibraryDevice> devices = Model.Library.LibraryDevices;
             foreach (KnownLibraryDevice dev in devices)
             {
                 DebugLog.Log(dev.UniqueId);
@@ -411,7 +411,7 @@ namespace ElreTec.Controller.Database
 
                 _dbAdd.CloseConnection();
 
-                Library.DeviceAdded();
+                Model.Library.DeviceAdded();
             }
             catch (Exception ex)
             {
@@ -439,7 +439,7 @@ namespace ElreTec.Controller.Database
                 // The device tables are dropped whether or not a row was deleted.
                 DropAllTables(id);
 
-                Library.DeviceRemoved();
+                Model.Library.DeviceRemoved();
             }
             catch (Exception ex)
             {
@@ -547,7 +547,7 @@ namespace ElreTec.Controller.Database
                 mc.SortAscending();
             }
 
-            Library.AddDeviceMeasurements(requestId, dm);
+            Model.Library.AddDeviceMeasurements(requestId, dm);
         }
 
         /// <summary>

@@ -1,11 +1,8 @@
 using System;
 using ElreTec.Controller.Database;
 using SQLite;
-using SQLite.Attributes;
-using ElreTec.Model.Database;
-using ElreTec.Model.Library;
-using ElreTec.Model.Common;
-using static ElreTec.Common.Enums;
+using static ElreTec.Model.Library;
+using static ElreTec.Model.Common;
 
 
 namespace ElreTec.Controller.ExcelSqlite

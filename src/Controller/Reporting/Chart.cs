@@ -70,7 +70,7 @@ namespace ElreTec.Controller.Reporting
         public Chart()
         { }
 
-        public void CreateChart(int width, int height, int footerHeight, string title, Image background)
+        public void CreateChart(int width, int height, int footerHeight = 0, string title = "", Image background = null, int padding = 0)
         {
             _chartImg = GenerateChartBasics(width, height, footerHeight, title, background);
         }
@@ -108,7 +108,7 @@ namespace ElreTec.Controller.Reporting
         /// <param name="gradient">column gradient</param>
         /// <param name="showValue">If true, show yValue in nearest column top</param>
         /// <param name="unit">unit shown after the value</param>
-        public void AddColumn(int xValue, double yValue, string name, Gradients.Gradient gradient, bool showValue, string unit)
+        public void AddColumn(int xValue, double yValue, string name, Gradients.Gradient gradient, bool showValue, string unit = "")
         {
             Graphics g = Graphics.FromImage(_chartImg);            
             int width = (int)(_axisX.Bounds.Width / (2 + _axisX.Maximum - _axisX.Minimum));

@@ -1,7 +1,7 @@
 using System;
 using System.Drawing;
 using System.Threading;
-using ElreTec.Model.Library;
+using static ElreTec.Model.Library;
 using System.Drawing.Imaging;
 
 namespace ElreTec.Controller.Reporting

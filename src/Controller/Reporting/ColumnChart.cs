@@ -1,8 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
-using ElreTec.Model.Library;
-using ElreTec.Model.Common;
+using static ElreTec.Model.Library;
+using static ElreTec.Model.Common;
 using System.Drawing.Imaging;
 using ElreTec.Model;
 using System.Windows.Forms.DataVisualization.Charting;

@@ -1,7 +1,7 @@
 using System;
-using ElreTec.Model.Library;
+using static ElreTec.Model.Library;
 using System.Drawing;
-using ElreTec.Model.Common;
+using static ElreTec.Model.Common;
 using ElreTec.Model;
 using System.Drawing.Text;
 using System.Drawing.Drawing2D;

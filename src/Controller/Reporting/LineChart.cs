@@ -2,8 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Text;
-using ElreTec.Model.Library;
-using ElreTec.Model.Common;
+using static ElreTec.Model.Library;
+using static ElreTec.Model.Common;
 
 namespace ElreTec.Controller.Reporting
 {

@@ -5,7 +5,7 @@ using System.Drawing;
 using System.Drawing.Imaging;
 
 using ElreTec.Model;
-using ElreTec.Model.Library;
+using static ElreTec.Model.Library;
 
 namespace ElreTec.Controller.Reporting
 {

@@ -37,8 +37,7 @@ namespace ElreTec.Controller.Reporting
             {
 
                 Image image =
-                       iTextSharp.text.Image.GetInstance(_logo, System.Drawing.Imaging.ImageFormat.Bmp);
-                image.ScaleToFitHeight = true;
+                       ReportingHelpers.PdfImage(_logo, System.Drawing.Imaging.ImageFormat.Bmp);
                 // The logo is scaled to fit within 75% of the content width and 50 points of
                 // height.
                 image.ScaleToFit(0.75f * (document.Right - document.Left), 50);

@@ -2,8 +2,8 @@ using iTextSharp.text;
 using iTextSharp.text.pdf;
 using iTextSharp.text.pdf.draw;
 using Newtonsoft.Json;
-using ElreTec.Model.Common;
-using ElreTec.Model.Library;
+using static ElreTec.Model.Common;
+using static ElreTec.Model.Library;
 using ElreTec.Model.Reporting;
 using System;
 using System.Collections.Generic;
@@ -171,10 +171,10 @@ namespace ElreTec.Controller.Reporting
                 var averagechart = new Bitmap(ColumnChart.CreateAverageChart(new Size(800, 500), "", "dB SPL", "Device", report.LowerLimit, report.UpperLimit, report.Devices, measurements, section.Measurements.First(), report.StartTime, report.EndTime));
                 // GetInstance encodes the bitmap into the iText image, so the bitmap can be
                 // disposed once the image has been added.
-                var averagechartimg = iTextSharp.text.Image.GetInstance(averagechart, ImageFormat.Bmp);
+                var averagechartimg = ReportingHelpers.PdfImage(averagechart, ImageFormat.Bmp);
                 // Scaling to the content area keeps the image within one page between the margins,
                 // header area included.
-                averagechartimg.ScaleToFit(GetContentRect(doc));
+                averagechartimg.ScaleToFit(GetContentRect(doc).Width, GetContentRect(doc).Height);
                 AddSection(doc, "Device averages [" + section.Measurements.First().TypeDescription() + "]", averagechartimg);
 
                 doc.Add(MinMaxCriticalLevels(report, measurements, section.Measurements.First(), report.UpperLimit));
@@ -376,8 +376,8 @@ namespace ElreTec.Controller.Reporting
 
                             //create table and add to report
 
-                            var dateimg = iTextSharp.text.Image.GetInstance(dateday, ImageFormat.Bmp);
-                            dateimg.ScaleToFit(GetContentRect(doc));
+                            var dateimg = ReportingHelpers.PdfImage(dateday, ImageFormat.Bmp);
+                            dateimg.ScaleToFit(GetContentRect(doc).Width, GetContentRect(doc).Height);
                             // This is a single-column table holding the chart, then an empty cell
                             // that draws only a light grey top rule, then the averages table, in
                             // that order.
@@ -393,7 +393,7 @@ namespace ElreTec.Controller.Reporting
                                                                                         section.LimitsDetailed.WD_DayStart.TimeOfDay,
                                                                                         section.LimitsDetailed.WD_EveningStart.TimeOfDay,
                                                                                         section.LimitsDetailed.WD_NightStart.TimeOfDay, false, 0 , 0
-                                                                                      )) { Colspan = 1, BorderWidth = 0, PaddingTop = 10f, PaddingBottom = 10f, BorderWidthTop = 1, BorderColorTop = BaseColor.LIGHT_GRAY };
+                                                                                      )) { Colspan = 1, BorderWidth = 0, PaddingTop = 10f, PaddingBottom = 10f, BorderWidthTop = 1, BorderColorTop = BaseColor.LightGray };
                             if (date.DayOfWeek == DayOfWeek.Saturday)
                                 datecell2 = new PdfPCell(DeviceHighestAverageAndTotal(avgDay,
                                                                                           avgEvening,
@@ -402,7 +402,7 @@ namespace ElreTec.Controller.Reporting
                                                                                           section.LimitsDetailed.Sat_DayStart.TimeOfDay,
                                                                                           section.LimitsDetailed.Sat_EveningStart.TimeOfDay,
                                                                                           section.LimitsDetailed.Sat_NightStart.TimeOfDay, false, 0 , 0
-                                                                                          )) { Colspan = 1, BorderWidth = 0, PaddingTop = 10f, PaddingBottom = 10f, BorderWidthTop = 1, BorderColorTop = BaseColor.LIGHT_GRAY };
+                                                                                          )) { Colspan = 1, BorderWidth = 0, PaddingTop = 10f, PaddingBottom = 10f, BorderWidthTop = 1, BorderColorTop = BaseColor.LightGray };
                             else if (date.DayOfWeek == DayOfWeek.Sunday)
                                 datecell2 = new PdfPCell(DeviceHighestAverageAndTotal(avgDay,
                                                                                          avgEvening,
@@ -411,10 +411,10 @@ namespace ElreTec.Controller.Reporting
                                                                                          section.LimitsDetailed.Sun_DayStart.TimeOfDay,
                                                                                          section.LimitsDetailed.Sun_EveningStart.TimeOfDay,
                                                                                          section.LimitsDetailed.Sun_NightStart.TimeOfDay, false, 0 , 0
-                                                                                         )) { Colspan = 1, BorderWidth = 0, PaddingTop = 10f, PaddingBottom = 10f, BorderWidthTop = 1, BorderColorTop = BaseColor.LIGHT_GRAY };
+                                                                                         )) { Colspan = 1, BorderWidth = 0, PaddingTop = 10f, PaddingBottom = 10f, BorderWidthTop = 1, BorderColorTop = BaseColor.LightGray };
 
 
-                            var datecell3 = new PdfPCell() { BorderWidth = 0, BorderWidthTop = 1, BorderColorTop = BaseColor.LIGHT_GRAY };
+                            var datecell3 = new PdfPCell() { BorderWidth = 0, BorderWidthTop = 1, BorderColorTop = BaseColor.LightGray };
 
                             dateTable.AddCell(datecell1);
                             dateTable.AddCell(datecell3);
@@ -472,8 +472,8 @@ namespace ElreTec.Controller.Reporting
                         chartdata.Add("Device average, Lden \r\n(Day, evening, night sound level)", lden.Lden);
 
                         var columnchart = new Bitmap(ColumnChart.CreateDeviceColumnChart(new Size(800, 425), "", "dB(A) SPL", "Averages", chartdata));
-                        var columnchartimg = iTextSharp.text.Image.GetInstance(columnchart, ImageFormat.Bmp);
-                        columnchartimg.ScaleToFit(GetContentRect(doc));
+                        var columnchartimg = ReportingHelpers.PdfImage(columnchart, ImageFormat.Bmp);
+                        columnchartimg.ScaleToFit(GetContentRect(doc).Width, GetContentRect(doc).Height);
 
                         // The date range in the title comes from the first and last sample in the
                         // collection.
@@ -501,8 +501,8 @@ namespace ElreTec.Controller.Reporting
                 //create Columns for each hours for each device
                 var chart = new ColumnChart(800, 400);
                 var acChart = chart.Create(report.Devices, measurements, Measurement.leq60min, report.StartTime, report.EndTime, false);
-                var acImg = iTextSharp.text.Image.GetInstance(acChart, ImageFormat.Bmp);
-                acImg.ScaleToFit(GetContentRect(doc));
+                var acImg = ReportingHelpers.PdfImage(acChart, ImageFormat.Bmp);
+                acImg.ScaleToFit(GetContentRect(doc).Width, GetContentRect(doc).Height);
                 AddSection(doc, "Hours", acImg);
                 acChart.Dispose();
             }
@@ -525,8 +525,8 @@ namespace ElreTec.Controller.Reporting
                 //create Columns for each day for each device
                 var chart = new ColumnChart(800, 400);
                 var acChart = chart.Create(report.Devices, usemeasurements, Measurement.leq24h, report.StartTime.Date, report.EndTime.Date, true);
-                var acImg = iTextSharp.text.Image.GetInstance(acChart, ImageFormat.Bmp);
-                acImg.ScaleToFit(GetContentRect(doc));
+                var acImg = ReportingHelpers.PdfImage(acChart, ImageFormat.Bmp);
+                acImg.ScaleToFit(GetContentRect(doc).Width, GetContentRect(doc).Height);
                 AddSection(doc, "Days", acImg);
 
                 acChart.Dispose();
@@ -547,8 +547,8 @@ namespace ElreTec.Controller.Reporting
                 var linechart = new LineChart(800, 400, report.LowerLimit, report.UpperLimit);
                 var linechartbmp = linechart.Create(report.Devices, measurements, section.Measurements.First(), report.StartTime, report.EndTime);
 
-                var linechartimg = iTextSharp.text.Image.GetInstance(linechartbmp, ImageFormat.Bmp);
-                linechartimg.ScaleToFit(GetContentRect(doc));
+                var linechartimg = ReportingHelpers.PdfImage(linechartbmp, ImageFormat.Bmp);
+                linechartimg.ScaleToFit(GetContentRect(doc).Width, GetContentRect(doc).Height);
 
                 AddSection(doc, "Chart [" + section.Measurements.First().TypeDescription() + "]", linechartimg);
 
@@ -576,8 +576,8 @@ namespace ElreTec.Controller.Reporting
         private void AddSection(Document doc, string subtitle, iTextSharp.text.Image image)
         {
             var tmp = new PdfPTable(1);
-            var divider = new iTextSharp.text.pdf.draw.LineSeparator(2f, 100f, BaseColor.BLACK, 0, 0);
-            var divider2 = new iTextSharp.text.pdf.draw.LineSeparator(2f, 100f, BaseColor.GRAY, 0, 0);
+            var divider = new iTextSharp.text.pdf.draw.LineSeparator(2f, 100f, BaseColor.Black, 0, 0);
+            var divider2 = new iTextSharp.text.pdf.draw.LineSeparator(2f, 100f, BaseColor.Gray, 0, 0);
             tmp.WidthPercentage = 100;
 
             var cell1 = new PdfPCell(new Paragraph(new Chunk(subtitle, new Font(_titleFont, 16f))))
@@ -585,7 +585,7 @@ namespace ElreTec.Controller.Reporting
                 BorderWidth = 0,
                 BorderWidthTop = 2,
                 BorderWidthBottom = 2,
-                BorderColorBottom = BaseColor.GRAY,
+                BorderColorBottom = BaseColor.Gray,
                 PaddingTop = 15,
                 PaddingBottom = 15
             };
@@ -609,8 +609,8 @@ namespace ElreTec.Controller.Reporting
         private void AddSection(Document doc, string subtitle, PdfPTable content)
         {
             var tmp = new PdfPTable(1);
-            var divider = new iTextSharp.text.pdf.draw.LineSeparator(2f, 100f, BaseColor.BLACK, 0, 0);
-            var divider2 = new iTextSharp.text.pdf.draw.LineSeparator(2f, 100f, BaseColor.GRAY, 0, 0);
+            var divider = new iTextSharp.text.pdf.draw.LineSeparator(2f, 100f, BaseColor.Black, 0, 0);
+            var divider2 = new iTextSharp.text.pdf.draw.LineSeparator(2f, 100f, BaseColor.Gray, 0, 0);
             tmp.WidthPercentage = 100;
 
             var cell1 = new PdfPCell(new Paragraph(new Chunk(subtitle, new Font(_titleFont, 16f))))
@@ -618,7 +618,7 @@ namespace ElreTec.Controller.Reporting
                 BorderWidth = 0,
                 BorderWidthTop = 2,
                 BorderWidthBottom = 2,
-                BorderColorBottom = BaseColor.GRAY,
+                BorderColorBottom = BaseColor.Gray,
                 PaddingTop = 15,
                 PaddingBottom = 15
             };
@@ -943,7 +943,7 @@ namespace ElreTec.Controller.Reporting
                 PaddingTop = 10f,
                 PaddingBottom = 10f,
                 BorderWidthTop = 1,
-                BorderColorTop = BaseColor.LIGHT_GRAY
+                BorderColorTop = BaseColor.LightGray
             };
 
             //piechart
@@ -952,7 +952,7 @@ namespace ElreTec.Controller.Reporting
             // data.
             var piechartbmp = new Bitmap(piechart.Generate("", m, Helpers.ExpectedMeasurementsCount(start, end, m)));
             // The true argument fits the image to the cell width.
-            var cell2 = new PdfPCell(iTextSharp.text.Image.GetInstance(piechartbmp, ImageFormat.Bmp), true)
+            var cell2 = new PdfPCell(ReportingHelpers.PdfImage(piechartbmp, ImageFormat.Bmp), true)
             {
                 Rowspan = 2,
                 BorderWidth = 0
@@ -960,7 +960,7 @@ namespace ElreTec.Controller.Reporting
 
             var linechart = new LineChart(400, 200, lower, upper);
             var linechartbmp = linechart.Create(title, "dB(SPL)", m, start, end, ref colorIndex);
-            var cell3 = new PdfPCell(iTextSharp.text.Image.GetInstance(linechartbmp, ImageFormat.Bmp), true)
+            var cell3 = new PdfPCell(ReportingHelpers.PdfImage(linechartbmp, ImageFormat.Bmp), true)
             {
                 BorderWidth = 0
             };
@@ -1008,7 +1008,7 @@ namespace ElreTec.Controller.Reporting
                 PaddingTop = 10f,
                 PaddingBottom = 10f,
                 HorizontalAlignment = Element.ALIGN_CENTER,
-                BackgroundColor = BaseColor.LIGHT_GRAY
+                BackgroundColor = BaseColor.LightGray
             };
 
             var cell2 = new PdfPCell(new Phrase("Interval", smallfont))
@@ -1139,7 +1139,7 @@ namespace ElreTec.Controller.Reporting
                 PaddingTop = 10f,
                 PaddingBottom = 10f,
                 HorizontalAlignment = Element.ALIGN_CENTER,
-                BackgroundColor = BaseColor.LIGHT_GRAY
+                BackgroundColor = BaseColor.LightGray
             };
 
             var cell2 = new PdfPCell(new Phrase("Period", smallfont))
@@ -1290,7 +1290,7 @@ namespace ElreTec.Controller.Reporting
                 PaddingTop = 10f,
                 PaddingBottom = 10f,
                 HorizontalAlignment = Element.ALIGN_CENTER,
-                BackgroundColor = BaseColor.LIGHT_GRAY
+                BackgroundColor = BaseColor.LightGray
             };
 
             var cell2 = new PdfPCell(new Phrase("Period", smallfont))

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Drawing;
 using System.Drawing.Drawing2D;
-using ElreTec.Model.Library;
+using static ElreTec.Model.Library;
 
 namespace ElreTec.Controller.Reporting
 {

@@ -579,10 +579,10 @@ namespace ElreTec.Controller.Reporting
 					var reader = new iTextSharp.text.pdf.PdfReader(fs);
 					iTextSharp.text.pdf.PdfStamper stamp = new iTextSharp.text.pdf.PdfStamper(reader, fout);
 					iTextSharp.text.pdf.PdfContentByte cb = stamp.GetOverContent(1);
-					var image = iTextSharp.text.Image.GetInstance(imagebmp, ImageFormat.Bmp);
+					var image = ReportingHelpers.PdfImage(imagebmp, ImageFormat.Bmp);
 					var rectPdfSize = new iTextSharp.text.Rectangle(bounds.Width, bounds.Height);
 					image.SetDpi(300, 300);
-					image.ScaleToFit(rectPdfSize);
+					image.ScaleToFit(rectPdfSize.Width, rectPdfSize.Height);
 					image.SetAbsolutePosition(55, 351);
 					cb.AddImage(image);
 					stamp.Close();
@@ -601,12 +601,12 @@ namespace ElreTec.Controller.Reporting
 					iTextSharp.text.pdf.PdfContentByte cb = stamp.GetOverContent(1);
 					foreach (var img in images)
 					{
-						var image = iTextSharp.text.Image.GetInstance(img.ImageBmp, ImageFormat.Bmp);
+						var image = ReportingHelpers.PdfImage(img.ImageBmp, ImageFormat.Bmp);
 						var rectPdfSize = new iTextSharp.text.Rectangle(img.Bounds.Width, img.Bounds.Height);
 						image.SetDpi(300, 300);
 						// ScaleToFit keeps the aspect ratio inside the given width and height, in
 						// PDF points.
-						image.ScaleToFit(rectPdfSize);
+						image.ScaleToFit(rectPdfSize.Width, rectPdfSize.Height);
 						// PDF coordinates start at the bottom-left of the page. Bounds.Top is
 						// therefore the distance of the image's lower edge from the page bottom,
 						// not from the top.

@@ -3,11 +3,11 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Drawing;
 using ElreTec.Model;
-using ElreTec.Model.Library;
+using static ElreTec.Model.Library;
 using System.Drawing.Imaging;
 using System.Drawing.Drawing2D;
 using System.Drawing.Text;
-using Gradients;
+using static ElreTec.Controller.Reporting.Gradients;
 using System.Net.Mail;
 
 namespace ElreTec.Controller.Reporting
@@ -17,6 +17,18 @@ namespace ElreTec.Controller.Reporting
     /// </summary>
     internal class ReportingHelpers
     {
+        /// <summary>
+        /// A PDF image of a System.Drawing image, passed as its bytes in the given format.
+        /// </summary>
+        public static iTextSharp.text.Image PdfImage(Image image, ImageFormat format)
+        {
+            using (var ms = new System.IO.MemoryStream())
+            {
+                image.Save(ms, format);
+                return iTextSharp.text.Image.GetInstance(ms.ToArray());
+            }
+        }
+
         public enum Rotation
         {
             Rot270,
@@ -43,7 +55,7 @@ namespace ElreTec.Controller.Reporting
         /// Rot0, Near, Center and Far put point at the left edge, middle or right edge of the text,
         /// and point.Y is its vertical middle.
         /// </summary>
-        public static int AddText(Graphics g, PointF point, string text, Font font, Color color, StringAlignment alignment, Rotation rot)
+        public static int AddText(Graphics g, PointF point, string text, Font font, Color color, StringAlignment alignment = StringAlignment.Near, Rotation rot = Rotation.Rot0)
         {
             StringFormat stringFormat = new StringFormat();
             stringFormat.Alignment = alignment;

@@ -2,7 +2,7 @@ using System;
 using System.Linq;
 using iTextSharp.text;
 using iTextSharp.text.pdf;
-using ElreTec.Model.Library;
+using static ElreTec.Model.Library;
 
 
 namespace ElreTec.Controller.Reporting

@@ -1,5 +1,5 @@
 using ElreTec.Model;
-using ElreTec.Model.Common;
+using static ElreTec.Model.Common;
 using ElreTec.Controller.UsbProtocol;
 using System;
 using System.Linq;
@@ -198,7 +198,7 @@ namespace ElreTec.Controller.UsbSockets
                             // Example: Id words 0x1A, 0x2B and 0x3C give serialHex "1A-2B-3C". The
                             // serial is their XOR, 0x0D, so it reads "13".
                             string serialHex = string.Format("{0:X}-{1:X}-{2:X}", fw.Id[0], fw.Id[1], fw.Id[2]);
-                            int tmpSerial = fw.Id[0] ^ fw.Id[1] ^ fw.Id[2];
+                            int tmpSerial = (int)(fw.Id[0] ^ fw.Id[1] ^ fw.Id[2]);
                             string serial = tmpSerial.ToString();
                             LevelMeter.SetFwVersion(version, serial, serialHex);
                             this._lastOperation = LastOperation.success;

@@ -1,6 +1,6 @@
 using ElreTec.DebugTools;
 using ElreTec.Model;
-using ElreTec.Model.Common;
+using static ElreTec.Model.Common;
 using ElreTec.Controller.UsbProtocol;
 using System;
 using System.Threading;

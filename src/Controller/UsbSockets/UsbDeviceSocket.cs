@@ -1,5 +1,5 @@
 using ElreTec.DebugTools;
-using ElreTec.Model.Common;
+using static ElreTec.Model.Common;
 using System;
 using System.Linq;
 using ElreTec.Model;

@@ -396,7 +396,7 @@ namespace ElreTec.Controller.WirelessProtocol
                             id = int.Parse(device.UniqueId);
                         }
                         catch { }
-                        WirelessDevices.NewMeasurement(id, data, (float)msg.RSSI);
+                        WirelessDevices.NewMeasurement(id, data, msg.RSSI);
                         break;
                     case WLcommands.name:
                         // Configuration answers release a waiting sender without any txId check,
@@ -421,7 +421,7 @@ namespace ElreTec.Controller.WirelessProtocol
                         break;
                     case WLcommands.version:
                         _waitOnAck.Set();
-                        WirelessDevices.NewVersion(id, data, (float)msg.RSSI);
+                        WirelessDevices.NewVersion(id, data, msg.RSSI);
                         break;
                     case WLcommands.analogConfig:
                         _waitOnAck.Set();

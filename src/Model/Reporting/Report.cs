@@ -1,9 +1,8 @@
 using System;
 using System.Collections.Generic;
-using ElreTec.Model.Library;
+using static ElreTec.Model.Library;
 using System.Drawing;
 using System.IO;
-using ElreTec.ViewModels.MeasurementsManager;
 
 namespace ElreTec.Model.Reporting
 {
@@ -45,7 +44,7 @@ namespace ElreTec.Model.Reporting
             GenerateTime = DateTime.Now;
             MeasurementsFrom = DateTime.Now.TimeOfDay;
             MeasurementsTo = DateTime.Now.TimeOfDay;
-            Path = Common.CommonProgramDir;
+            Path = Model.Common.CommonProgramDir;
             Filename = "DefaultReport.pdf";
             Emails = new List<string>();
         }
