@@ -26,7 +26,6 @@ using Color = System.Drawing.Color;
 using VisualElement = LiveCharts.Wpf.VisualElement;
 using LiveCharts.Helpers;
 using System.Windows;
-using MQTTnet.Protocol;
 using ElreTec.DebugTools;
 using System.Runtime.CompilerServices;
 
