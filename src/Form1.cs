@@ -546,7 +546,7 @@ namespace ElreTec
                     }
                     catch
                     {
-                        CommandProgress.HandleError("Error reading name from device");
+                        ProgressIndicator.HandleError("Error reading name from device");
                     }
                 });
 
@@ -692,7 +692,7 @@ namespace ElreTec
 
         void Progress(float percent)
         {
-            CommandProgress.HandleProgress((int)percent);
+            ProgressIndicator.HandleProgress((int)percent);
         }
 
         void Complete(bool result)
@@ -1010,7 +1010,7 @@ namespace ElreTec
             // is refused.
             if (threadFormat != null && threadFormat.IsAlive)
             {
-                CommandProgress.HandleError("Device is busy");
+                ProgressIndicator.HandleError("Device is busy");
                 return;
             }
 
@@ -1252,7 +1252,7 @@ namespace ElreTec
         {
             if (InvokeRequired)
             {
-                Invoke(new CommandProgress.ProgressCallback(CommandProgress_OnProgressCallback), new object[] { percent });
+                Invoke(new ProgressIndicator.ProgressCallback(CommandProgress_OnProgressCallback), new object[] { percent });
                 return;
             }
 
@@ -1273,7 +1273,7 @@ namespace ElreTec
         {
             if (InvokeRequired)
             {
-                Invoke(new CommandProgress.StringCallback(CommandProgress_OnErrorCallback), new object[] { desc });
+                Invoke(new ProgressIndicator.StringCallback(CommandProgress_OnErrorCallback), new object[] { desc });
                 return;
             }
 
@@ -1320,12 +1320,12 @@ namespace ElreTec
             {
                 // A failed read stores null as the name configuration.
                 LevelMeter.SetNameConfiguration(data);
-                CommandProgress.HandleProgress(100);
+                ProgressIndicator.HandleProgress(100);
             }
             else
             {
                 LevelMeter.SetNameConfiguration(null);
-                CommandProgress.HandleError("Error reading name from device");
+                ProgressIndicator.HandleError("Error reading name from device");
             }
         }
 

@@ -43,9 +43,25 @@ namespace ElreTec.Controller
             retval.Path = "software/" + version + "/";
             return retval;
         }
+        /// <summary>
+        /// Reads the folder's listing, a JSON array of FileInfo in list.json. Any failure gives an
+        /// empty list.
+        /// </summary>
         public async Task<List<FileInfo>> ListFolder(string folder)
         {
             List<FileInfo> retval = new List<FileInfo>();
+            try
+            {
+                using (WebClient client = new WebClient())
+                {
+                    string json = Encoding.UTF8.GetString(client.DownloadData("https://updates.example/" + folder + "/list.json"));
+                    retval = JsonConvert.DeserializeObject<List<FileInfo>>(json) ?? retval;
+                }
+            }
+            catch
+            {
+                retval = new List<FileInfo>();
+            }
             return retval;
         }
 

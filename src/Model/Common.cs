@@ -3082,6 +3082,8 @@ namespace ElreTec.Model
 
         public static void SaveCustomEmailConfig(EmailConfig cfg)
         {
+            // The next GetEmailConfig reads the new file instead of the config cached before.
+            _customEmailConfig = null;
             if (cfg.UseDefault)
             {
                 if (File.Exists(_emailConfigFile))

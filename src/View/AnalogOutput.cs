@@ -296,17 +296,17 @@ namespace ElreTec.View
                 {
                     try
                     {
-                        CommandProgress.DescribeAction("Reading analog settings from device..");
-                        CommandProgress.HandleProgress(0);
+                        ProgressIndicator.DescribeAction("Reading analog settings from device..");
+                        ProgressIndicator.HandleProgress(0);
                         // Nothing is returned here. The panel changes only when a config event
                         // arrives.
                         _socket.RequestConfig();
                         Thread.Sleep(500);
-                        CommandProgress.HandleProgress(100);
+                        ProgressIndicator.HandleProgress(100);
                     }
                     catch
                     {
-                        CommandProgress.HandleError("Error reading analog settings from device");
+                        ProgressIndicator.HandleError("Error reading analog settings from device");
                     }
                 });
 
@@ -319,18 +319,18 @@ namespace ElreTec.View
                 {
                     try
                     {
-                        CommandProgress.DescribeAction("Reading settings from device..");
-                        CommandProgress.HandleProgress(0);
+                        ProgressIndicator.DescribeAction("Reading settings from device..");
+                        ProgressIndicator.HandleProgress(0);
                         _wirelessSocket.RequestAnalogConfig((byte)_selectedDevice.WirelessChannel, (byte)_selectedDevice.WirelessNet, (byte)_selectedDevice.WirelessId, _selectedDevice.LongIdFromString());
                         
-                        CommandProgress.HandleProgress(100);
+                        ProgressIndicator.HandleProgress(100);
                     }
                     catch
                     {
                         // On a failed wireless read, progress still completes, and the device's
                         // stored AnalogConfig is shown instead. This is called from the worker
                         // thread and relies on the handler's Invoke.
-                        CommandProgress.HandleProgress(100);
+                        ProgressIndicator.HandleProgress(100);
                         if(_selectedDevice != null) WirelessDevices_OnAnalogConfigReceived(_selectedDevice.WirelessId, _selectedDevice.AnalogConfig);
                     }
                 });

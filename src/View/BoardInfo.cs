@@ -463,7 +463,7 @@ namespace ElreTec.View
         void Progress(float percent)
         {
             // The fraction is truncated, so 99.9 shows as 99.
-            CommandProgress.HandleProgress((int)percent);
+            ProgressIndicator.HandleProgress((int)percent);
         }
 
         void Complete(bool result)
@@ -483,25 +483,25 @@ namespace ElreTec.View
                 {
                     try
                     {
-                        CommandProgress.DescribeAction("Reading settings from device..");
-                        CommandProgress.HandleProgress(0);
+                        ProgressIndicator.DescribeAction("Reading settings from device..");
+                        ProgressIndicator.HandleProgress(0);
                         // Name and location requests need a long id of exactly three elements.
                         // Without it the user is told to re-add the device over USB.
                         var longid = _selectedDevice.LongIdFromString();
                         if (longid.Length != 3)
                         {
-                            CommandProgress.HandleError("Missing configuration...");
+                            ProgressIndicator.HandleError("Missing configuration...");
                             ProgressIndicator.HandleError("The device configuration is incomplete. Please remove the device from the software in Setup -> My Devices, and connect it again with USB cable to reconfigure.");
                             return;
                         }
                         _wirelessSocket.RequestVersion((byte)_selectedDevice.WirelessChannel, (byte)_selectedDevice.WirelessNet, (byte)_selectedDevice.WirelessId);
                         _wirelessSocket.RequestName((byte)_selectedDevice.WirelessChannel, (byte)_selectedDevice.WirelessNet, (byte)_selectedDevice.WirelessId, longid);
                         _wirelessSocket.RequestLocation((byte)_selectedDevice.WirelessChannel, (byte)_selectedDevice.WirelessNet, (byte)_selectedDevice.WirelessId, longid);
-                        CommandProgress.HandleProgress(100);
+                        ProgressIndicator.HandleProgress(100);
                     }
                     catch
                     {
-                        CommandProgress.HandleProgress(100);
+                        ProgressIndicator.HandleProgress(100);
                         if (_selectedDevice != null)
                         {
                             WirelessDevices_OnUnitNameReceived(_selectedDevice.WirelessId, _selectedDevice.Name);

@@ -1051,7 +1051,7 @@ namespace ElreTec.View
         /// </summary>
         private void Progress(float percent)
         {
-            CommandProgress.HandleProgress((int)percent);
+            ProgressIndicator.HandleProgress((int)percent);
         }
 
         /// <summary>
@@ -1247,7 +1247,7 @@ namespace ElreTec.View
                 {
                     Common.ConnectivityConfigTarget target = new Common.ConnectivityConfigTarget(data);
                     this._connectConfig.Config = new Common.ConnectivityConfig(target);
-                    CommandProgress.HandleProgress(100);
+                    ProgressIndicator.HandleProgress(100);
                 }
             }
             catch (Exception ex)

@@ -54,13 +54,13 @@ namespace ElreTec.View
                 Thread thread = new Thread(() => {
                     try
                     {
-                        CommandProgress.DescribeAction("Reading settings from device..");
-                        CommandProgress.HandleProgress(0);
+                        ProgressIndicator.DescribeAction("Reading settings from device..");
+                        ProgressIndicator.HandleProgress(0);
                         _filesocket.ReaderAsync("1:/connect.bin", Progress, ReadComplete);
                     }
                     catch
                     {
-                        CommandProgress.HandleError("Error reading connectivity settings");
+                        ProgressIndicator.HandleError("Error reading connectivity settings");
                     }
                 });
                 thread.Start();
@@ -91,17 +91,17 @@ namespace ElreTec.View
                 {
                     ConnectivityConfigTarget cfg = new ConnectivityConfigTarget(data);
                     _modbusConfig.Config = new ElreTec.Model.Common.ConnectivityConfig(cfg);
-                    CommandProgress.HandleProgress(100);
+                    ProgressIndicator.HandleProgress(100);
                 }
                 else
                 {
-                    CommandProgress.HandleError("No connectivity settings on the device");
+                    ProgressIndicator.HandleError("No connectivity settings on the device");
                 }
             }
             catch (Exception e)
             {
                 DebugLog.Log(e.Message);
-                CommandProgress.HandleError("Error decoding connectivity settings");
+                ProgressIndicator.HandleError("Error decoding connectivity settings");
             }
         }
 

@@ -679,8 +679,8 @@ namespace ElreTec.View
 				{
 					try
 					{
-						CommandProgress.DescribeAction("Reading settings from device..");
-						CommandProgress.HandleProgress(0);
+						ProgressIndicator.DescribeAction("Reading settings from device..");
+						ProgressIndicator.HandleProgress(0);
 						_socket.RequestLedConfig(Common.LED.Green);
 						_socket.RequestLedConfig(Common.LED.Yellow);
 						_socket.RequestLedConfig(Common.LED.Red);
@@ -688,11 +688,11 @@ namespace ElreTec.View
 						_socket.RequestLedConfig2(Common.LED.Yellow);
 						_socket.RequestLedConfig2(Common.LED.Red);
 						_socket.RequestNightConfig();
-						CommandProgress.HandleProgress(100);
+						ProgressIndicator.HandleProgress(100);
 					}
 					catch
 					{
-						CommandProgress.HandleError("Error reading light configuration");
+						ProgressIndicator.HandleError("Error reading light configuration");
 					}
 				});
 				thread.Start();

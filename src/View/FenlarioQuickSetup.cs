@@ -350,14 +350,14 @@ namespace ElreTec.View
                 {
                     try
                     {
-                        CommandProgress.DescribeAction("Reading settings from device..");
-                        CommandProgress.HandleProgress(0);
+                        ProgressIndicator.DescribeAction("Reading settings from device..");
+                        ProgressIndicator.HandleProgress(0);
 
                         _socket.RequestLedConfig(LED.Green);
                         Thread.Sleep(100);
                         _socket.RequestLedConfig(LED.Yellow);
                         _socket.RequestLedConfig(LED.Red);
-                        CommandProgress.HandleProgress(50);
+                        ProgressIndicator.HandleProgress(50);
 
                         Thread.Sleep(100);
                         _socket.RequestLedConfig2(LED.Green);
@@ -366,7 +366,7 @@ namespace ElreTec.View
                         Thread.Sleep(50);
 
                         _socket.RequestNightConfig();
-                        CommandProgress.HandleProgress(100);                        
+                        ProgressIndicator.HandleProgress(100);                        
 
                         // This compares whatever the _device fields hold when it runs. Those
                         // fields are replaced only by the OnLedConfiguration handlers, so replies
@@ -375,7 +375,7 @@ namespace ElreTec.View
                     }
                     catch
                     {
-                        CommandProgress.HandleError("Error reading light configuration");
+                        ProgressIndicator.HandleError("Error reading light configuration");
                     }
                 }));
                 thread.Start();

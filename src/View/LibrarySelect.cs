@@ -130,7 +130,7 @@ namespace ElreTec.View
             deviceLoadingCount--;
             if (deviceLoadingCount <= 0 && HasMeasurements())
             {
-                CommandProgress.HandleProgress(100);
+                ProgressIndicator.HandleProgress(100);
             }
         }
 
@@ -167,13 +167,13 @@ namespace ElreTec.View
                     dlg.Close();
                 }
             }
-            CommandProgress.DescribeAction("");
-            CommandProgress.HandleProgress(1);
+            ProgressIndicator.DescribeAction("");
+            ProgressIndicator.HandleProgress(1);
             // Clears earlier data for every library device so the chart shows only the new
             // selection.
             foreach (var device in Library.LibraryDevices)
             {
-                CommandProgress.DescribeAction("Removing " + device.Name);
+                ProgressIndicator.DescribeAction("Removing " + device.Name);
                 Library.RemoveDeviceMeasurements(libraryRequestId, device);
             }
 
@@ -181,7 +181,7 @@ namespace ElreTec.View
             // Drops data for dates removed since the last load, for each still-selected device.
             foreach (var date in _unselectedDates)
             {
-                CommandProgress.DescribeAction("Removing date " + date.ToShortDateString());
+                ProgressIndicator.DescribeAction("Removing date " + date.ToShortDateString());
                 foreach (var s in _selectedMeasurements)
                 {
                     Library.RemoveDeviceMeasurements(libraryRequestId, s.Device, date);
@@ -190,8 +190,8 @@ namespace ElreTec.View
             _unselectedDates.Clear();
             if (_selectedMeasurements.Count > 0)
             {
-                CommandProgress.DescribeAction("Loading measurements...");
-                CommandProgress.HandleProgress(10);
+                ProgressIndicator.DescribeAction("Loading measurements...");
+                ProgressIndicator.HandleProgress(10);
                 // Set before any task starts so the handler counts down from the full number.
                 deviceLoadingCount = _selectedMeasurements.Count;
                 foreach (var sel in _selectedMeasurements)
@@ -229,7 +229,7 @@ namespace ElreTec.View
             else
             {
                 // Nothing selected, so there is nothing to wait for.
-                CommandProgress.HandleProgress(100);
+                ProgressIndicator.HandleProgress(100);
             }
         }
 
@@ -287,8 +287,8 @@ namespace ElreTec.View
             {
                 if (selected)
                 {
-                    CommandProgress.DescribeAction("Adding device...");
-                    CommandProgress.HandleProgress(10);
+                    ProgressIndicator.DescribeAction("Adding device...");
+                    ProgressIndicator.HandleProgress(10);
                     // For an already-selected device, refresh its dates and settings from the
                     // pickers. Its Dates are kept when no date is picked.
                     if (_selectedMeasurements.Exists(x => x.Device == dev))
@@ -333,7 +333,7 @@ namespace ElreTec.View
                         }
                         
                     }
-                    CommandProgress.HandleProgress(100);
+                    ProgressIndicator.HandleProgress(100);
 
                 }
                 else

@@ -221,16 +221,16 @@ namespace ElreTec.View
                 {
                     try
                     {
-                        CommandProgress.DescribeAction("Reading settings from device..");
-                        CommandProgress.HandleProgress(0);
+                        ProgressIndicator.DescribeAction("Reading settings from device..");
+                        ProgressIndicator.HandleProgress(0);
                         _socket.RequestLedConfig(LED.Green);
                         _socket.RequestLedConfig(LED.Yellow);
                         _socket.RequestLedConfig(LED.Red);
-                        CommandProgress.HandleProgress(100);
+                        ProgressIndicator.HandleProgress(100);
                     }
                     catch
                     {
-                        CommandProgress.HandleError("Error reading light configuration");
+                        ProgressIndicator.HandleError("Error reading light configuration");
                     }
                 });
                 t.Start();
@@ -241,15 +241,15 @@ namespace ElreTec.View
                 {
                     try
                     {
-                        CommandProgress.DescribeAction("Reading settings from device..");
-                        CommandProgress.HandleProgress(0);
+                        ProgressIndicator.DescribeAction("Reading settings from device..");
+                        ProgressIndicator.HandleProgress(0);
 
                         var longId = _selectedDevices[0].LongIdFromString();
                         // A long id must have exactly three parts. Otherwise the read stops and
                         // asks the user to reconnect the device over USB.
                         if (longId.Length != 3)
                         {
-                            CommandProgress.HandleError("Missing configuration...");
+                            ProgressIndicator.HandleError("Missing configuration...");
                             ProgressIndicator.HandleError("The device configuration is incomplete. Please remove the device from the software in Setup -> My Devices, and connect it again with USB cable to reconfigure.");
                             return;
                         }
@@ -259,13 +259,13 @@ namespace ElreTec.View
                         _wirelessSocket.RequestLedConfig((byte)_selectedDevices[0].WirelessChannel, (byte)_selectedDevices[0].WirelessNet, (byte)_selectedDevices[0].WirelessId, LED.Yellow, longId);
 
                         _wirelessSocket.RequestLedConfig((byte)_selectedDevices[0].WirelessChannel, (byte)_selectedDevices[0].WirelessNet, (byte)_selectedDevices[0].WirelessId, LED.Red, longId);
-                        CommandProgress.HandleProgress(100);
+                        ProgressIndicator.HandleProgress(100);
                     }
                     catch
                     {
                         // If the wireless read fails, the cached configurations of the first
                         // selected device are shown. They go through the same id filter.
-                        CommandProgress.HandleProgress(100);
+                        ProgressIndicator.HandleProgress(100);
                         if (_selectedDevices != null && _selectedDevices.Count > 0)
                         {
                             WirelessDevices_LedConfigReceived(_selectedDevices[0].WirelessId, LED.Green, _selectedDevices[0].LedConfigGreen);

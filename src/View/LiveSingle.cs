@@ -411,8 +411,8 @@ namespace ElreTec.View
             try
             {
 
-                CommandProgress.DescribeAction("Loading measurements...");
-                CommandProgress.HandleProgress(1);
+                ProgressIndicator.DescribeAction("Loading measurements...");
+                ProgressIndicator.HandleProgress(1);
 
                 // A device without a name loads nothing, and the chart keeps whatever it showed
                 // before.
@@ -463,12 +463,12 @@ namespace ElreTec.View
                                                         new List<Measurement> { type, Measurement.LCpeak });
                 }
 
-                CommandProgress.HandleProgress(100);
+                ProgressIndicator.HandleProgress(100);
             }
             catch (Exception ex)
             {
                 DebugLog.Log("LoadHistoricalData exception: " +  ex.Message);
-                CommandProgress.HandleError(ex.Message);
+                ProgressIndicator.HandleError(ex.Message);
             }
         }
 

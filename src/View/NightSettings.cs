@@ -381,19 +381,19 @@ namespace ElreTec.View
 
                     try
                     {
-                        Model.CommandProgress.DescribeAction("Reading settings from device..");
-                        Model.CommandProgress.HandleProgress(0);
+                        Model.ProgressIndicator.DescribeAction("Reading settings from device..");
+                        Model.ProgressIndicator.HandleProgress(0);
                         // Green, yellow and red must be requested in this order so the slider
                         // update, which runs on the red reply, sees fresh green and yellow levels.
                         _socket.RequestLedConfig2(LED.Green);
                         _socket.RequestLedConfig2(LED.Yellow);
                         _socket.RequestLedConfig2(LED.Red);
                         _socket.RequestNightConfig();
-                        Model.CommandProgress.HandleProgress(100);
+                        Model.ProgressIndicator.HandleProgress(100);
                     }
                     catch
                     {
-                        Model.CommandProgress.HandleError("Error reading light configuration");
+                        Model.ProgressIndicator.HandleError("Error reading light configuration");
                     }
                 });
                 myThread.Start();
@@ -405,8 +405,8 @@ namespace ElreTec.View
 
                     try
                     {
-                        Model.CommandProgress.DescribeAction("Reading settings from device..");
-                        Model.CommandProgress.HandleProgress(0);
+                        Model.ProgressIndicator.DescribeAction("Reading settings from device..");
+                        Model.ProgressIndicator.HandleProgress(0);
 
                         uint[] longid = _selectedDevices[0].LongIdFromString();
 
@@ -414,7 +414,7 @@ namespace ElreTec.View
                         // stops the read and tells the user to add the device again over USB.
                         if (longid.Length != 3)
                         {
-                            Model.CommandProgress.HandleError("Missing configuration...");
+                            Model.ProgressIndicator.HandleError("Missing configuration...");
                             ElreTec.Model.ProgressIndicator.HandleError("The device configuration is incomplete. Please remove the device from the software in Setup -> My Devices, and connect it again with USB cable to reconfigure.");
                             return;
                         }
@@ -423,7 +423,7 @@ namespace ElreTec.View
                         _wirelessSocket.RequestLedConfig2((byte)_selectedDevices[0].WirelessChannel, (byte)_selectedDevices[0].WirelessNet, (byte)_selectedDevices[0].WirelessId, LED.Red, longid);
                         _wirelessSocket.RequestNightConfig((byte)_selectedDevices[0].WirelessChannel, (byte)_selectedDevices[0].WirelessNet, (byte)_selectedDevices[0].WirelessId, longid);
 
-                        Model.CommandProgress.HandleProgress(100);
+                        Model.ProgressIndicator.HandleProgress(100);
 
                     }
                     catch
@@ -431,7 +431,7 @@ namespace ElreTec.View
                         // If the wireless read fails, the values stored in the first device's
                         // record are shown instead. They pass through the same handlers, which
                         // marshal onto the UI thread.
-                        Model.CommandProgress.HandleProgress(100);
+                        Model.ProgressIndicator.HandleProgress(100);
 
                         if (_selectedDevices != null && _selectedDevices.Count > 0)
                         {

@@ -406,13 +406,13 @@ namespace ElreTec.View
         public void SaveToCsv(string path)
         {
             // The export runs on a background thread. Progress and errors are reported through
-            // CommandProgress rather than returned.
+            // ProgressIndicator rather than returned.
             Thread csvForger = new Thread(() =>
                 {
                     try
                     {
-                        CommandProgress.DescribeAction("Exporting to CSV file");
-                        CommandProgress.HandleProgress(2);
+                        ProgressIndicator.DescribeAction("Exporting to CSV file");
+                        ProgressIndicator.HandleProgress(2);
                         string buffer = "";
 
                         List<Series> series = new List<Series>();
@@ -487,11 +487,11 @@ namespace ElreTec.View
                             }
                         }
                         File.AppendAllText(path, buffer);
-                        CommandProgress.HandleProgress(100);
+                        ProgressIndicator.HandleProgress(100);
                     }
                     catch (Exception ex)
                     {
-                        CommandProgress.HandleError(ex.Message);
+                        ProgressIndicator.HandleError(ex.Message);
                     }
                 });
 

@@ -1429,15 +1429,15 @@ namespace ElreTec.View
         {
             System.Threading.Tasks.Task.Run(async () =>
             {
-                CommandProgress.DescribeAction("Saving chart...");
-                CommandProgress.HandleProgress(1);
+                ProgressIndicator.DescribeAction("Saving chart...");
+                ProgressIndicator.HandleProgress(1);
 
                 await Task.Delay(1000);
                 this.Invoke(new System.Windows.Forms.MethodInvoker(delegate ()
                 {
                     GetImage().Save(path);
                 }));
-                CommandProgress.HandleProgress(100);
+                ProgressIndicator.HandleProgress(100);
             });
         }
 

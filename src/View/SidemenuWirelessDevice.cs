@@ -230,24 +230,24 @@ namespace ElreTec.View
         {
             try
             {
-                CommandProgress.DescribeAction("Device is highlighted in its display..");
-                CommandProgress.HandleProgress(10);
+                ProgressIndicator.DescribeAction("Device is highlighted in its display..");
+                ProgressIndicator.HandleProgress(10);
                 uint[] longId = _device.LongIdFromString();
                 // Identify needs exactly three long-ID words. With any other count, no radio
                 // command is sent and the user is told to reconnect the device over USB.
                 if (longId.Length == 3)
                 {
                     _wirelessSocket.Identify((byte)_device.WirelessChannel, (byte)_device.WirelessNet, (byte)_device.WirelessId, longId);
-                    CommandProgress.HandleProgress(100);
+                    ProgressIndicator.HandleProgress(100);
                     return;
                 }
-                CommandProgress.HandleError("Missing configuration...");
+                ProgressIndicator.HandleError("Missing configuration...");
                 ProgressIndicator.HandleError("The device configuration is incomplete. Please remove the device from the software in Setup -> My Devices, and connect it again with USB cable to reconfigure.");
 
             }
             catch
             {
-                CommandProgress.HandleError("Device did not respond");
+                ProgressIndicator.HandleError("Device did not respond");
             }
         }
 

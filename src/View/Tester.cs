@@ -141,8 +141,8 @@ namespace ElreTec.View
                 {
                     try
                     {
-                        CommandProgress.DescribeAction("Reading test results from device..");
-                        CommandProgress.HandleProgress(0);
+                        ProgressIndicator.DescribeAction("Reading test results from device..");
+                        ProgressIndicator.HandleProgress(0);
                         // Runs in parallel with the start request. If test_passed reads
                         // successfully, TestPassedReadComplete puts the buttons back to StartTest
                         // after they have already moved to ConfirmLeds.
@@ -150,7 +150,7 @@ namespace ElreTec.View
                     }
                     catch
                     {
-                        CommandProgress.HandleError("Error reading test results");
+                        ProgressIndicator.HandleError("Error reading test results");
                     }
                 });
                 th.Start();
@@ -179,13 +179,13 @@ namespace ElreTec.View
                 {
                     try
                     {
-                        CommandProgress.DescribeAction("Reading test results from device..");
-                        CommandProgress.HandleProgress(0);
+                        ProgressIndicator.DescribeAction("Reading test results from device..");
+                        ProgressIndicator.HandleProgress(0);
                         _filesocket.ReaderAsync("1:/result.txt", Progress, ReadComplete);
                     }
                     catch
                     {
-                        CommandProgress.HandleError("Error reading test results");
+                        ProgressIndicator.HandleError("Error reading test results");
                     }
                 });
                 th.Start();
@@ -224,7 +224,7 @@ namespace ElreTec.View
             {
                 if (isSuccess)
                 {
-                    CommandProgress.HandleProgress(100);
+                    ProgressIndicator.HandleProgress(100);
                     // The state advances before the file write, so a failed write still leaves the
                     // Reboot step enabled.
                     SetButtonState(buttenState_e.Reboot);
@@ -259,13 +259,13 @@ namespace ElreTec.View
                 }
                 else
                 {
-                    CommandProgress.HandleError("No connectivity settings on the device");
+                    ProgressIndicator.HandleError("No connectivity settings on the device");
                 }
             }
             catch (Exception e)
             {
                 DebugLog.Log(e.Message);
-                CommandProgress.HandleError("Error decoding connectivity settings");
+                ProgressIndicator.HandleError("Error decoding connectivity settings");
             }
         }
 
@@ -281,19 +281,19 @@ namespace ElreTec.View
             {
                 if (isSuccess)
                 {
-                    CommandProgress.HandleProgress(100);
+                    ProgressIndicator.HandleProgress(100);
                     SetButtonState(buttenState_e.StartTest);
-                    CommandProgress.HandleError("Device Already Passed the production Test");
+                    ProgressIndicator.HandleError("Device Already Passed the production Test");
                 }
                 else
                 {
-                    CommandProgress.HandleError("No connectivity settings on the device");
+                    ProgressIndicator.HandleError("No connectivity settings on the device");
                 }
             }
             catch (Exception e)
             {
                 DebugLog.Log(e.Message);
-                CommandProgress.HandleError("Error decoding connectivity settings");
+                ProgressIndicator.HandleError("Error decoding connectivity settings");
             }
         }
         private void Progress(float percent)

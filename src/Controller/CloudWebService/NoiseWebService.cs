@@ -281,7 +281,7 @@ namespace ElreTec.Controller.CloudWebService
             var data = DownloadDataRequest("api/v1/AlnoTorData/GetMesurementSlowRange", Method.POST, request);
             if (data == null || data.Length == 0)
             {
-                CommandProgress.HandleError("Empty response from server");
+                ProgressIndicator.HandleError("Empty response from server");
                 return dbi;
             }
             var ms = new System.IO.MemoryStream(data);
@@ -426,7 +426,7 @@ namespace ElreTec.Controller.CloudWebService
 
             foreach (var date in dates)
             {
-                CommandProgress.DescribeAction("Loading " + date.ToShortDateString());
+                ProgressIndicator.DescribeAction("Loading " + date.ToShortDateString());
                 var newdbi = GetMeasurementBin(device, new List<DateTime> { date }, measStart, measEnd, types);
                 foreach (var group in newdbi.Measurements)
                 {

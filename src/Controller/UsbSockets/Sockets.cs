@@ -125,8 +125,8 @@ namespace ElreTec.Controller.UsbSockets
                 {
                     DebugLog.Log("Refreshing device model...");
 
-                    CommandProgress.HandleError("Getting device information");
-                    CommandProgress.HandleProgress(Sockets.TestSocket);
+                    ProgressIndicator.HandleError("Getting device information");
+                    ProgressIndicator.HandleProgress(Sockets.TestSocket);
                     // The pauses between groups give the device time to answer before the next
                     // requests are queued.
                     Thread.Sleep(50);
@@ -149,19 +149,19 @@ namespace ElreTec.Controller.UsbSockets
 
                     // Progress steps 30, 45, 60 and 100 follow the LED group, the second LED
                     // group, and the logging, display and calibration group.
-                    CommandProgress.HandleProgress(30);
+                    ProgressIndicator.HandleProgress(30);
                     SocketMeter.RequestLedConfig(LED.Green);
                     SocketMeter.RequestLedConfig(LED.Yellow);
                     SocketMeter.RequestLedConfig(LED.Red);
 
                     Thread.Sleep(100);
-                    CommandProgress.HandleProgress(45);
+                    ProgressIndicator.HandleProgress(45);
                     SocketMeter.RequestLedConfig2(LED.Green);
                     SocketMeter.RequestLedConfig2(LED.Yellow);
                     SocketMeter.RequestLedConfig2(LED.Red);
 
 
-                    CommandProgress.HandleProgress(60);
+                    ProgressIndicator.HandleProgress(60);
                     Thread.Sleep(100);
                     SocketMeter.RequestLogConfig();
 
@@ -170,7 +170,7 @@ namespace ElreTec.Controller.UsbSockets
 
                     SocketMeter.RequestCalibration();
 
-                    CommandProgress.HandleProgress(100);
+                    ProgressIndicator.HandleProgress(100);
                 }
                 catch (Exception ex)
                 {
