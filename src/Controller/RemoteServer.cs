@@ -21,7 +21,7 @@ namespace ElreTec.Controller
             {
                 using (WebClient client = new WebClient())
                 {
-                    byte[] buf = client.DownloadData("https://updates.example/" + folder + "/latest.txt");
+                    byte[] buf = client.DownloadData(Properties.Settings.Default.UpdateServerUrl + folder + "/latest.txt");
                     // The body is returned unchanged, including any trailing newline.
                     retval = Encoding.UTF8.GetString(buf, 0, buf.Length);
                     return retval;
@@ -59,7 +59,7 @@ namespace ElreTec.Controller
             {
                 using (WebClient client = new WebClient())
                 {
-                    retval = client.DownloadData("https://updates.example/" + folder + file);
+                    retval = client.DownloadData(Properties.Settings.Default.UpdateServerUrl + folder + file);
                     return retval;
                 }
             }

@@ -78,5 +78,29 @@ namespace ElreTec.Properties {
                 this["RefreshRate"] = value;
             }
         }
+        
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("https://api.noisecloud.example/")]
+        public string CloudApiUrl {
+            get {
+                return ((string)(this["CloudApiUrl"]));
+            }
+            set {
+                this["CloudApiUrl"] = value;
+            }
+        }
+        
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("https://updates.example/")]
+        public string UpdateServerUrl {
+            get {
+                return ((string)(this["UpdateServerUrl"]));
+            }
+            set {
+                this["UpdateServerUrl"] = value;
+            }
+        }
     }
 }

@@ -108,7 +108,7 @@ namespace ElreTec.Controller.CloudWebService
             }
         }
 
-        private string _apiurl = "https://api.noisecloud.example/";
+        private string _apiurl = Properties.Settings.Default.CloudApiUrl;
         
         private string _token = "";
         private string _refreshToken = "";
