@@ -76,7 +76,7 @@ namespace CloudStandIn
         public CloudServer(string dataFile, string folder, int tokenSeconds)
         {
             _dataFile = dataFile;
-            _folder = Path.GetFullPath(folder);
+            _folder = Path.GetFullPath(folder).TrimEnd('/');
             _tokenLifetime = TimeSpan.FromSeconds(tokenSeconds);
             _data = JsonConvert.DeserializeObject<CloudData>(File.ReadAllText(dataFile));
         }
@@ -316,11 +316,26 @@ namespace CloudStandIn
         }
 
         /// <summary>
-        /// The update server: files under the folder (latest.txt, presets' config.bin, firmware).
+        /// The update server: files under the folder (latest.txt, presets' config.bin, firmware),
+        /// and a folder's listing as {folder}/list.json, made from the folder when it has no such file.
         /// </summary>
         private void HandleFile(HttpListenerResponse response, string path)
         {
             string full = Path.GetFullPath(Path.Combine(_folder, path));
+            string folder = Path.GetDirectoryName(full);
+            if (full.StartsWith(_folder) && !File.Exists(full) && Path.GetFileName(full) == "list.json" && Directory.Exists(folder))
+            {
+                // Path is the entry's folder with a trailing '/', as Download joins folder and file.
+                string relative = (folder.Substring(_folder.Length) + "/").TrimStart('/');
+                var entries = Directory.GetFileSystemEntries(folder).OrderBy(x => x).Select(x => new
+                {
+                    IsFolder = Directory.Exists(x),
+                    Name = Path.GetFileName(x),
+                    Path = relative + (Directory.Exists(x) ? Path.GetFileName(x) + "/" : "")
+                });
+                WriteJson(response, 200, entries);
+                return;
+            }
             if (!full.StartsWith(_folder) || !File.Exists(full))
             {
                 response.StatusCode = 404;
