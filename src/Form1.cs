@@ -258,6 +258,7 @@ namespace ElreTec
             _analogOutput.WirelessSocket = _wlSocket;
             sidemenu1.WirelessSocket = _wlSocket;
             sidemenu1.CloudProvider = _mqtt;
+            _broker.Start();
             _wlSocket.OnDeviceArrived += new AmberProtocol.DeviceChange(_wlSocket_OnDeviceArrived);
             _wlSocket.OnDeviceRemoved += new AmberProtocol.DeviceRemoved(_wlSocket_OnDeviceRemoved);
             WirelessDevices.OnAdvertisedDeviceReceived += new WirelessDevices.AdvertisedDeviceReceived(WirelessDevices_OnAdvertisedDeviceReceived);
@@ -1413,6 +1414,7 @@ namespace ElreTec
         {
             _liveMultiple.SaveColumnOrder();
             _mqtt.Disconnect();
+            _broker.Stop();
             _usbProtocol.Close();
         }
 
