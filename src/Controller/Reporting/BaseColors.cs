@@ -1,15 +1,16 @@
 using System.Collections.Generic;
 using System.Drawing;
 
-namespace ElreTec.Controller.Reporting
+namespace ElreTec
 {
     /// <summary>
     /// Gives each series or device name its own colour: names get the colours of the palette in
-    /// the order they are first asked for, and keep them until ClearHistory.
+    /// the order they are first asked for, and keep them until ClearHistory. It stands in the
+    /// ElreTec namespace because the reports, the library view and the live chart all use it.
     /// </summary>
     public static class BaseColors
     {
-        private static readonly Color[] _palette =
+        public static readonly Color[] Colors =
         {
             Color.FromArgb(031, 119, 180),
             Color.FromArgb(255, 127, 014),
@@ -20,7 +21,9 @@ namespace ElreTec.Controller.Reporting
             Color.FromArgb(227, 119, 194),
             Color.FromArgb(127, 127, 127),
             Color.FromArgb(188, 189, 034),
-            Color.FromArgb(023, 190, 207)
+            Color.FromArgb(023, 190, 207),
+            Color.FromArgb(000, 000, 128),
+            Color.FromArgb(128, 128, 000)
         };
 
         private static readonly List<string> _history = new List<string>();
@@ -35,7 +38,7 @@ namespace ElreTec.Controller.Reporting
                     _history.Add(name);
                     index = _history.Count - 1;
                 }
-                return _palette[index % _palette.Length];
+                return Colors[index % Colors.Length];
             }
         }
 
