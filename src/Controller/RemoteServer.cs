@@ -54,7 +54,7 @@ namespace ElreTec.Controller
             {
                 using (WebClient client = new WebClient())
                 {
-                    string json = Encoding.UTF8.GetString(client.DownloadData("https://updates.example/" + folder + "/list.json"));
+                    string json = Encoding.UTF8.GetString(client.DownloadData(Properties.Settings.Default.UpdateServerUrl + folder + "/list.json"));
                     retval = JsonConvert.DeserializeObject<List<FileInfo>>(json) ?? retval;
                 }
             }
