@@ -32,7 +32,7 @@ namespace ElreTec.Controller
             {
                 using (Socket socket = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.IP))
                 {
-                    socket.Connect("192.0.0.1", 65530);
+                    socket.Connect(Properties.Settings.Default.LocalIpProbeAddress, 65530);
                     IPEndPoint endPoint = socket.LocalEndPoint as IPEndPoint;
                     localIp = endPoint.Address.ToString();
                 }

@@ -78,5 +78,21 @@ namespace ElreTec.Properties {
                 this["RefreshRate"] = value;
             }
         }
+        
+        /// <summary>
+        /// The address a UDP socket is connected to (no packet is sent) to learn the local address
+        /// of the outbound route.
+        /// </summary>
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("192.0.0.1")]
+        public string LocalIpProbeAddress {
+            get {
+                return ((string)(this["LocalIpProbeAddress"]));
+            }
+            set {
+                this["LocalIpProbeAddress"] = value;
+            }
+        }
     }
 }

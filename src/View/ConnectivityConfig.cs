@@ -335,7 +335,7 @@ namespace ElreTec.View
             {
                 using (Socket socket = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, 0))
                 {
-                    socket.Connect("192.0.0.1", 65530);
+                    socket.Connect(Properties.Settings.Default.LocalIpProbeAddress, 65530);
                     IPEndPoint endPoint = socket.LocalEndPoint as IPEndPoint;
                     localIP = endPoint.Address.ToString();
                 }
