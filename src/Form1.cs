@@ -258,6 +258,7 @@ namespace ElreTec
             _analogOutput.WirelessSocket = _wlSocket;
             sidemenu1.WirelessSocket = _wlSocket;
             sidemenu1.CloudProvider = _mqtt;
+            _broker.Start();
             _wlSocket.OnDeviceArrived += new AmberProtocol.DeviceChange(_wlSocket_OnDeviceArrived);
             _wlSocket.OnDeviceRemoved += new AmberProtocol.DeviceRemoved(_wlSocket_OnDeviceRemoved);
             WirelessDevices.OnAdvertisedDeviceReceived += new WirelessDevices.AdvertisedDeviceReceived(WirelessDevices_OnAdvertisedDeviceReceived);
@@ -546,7 +547,7 @@ namespace ElreTec
                     }
                     catch
                     {
-                        CommandProgress.HandleError("Error reading name from device");
+                        ProgressIndicator.HandleError("Error reading name from device");
                     }
                 });
 
@@ -692,7 +693,7 @@ namespace ElreTec
 
         void Progress(float percent)
         {
-            CommandProgress.HandleProgress((int)percent);
+            ProgressIndicator.HandleProgress((int)percent);
         }
 
         void Complete(bool result)
@@ -1010,7 +1011,7 @@ namespace ElreTec
             // is refused.
             if (threadFormat != null && threadFormat.IsAlive)
             {
-                CommandProgress.HandleError("Device is busy");
+                ProgressIndicator.HandleError("Device is busy");
                 return;
             }
 
@@ -1252,7 +1253,7 @@ namespace ElreTec
         {
             if (InvokeRequired)
             {
-                Invoke(new CommandProgress.ProgressCallback(CommandProgress_OnProgressCallback), new object[] { percent });
+                Invoke(new ProgressIndicator.ProgressCallback(CommandProgress_OnProgressCallback), new object[] { percent });
                 return;
             }
 
@@ -1273,7 +1274,7 @@ namespace ElreTec
         {
             if (InvokeRequired)
             {
-                Invoke(new CommandProgress.StringCallback(CommandProgress_OnErrorCallback), new object[] { desc });
+                Invoke(new ProgressIndicator.StringCallback(CommandProgress_OnErrorCallback), new object[] { desc });
                 return;
             }
 
@@ -1320,12 +1321,12 @@ namespace ElreTec
             {
                 // A failed read stores null as the name configuration.
                 LevelMeter.SetNameConfiguration(data);
-                CommandProgress.HandleProgress(100);
+                ProgressIndicator.HandleProgress(100);
             }
             else
             {
                 LevelMeter.SetNameConfiguration(null);
-                CommandProgress.HandleError("Error reading name from device");
+                ProgressIndicator.HandleError("Error reading name from device");
             }
         }
 
@@ -1413,6 +1414,7 @@ namespace ElreTec
         {
             _liveMultiple.SaveColumnOrder();
             _mqtt.Disconnect();
+            _broker.Stop();
             _usbProtocol.Close();
         }
 

@@ -79,6 +79,30 @@ namespace ElreTec.Properties {
             }
         }
         
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("https://api.noisecloud.example/")]
+        public string CloudApiUrl {
+            get {
+                return ((string)(this["CloudApiUrl"]));
+            }
+            set {
+                this["CloudApiUrl"] = value;
+            }
+        }
+        
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("https://updates.example/")]
+        public string UpdateServerUrl {
+            get {
+                return ((string)(this["UpdateServerUrl"]));
+            }
+            set {
+                this["UpdateServerUrl"] = value;
+            }
+        }
+        
         /// <summary>
         /// The address a UDP socket is connected to (no packet is sent) to learn the local address
         /// of the outbound route.
