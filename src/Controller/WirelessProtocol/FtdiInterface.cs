@@ -22,6 +22,7 @@ namespace ElreTec.Controller.WirelessProtocol
 		public event PortClosed OnPortClosed;
 		private Thread _conMonitor;
 		private bool _terminate;
+		private static readonly bool _isMono = Type.GetType("Mono.Runtime") != null;
 
 		public class FtdiDevice
 		{
@@ -130,7 +131,20 @@ namespace ElreTec.Controller.WirelessProtocol
 									_terminate = true;
 								}
 							}
-							Thread.Sleep(1000);
+							// Mono never raises DataReceived, so there the monitor passes on what has arrived.
+							for (int i = 0; i < 100; i++)
+							{
+								try
+								{
+									if (_isMono && _port != null && _port.IsOpen && _port.BytesToRead > 0)
+										_port_DataReceived(_port, null);
+								}
+								catch (Exception ex)
+								{
+									_lasterror = ex.Message;
+								}
+								Thread.Sleep(10);
+							}
 						}
 					});
 					_conMonitor.IsBackground = true;
