@@ -1,8 +1,9 @@
 // Replacement of the FTDI D2XX .NET wrapper (namespace FTD2XX_NET), with only the members the
 // program calls. Instead of USB devices it lists the stand-in receivers that are present
 // (stubs/AmberReceiver): each one keeps a file in the folder named by the environment variable
-// FTD2XX_DEVICES (default: "ftd2xx-devices" in the temp folder) while it runs. The file is named
-// by the device's serial number; its first line is the description, its second the COM port path.
+// FTD2XX_DEVICES (default: "ftd2xx-devices" in the temp folder). The file is named by the
+// device's serial number; its first line is the description, its second the COM port path. A
+// device is present while its COM port is there.
 using System;
 using System.IO;
 using System.Linq;
@@ -36,7 +37,9 @@ namespace FTD2XX_NET
 
         private static string[] Listed()
         {
-            return Directory.Exists(DeviceFolder) ? Directory.GetFiles(DeviceFolder).OrderBy(x => x).ToArray() : new string[0];
+            if (!Directory.Exists(DeviceFolder))
+                return new string[0];
+            return Directory.GetFiles(DeviceFolder).Where(x => File.Exists(File.ReadAllLines(x)[1])).OrderBy(x => x).ToArray();
         }
 
         public FT_STATUS GetNumberOfDevices(ref uint devcount)
