@@ -330,8 +330,9 @@ namespace ElreTec.View
         }
 
         /// <summary>
-        /// Marks the item holding itemData as the selected one without raising anything; a menu
-        /// that lacks it clears its selection, so one item stays marked across several menus.
+        /// Goes to the item holding itemData, as the side menus' JumpTo does: opens the menu and
+        /// chooses the item as a click on it does. A menu that lacks it, or holds it disabled or
+        /// hidden, does nothing.
         /// </summary>
         public void JumpTo(object itemData)
         {
@@ -340,7 +341,12 @@ namespace ElreTec.View
                 Invoke(new Action<object>(JumpTo), itemData);
                 return;
             }
-            Select(_items.FirstOrDefault(x => Equals(x.Data, itemData) && !x.Hidden));
+            var item = _items.FirstOrDefault(x => Equals(x.Data, itemData) && x.Enabled && !x.Hidden);
+            if (item == null)
+                return;
+            if (!_isPopup)
+                SetOpen(true);
+            Choose(item);
         }
 
         public void ClearSelection()

@@ -185,9 +185,9 @@ namespace ElreTec.View
 
         public void JumpTo(Sidemenu.MenuItems item)
         {
-            mddSetup.SelectMenuItem((int)item);
-            mddAdvanced.SelectMenuItem((int)item);
-            mddMeasurement.SelectMenuItem((int)item);
+            mddSetup.JumpTo(item);
+            mddAdvanced.JumpTo(item);
+            mddMeasurement.JumpTo(item);
         }
 
         private void btnDefineSettings_Click(object sender, EventArgs e)

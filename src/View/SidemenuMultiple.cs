@@ -331,10 +331,9 @@ namespace ElreTec.View
 
         public void JumpTo(Sidemenu.MenuItems item)
         {
-            // The enum value is cast to int and sent to all three dropdowns as the item position.
-            mddSetup.SelectMenuItem((int)item);
-            mddDevices.SelectMenuItem((int)item);
-            mddMeasurement.SelectMenuItem((int)item);
+            mddSetup.JumpTo(item);
+            mddDevices.JumpTo(item);
+            mddMeasurement.JumpTo(item);
 
 
         }
