@@ -158,7 +158,7 @@ namespace ElreTec.View
                     Controls.Remove(_content);
                     _content.Visible = true;
                     _listPopup = new ToolStripDropDown { Padding = Padding.Empty, AutoClose = true };
-                    _listPopup.Items.Add(new ToolStripControlHost(_content) { Margin = Padding.Empty, Padding = Padding.Empty, AutoSize = false });
+                    _listPopup.Items.Add(new ToolStripControlHost(_content) { Margin = Padding.Empty, Padding = Padding.Empty, AutoSize = false, ControlAlign = ContentAlignment.TopLeft });
                     _listPopup.Closed += (s, e) => { if (_open && _isPopup) ChangeByUser(false); };
                 }
                 else
@@ -420,7 +420,7 @@ namespace ElreTec.View
             else if (_isPopup)
             {
                 if (open)
-                    _listPopup.Show(this, new Point(0, _headerVisible ? _headerHeight : 0));
+                    _listPopup.Show(PointToScreen(new Point(0, _headerVisible ? _headerHeight : 0)));
                 else
                     _listPopup.Close();
             }
@@ -459,6 +459,7 @@ namespace ElreTec.View
                 _content.AutoScroll = y > contentHeight;
                 if (_isPopup)
                 {
+                    _content.BackColor = BackColor.A == 255 ? BackColor : Color.White;
                     _content.Size = new Size(width, contentHeight);
                     _listPopup.Items[0].Size = _content.Size;
                 }
