@@ -51,6 +51,8 @@ namespace ElreTec.Controller.Database
         {
 
             _db.OpenConnection(false);
+            // AddDevice, GetDevices and DeviceExists need the Devices table from the first start on.
+            CreateDeviceTable();
 
             WirelessDevices.OnMeasurementReceived += WirelessDevices_OnMeasurementReceived;
             WirelessDevices.OnCachedMeasurementReceived += WirelessDevices_OnCacheMeasurementReceived;
@@ -904,7 +906,7 @@ namespace ElreTec.Controller.Database
                     Common.MeasurementDatabase.StartTransaction();
 
                     string sql = string.Format("INSERT or REPLACE INTO {0} (Date,LAFmax,LAeq1smax,LASmax,LCpeakMax,LAeq1min,LAeq15min,LAeq60min,LCpeakAbove105dBCount,LCpeakAbove110dBCount,LCpeakAbove115dBCount,LCpeakAbove120dBCount,LCFmax,LCSmax,LAeq10min,LCeq1sMax,LCeq1min,LCeq10min,LCeq15min,LCeq60min)" +
-                                                    "VALUES(@Date,@LAFmax,@LAeq1smax,@LASmax,@LCpeakMax,@LAeq1min,@LAeq15min,@LAeq60min,@LCpeakAbove105dBCount,@LCpeakAbove110dBCount,@LCpeakAbove115dBCount,@LCpeakAbove120dBCount,@LCFmax,@LCSmax,@LAeq10min,@LCeq1sMax,@LCeq1min,@LCeq10min,@LCeq15min,@LCeq60min)", GetSlowTableName(id));
+                                                    "VALUES(@Date,@LAFmax,@LAeq1smax,@LASmax,@LCpeakMax,@LAeq1min,@LAeq15min,@LAeq60min,@LCpeakAbove105dBCount,@LCpeakAbove110dBCount,@LCpeakAbove115dBCount,@LCpeakAbove120dBCount,@LCFmax,@LCSmax,@LAeq10min,@LCeq1smax,@LCeq1min,@LCeq10min,@LCeq15min,@LCeq60min)", GetSlowTableName(id));
                     using (SQLiteCommand command = new SQLiteCommand(sql, _db.Connection))
                     {
                         var laf = device.MeasurementsFromType(Measurement.fastdBA);
