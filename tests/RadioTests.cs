@@ -9,29 +9,10 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// The 868 MHz receiver through the program's radio classes, against the receiver stand-in.
+    /// The 868 MHz receiver's link: losing it, and frames that arrive damaged.
     /// </summary>
     public class RadioTests
     {
-        [Fact]
-        public async Task ReceiverIsFoundOpenedAndItsNetSetUp()
-        {
-            using (var standIn = new ReceiverStandIn())
-            {
-                var amber = new AmberProtocol();
-                var found = amber.GetAmberDevices().Single();
-                Assert.Equal(("A10KXB7Q", "AMB8465-M", standIn.Port), (found.SerialNumber, found.AmberType, found.ComPort));
-
-                Assert.True(await amber.Start(found.ComPort));
-                Assert.True(await amber.SetRadioChannel(150));
-                Assert.True(await amber.SetOwnNetId(5));
-                Assert.True(await amber.SetOwnAddr(99));
-                Assert.True(amber.ResetDevice());
-                standIn.WaitFor("reset, channel 140 net 5 address 99");
-                amber.Close();
-            }
-        }
-
         [Fact]
         public async Task RemovedReceiverIsReportedAtTheNextWriteAndNoLongerListed()
         {

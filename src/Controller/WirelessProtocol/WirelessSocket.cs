@@ -757,7 +757,7 @@ namespace ElreTec.Controller.WirelessProtocol
                 msg2Tx.data = new byte[data.Length + 2];
 
                 msg2Tx.data[0] = (byte)led;
-                Array.Copy(data, 0, msg2Tx.data, 1, data.Length - 1);
+                Array.Copy(data, 0, msg2Tx.data, 1, data.Length);
 
                 msg2Tx.data[msg2Tx.length - 1] = _txId++;
 
