@@ -100,6 +100,7 @@ namespace Tests
             {
                 _socket.SetName(120, 5, 2, "Tap room");
                 _socket.RequestName(120, 5, 2, Id("2C0041-3436510B-36383144"));
+                Assert.True(SpinWait.SpinUntil(() => name != null, 2000));
                 Assert.Equal("Tap room", name);
             }
             finally
@@ -115,7 +116,7 @@ namespace Tests
             var redNight = new Common.LedConfig { LowLevel = 72, HighLevel = 140, NoiseMeasurement = Common.Measurement.laeq1s, Intensity = 30, Flashing = 1 };
             var night = new Common.NightConfig { Start = new DateTime(2012, 1, 1, 23, 30, 0), End = new DateTime(2012, 1, 1, 7, 0, 0), TopEnabled = true };
             var analog = new AnalogOutput.Config { Out1 = Common.Measurement.leq1min, Out2 = Common.Measurement.LCpeak, outputType = AnalogOutput.OutputType.I4_20mA, minimumDB = 40, maximumDB = 120 };
-            var got = new Dictionary<string, object>();
+            var got = new ConcurrentDictionary<string, object>();
             WirelessDevices.UnitLedConfigReceived day = (id, led, c) => got["day " + led] = c;
             WirelessDevices.UnitLedConfigReceived nightLed = (id, led, c) => got["night " + led] = c;
             WirelessDevices.NightConfigReceived window = (id, c) => got["window"] = c;
@@ -138,6 +139,8 @@ namespace Tests
                 _socket.RequestNightConfig(120, 5, 1, Id(StageLeft));
                 _socket.RequestDisplayConfig(120, 5, 1, Id(StageLeft));
                 _socket.RequestAnalogConfig(120, 5, 1, Id(StageLeft));
+                // An answer releases the request before it is passed on.
+                Assert.True(SpinWait.SpinUntil(() => got.Count == 5, 2000));
 
                 Assert.Equal(red, got["day Red"]);
                 Assert.Equal(redNight, got["night Red"]);
