@@ -1439,6 +1439,19 @@ namespace ElreTec.Model
 
         #region Directories
 
+        /// <summary>
+        /// The public documents folder. Mono has none (an empty path, which would make the folders
+        /// below relative to the current one), so there the user's documents folder stands in.
+        /// </summary>
+        private static string CommonDocumentsDir
+        {
+            get
+            {
+                string dir = Environment.GetFolderPath(Environment.SpecialFolder.CommonDocuments);
+                return dir != "" ? dir : Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments);
+            }
+        }
+
         public delegate void DataDirChanged();
 
         private static string _dataDir = "";
@@ -1450,7 +1463,7 @@ namespace ElreTec.Model
                 _dataDir = Settings.Default.DataDir;
                 if (!Directory.Exists(_dataDir))
                 {
-                    _dataDir = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonDocuments), "AlnoTor3 data") + "\\";
+                    _dataDir = Path.Combine(CommonDocumentsDir, "AlnoTor3 data") + "\\";
                     Directory.CreateDirectory(_dataDir);
                 }
                 if (!_dataDir.EndsWith("\\"))
@@ -1481,9 +1494,13 @@ namespace ElreTec.Model
         {
             get
             {
+                // The folder chosen last (ProgramDataDir, kept by the setter below), else the default.
+                if (!Directory.Exists(_commonDir))
+                    _commonDir = Settings.Default.ProgramDataDir;
                 if (!Directory.Exists(_commonDir))
                 {
                     _commonDir = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "AlnoTor3") + "\\";
+                    Directory.CreateDirectory(_commonDir);
                 }
 
                 return _commonDir;
@@ -1508,7 +1525,7 @@ namespace ElreTec.Model
             {
                 if (!Directory.Exists(_commonReportTemplatesDir))
                 {
-                    _commonReportTemplatesDir = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonDocuments), "AlnoTor3 reporting") + "\\Report templates\\";
+                    _commonReportTemplatesDir = Path.Combine(CommonDocumentsDir, "AlnoTor3 reporting") + "\\Report templates\\";
                     Directory.CreateDirectory(_commonReportTemplatesDir);
                 }
 
@@ -1526,7 +1543,7 @@ namespace ElreTec.Model
             {
                 if (!Directory.Exists(_commonReportTestReportDir))
                 {
-                    _commonReportTestReportDir = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonDocuments), "AlnoTor3 reporting") + "\\Test reports\\";
+                    _commonReportTestReportDir = Path.Combine(CommonDocumentsDir, "AlnoTor3 reporting") + "\\Test reports\\";
                     Directory.CreateDirectory(_commonReportTestReportDir);
                 }
 
@@ -1544,7 +1561,7 @@ namespace ElreTec.Model
             {
                 if (!Directory.Exists(_commonReportGeneratedDir))
                 {
-                    _commonReportGeneratedDir = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonDocuments), "AlnoTor3 reporting") + "\\Reports\\";
+                    _commonReportGeneratedDir = Path.Combine(CommonDocumentsDir, "AlnoTor3 reporting") + "\\Reports\\";
                     Directory.CreateDirectory(_commonReportGeneratedDir);
                 }
 

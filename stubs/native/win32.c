@@ -1,6 +1,6 @@
 /*
  * Stand-in for the few Windows API functions (kernel32, user32) that the program calls through
- * DllImport. Mono maps those DLL names to this library (dllmap in src/App.dll.config); the build
+ * DllImport. Mono maps those DLL names to this library (dllmap in src/App.config); the build
  * compiles it (stubs/Stubs.csproj) and copies it beside the program.
  */
 #define _GNU_SOURCE
@@ -39,4 +39,18 @@ void *LoadLibrary(const char *name)
 int FreeLibrary(void *handle)
 {
     return handle != NULL && dlclose(handle) == 0;
+}
+
+/* user32 ReleaseCapture: there is no Windows mouse capture to release; nonzero is success. */
+int ReleaseCapture(void)
+{
+    return 1;
+}
+
+/* user32 SendMessage: there is no Windows message queue; the borderless windows send
+ * WM_NCLBUTTONDOWN to be dragged by the system, which does not happen here. Answers 0. */
+long SendMessage(void *hwnd, int msg, int wparam, int lparam)
+{
+    (void)hwnd; (void)msg; (void)wparam; (void)lparam;
+    return 0;
 }
