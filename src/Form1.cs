@@ -268,6 +268,8 @@ namespace ElreTec
             // Known devices must be loaded before the page selections below are filtered from
             // them. Receivers are excluded from the selections.
             Common.LoadKnownDevices();
+            // Old databases get the columns that later versions added.
+            MeasurementDatabase.UpdateDatabase();
 
 
             _defineSettings.SelectedDevices = Common.KnownDevices.Where(x => x.Variant != MountingVariant.WirelessReceiver).ToList();
@@ -278,6 +280,10 @@ namespace ElreTec
             _wlSocket.StartFindDevices();
 
             LevelMeter.OnUsbHostState += new LevelMeter.dUsbHostState(LevelMeter_OnUsbHostState);
+            // The command line at the bottom shows what runs, its end and its errors.
+            ProgressIndicator.OnDescriptionCallback += CommandProgress_OnErrorCallback;
+            ProgressIndicator.OnProgressCallback += CommandProgress_OnProgressCallback;
+            ProgressIndicator.OnErrorCallback += CommandProgress_OnErrorCallback;
 
             //Models and database handling objects
             OnSettingsReadCompleted += new SettingsReadCompleted(Form1_OnSettingsReadCompleted);
@@ -291,6 +297,7 @@ namespace ElreTec
 
                 FixFilePermissions();
             };
+            Splash();
         }
 
         void FixFilePermissions()
@@ -637,6 +644,7 @@ namespace ElreTec
             splash.Left = (Screen.PrimaryScreen.WorkingArea.Width - splash.Width) / 2;
             splash.Top = (Screen.PrimaryScreen.WorkingArea.Height - splash.Height) / 2;
             splash.TopMost = true;
+            splash.FormClosed += (sender, e) => MaximizeAfterSplash();
         }
 
         private delegate void dMaximiazeAfterSplash();
@@ -1412,6 +1420,10 @@ namespace ElreTec
 
         private void Form1_FormClosing(object sender, FormClosingEventArgs e)
         {
+            // Read back by MaximizeAfterSplash at the next start.
+            Settings.Default.LastWindowSize = RestoreBounds.Size;
+            Settings.Default.LastLocation = RestoreBounds.Location;
+            Settings.Default.Save();
             _liveMultiple.SaveColumnOrder();
             _mqtt.Disconnect();
             _broker.Stop();
