@@ -1421,8 +1421,11 @@ namespace ElreTec
         private void Form1_FormClosing(object sender, FormClosingEventArgs e)
         {
             // Read back by MaximizeAfterSplash at the next start.
-            Settings.Default.LastWindowSize = RestoreBounds.Size;
-            Settings.Default.LastLocation = RestoreBounds.Location;
+            if (WindowState == FormWindowState.Normal)
+            {
+                Settings.Default.LastWindowSize = Size;
+                Settings.Default.LastLocation = Location;
+            }
             Settings.Default.Save();
             _liveMultiple.SaveColumnOrder();
             _mqtt.Disconnect();
