@@ -99,7 +99,9 @@ namespace UsbLibrary
             catch (Exception)
             {
                 _client.Close();
-                Closed?.Invoke(this, EventArgs.Empty);
+                // At the program's end the runtime finalizes the connection: that is no unplug.
+                if (!Environment.HasShutdownStarted)
+                    Closed?.Invoke(this, EventArgs.Empty);
             }
         }
     }

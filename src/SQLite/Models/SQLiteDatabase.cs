@@ -40,9 +40,13 @@ namespace SQLite.Models
             Connection.Open();
         }
 
+        /// <remarks>
+        /// At the program's end the runtime finalizes what is left in any order, so a connection
+        /// may be finalized (closed) before its owner's finalizer gets here; it is left alone then.
+        /// </remarks>
         public void CloseConnection()
         {
-            if (Connection != null)
+            if (Connection != null && !Environment.HasShutdownStarted)
             {
                 Connection.Close();
                 Connection.Dispose();
