@@ -1085,6 +1085,8 @@ namespace ElreTec
 
                     List<string> earFiles = new List<string>();
                     List<string> csvFiles = new List<string>();
+                    List<string> earSources = new List<string>();
+                    List<string> csvSources = new List<string>();
 
                     //Read in reverse order
                     var tmp = dlg.FileNames.ToList();
@@ -1103,34 +1105,36 @@ namespace ElreTec
                             //File in compact list already has path
                             var fileName = Path.GetFileNameWithoutExtension(path2);
                             csvFiles.Add(Path.GetDirectoryName(path2) + "\\Compact\\" + Path.GetFileName(path2));
+                            csvSources.Add(path2);
                         }
                         else if (Path.GetExtension(path2).ToLower().Contains("ear"))
                         {
                             //internal
                             var name = Path.GetFileName(path2);
                             earFiles.Add(Common.DataDir + Helpers.GetFileAndSubDir(name, "Internal") + ".csv");
+                            earSources.Add(path2);
                         }
                         else if (Path.GetExtension(path2).ToLower().Contains("csv"))
                         {
                             //external
                             var name = Path.GetFileNameWithoutExtension(path2);
                             csvFiles.Add(Common.DataDir + Helpers.GetFileAndSubDir(name, "USB") + ".csv");
+                            csvSources.Add(path2);
                         }
                     }
 
-                    // Each copier gets the full selected list together with its own destination
-                    // list.
+                    // Each copier gets its own files, paired by position with their destinations.
                     if (earFiles.Count > 0)
                     {
                         DataFileBin file = new DataFileBin();
-                        file.CopyWithLEQ(tmp, earFiles);
+                        file.CopyWithLEQ(earSources, earFiles);
 
                     }
 
                     if (csvFiles.Count > 0)
                     {
                         DataFileCsv fileCsv = new DataFileCsv();
-                        fileCsv.CopyWithLEQ(tmp, csvFiles);
+                        fileCsv.CopyWithLEQ(csvSources, csvFiles);
                     }
                     dlg.Dispose();
 

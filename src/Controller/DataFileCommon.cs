@@ -27,6 +27,7 @@ namespace ElreTec.Controller
             string filenameBase = Path.GetFileNameWithoutExtension(destBase);
             if (measurements.Count > 0)
             {
+                Directory.CreateDirectory(folderName);
                 System.Globalization.CultureInfo ci = Helpers.GetCulture();
                 string listSep = ci.TextInfo.ListSeparator;
                 DateTime tmpDT = DateTime.MinValue;

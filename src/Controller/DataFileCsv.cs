@@ -1012,13 +1012,15 @@ namespace ElreTec.Controller
         }
 
         /// <summary>
-        /// Copies into the folder of destPath under the source file's own name. File.Copy does not
-        /// overwrite, so an existing file there throws and ends the import in ImportHighResCsv.
+        /// Copies into the folder of destPath, created if missing, under the source file's own name.
+        /// File.Copy does not overwrite, so an existing file there throws and ends the import in
+        /// ImportHighResCsv.
         /// </summary>
         private void CopyLowResFile(string sourcePath, string destPath)
         {
             string directory = Path.GetDirectoryName(destPath);
             string fileName = Path.GetFileName(sourcePath);
+            Directory.CreateDirectory(directory);
             File.Copy(sourcePath, directory + "\\" + fileName);
         }
 
@@ -1071,11 +1073,11 @@ namespace ElreTec.Controller
                         CultureInfo fileCi = GetCultureInfoFromFile(p);
                         List<LoggedMeasurement> available = AvailableMeasurements(p, fileCi);
                         // A file is converted only if it has an LAF or LAF max column. A skipped
-                        // file is reported, and the continue also skips the lastDest and count
-                        // update below.
+                        // file is reported and keeps lastDest, but its destination is passed.
                         if (available.Count == 0 || (!available.Exists(x => x.Title == "LAF max") && !available.Exists(x => x.Title == "LAF")))
                         {
                             ProgressIndicator.HandleInfo("It seems that there are no valid measurements in this file");
+                            count++;
                             continue;
                         }
                         // First layout: LAS max, LAeq,1s and LC peak columns, read by
@@ -1105,11 +1107,13 @@ namespace ElreTec.Controller
                         else
                         {
                             ProgressIndicator.HandleInfo("It seems that some required measurements are missing in the file");
+                            count++;
                             continue;
                         }
+                        // Only converted files own the minutes collected in lowres.
+                        lastDest = baseDst[count];
                     }
 
-                    lastDest = baseDst[count];
                     count++;
                 }
                 ProgressIndicator.HandleProgress(90);
@@ -1117,6 +1121,7 @@ namespace ElreTec.Controller
                 {
                     ProgressIndicator.DescribeAction("Saving log files...");
                     DataFileCommon csv = new DataFileCommon();
+                    csv.AddMeasurementsToFile(lastDest, lowres);
                 }
                 ProgressIndicator.HandleProgress(100);
             }
