@@ -505,8 +505,8 @@ namespace ElreTec.Controller.Database
             // list that an earlier caller received.
             _measurements.Clear();
             // This filter decides which types reach ReadSlow and must only hold types that
-            // ReadSlow's dict maps. LCpeak is not in this list, so this overload never loads it.
-            List<Measurement> dbmeasurements = types.Where(x => (x == Measurement.leq1min || x == Measurement.leq10min || x == Measurement.leq15min || x == Measurement.leq60min || x == Measurement.lceq1min || x == Measurement.lceq10min || x == Measurement.lceq15min || x == Measurement.lceq60min || x == Measurement.peaksAbove105 ||
+            // ReadSlow's dict maps.
+            List<Measurement> dbmeasurements = types.Where(x => (x == Measurement.leq1min || x == Measurement.leq10min || x == Measurement.leq15min || x == Measurement.leq60min || x == Measurement.lceq1min || x == Measurement.lceq10min || x == Measurement.lceq15min || x == Measurement.lceq60min || x == Measurement.LCpeak || x == Measurement.peaksAbove105 ||
                                                                     x == Measurement.peaksAbove110 || x == Measurement.peaksAbove115 || x == Measurement.peaksAbove120 || x == Measurement.fastdBA  || x == Measurement.slowdBA ||
                                                                     x == Measurement.fastdBC || x == Measurement.slowdBC)).ToList();
             foreach (var dev in devices)

@@ -22,7 +22,7 @@ namespace ElreTec.Controller.Reporting
 
         public ColumnChart(int width, int height)
         {
-            _image = new Bitmap(width, height, PixelFormat.Format16bppRgb555);
+            _image = new Bitmap(width, height, PixelFormat.Format32bppRgb);
             _image.SetResolution(600, 600);
             _image.MakeTransparent(Color.White);
         }

@@ -70,7 +70,7 @@ namespace ElreTec.Controller.Reporting
 
         public Image Create(int width, int height, Rectangle grid)
         {
-            Bitmap _image = new Bitmap(width, height, PixelFormat.Format16bppRgb555);
+            Bitmap _image = new Bitmap(width, height, PixelFormat.Format32bppRgb);
             _image.SetResolution(600, 600);
             _image.MakeTransparent(Color.White);
             Graphics g = Graphics.FromImage(_image);

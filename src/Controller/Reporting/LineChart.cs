@@ -22,7 +22,7 @@ namespace ElreTec.Controller.Reporting
         /// </summary>
         public LineChart(int width, int height, float lower, float upper)
         {
-            _image = new Bitmap(width, height, System.Drawing.Imaging.PixelFormat.Format16bppRgb555);
+            _image = new Bitmap(width, height, System.Drawing.Imaging.PixelFormat.Format32bppRgb);
             _image.SetResolution(600, 600);
             // White is treated as transparent so the chart can be layered over or under other
             // images.

@@ -151,7 +151,7 @@ namespace ElreTec.Controller.Reporting
 
             // This throwaway bitmap gives a Graphics to measure with before the final size is
             // known.
-            Bitmap tmp = new Bitmap(100, 100, PixelFormat.Format16bppRgb555);
+            Bitmap tmp = new Bitmap(100, 100, PixelFormat.Format32bppRgb);
             tmp.SetResolution(600, 600);
             Graphics gTmp = System.Drawing.Graphics.FromImage(tmp);
 
@@ -172,7 +172,7 @@ namespace ElreTec.Controller.Reporting
             gTmp.Dispose();
             tmp.Dispose();
 
-            Bitmap bitmap = new Bitmap(imageWidth, imageHeight, PixelFormat.Format16bppRgb555);
+            Bitmap bitmap = new Bitmap(imageWidth, imageHeight, PixelFormat.Format32bppRgb);
             bitmap.SetResolution(600, 600);
             bitmap.MakeTransparent(Color.White);
 
