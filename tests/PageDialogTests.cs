@@ -1,6 +1,11 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using ElreTec.Model;
+using ElreTec.Model.Reporting;
+using Common = ElreTec.Model.Common;
 using ElreTec.View;
 using Xunit;
 
@@ -29,6 +34,90 @@ namespace Tests
             Assert.Equal("bob", typed.Username);
             Assert.Equal("pw 2", typed.Password);
             Assert.False(typed.KeepSignedIn);
+        }
+    
+        [Fact]
+        public void NoiseLimitsDialogHandsBackTheLimitsAndTheMeasurementEvenOneOutsideItsList()
+        {
+            var dlg = new NoiseLimitsDialog();
+            dlg.ShowGreenButon(false);
+            dlg.SetLimits(0, 55, 70);
+            dlg.SetMeasurement(Common.Measurement.leq15min);
+            Assert.Equal((55f, 70f), (dlg.GetValue(Common.LED.Yellow), dlg.GetValue(Common.LED.Red)));
+            Assert.Equal(Common.Measurement.leq15min, dlg.GetMeasurement());
+
+            dlg.SetMeasurement(Common.Measurement.lceq1min);
+            Assert.Equal(Common.Measurement.lceq1min, dlg.GetMeasurement());
+        }
+
+        [Fact]
+        public void DailyLimitsEditedComeBackAsANewObjectAndHiddenPenaltiesAreKept()
+        {
+            var given = new DailyLimitsDetailed { NightPenalty = 7 };
+            var dlg = new DailyLimitsDialogDetails { DailyLimits = given };
+            dlg.ShowPenalty(false);
+            var table = dlg.Controls.OfType<NoFlickerTableLayout>().Single();
+            // Saturday's evening start and limit (row 2; columns 2 and 5).
+            ((DateTimePicker)table.GetControlFromPosition(2, 2)).Value = DateTime.Today.AddHours(15.5);
+            ((NumericUpDown)table.GetControlFromPosition(5, 2)).Value = 43;
+
+            var edited = dlg.DailyLimits;
+            Assert.Equal(new TimeSpan(15, 30, 0), edited.Sat_EveningStart.TimeOfDay);
+            Assert.Equal(43f, edited.Sat_EveningLimit);
+            Assert.Equal((7f, 5f), (edited.NightPenalty, edited.EveningPenalty));
+            Assert.Equal(new TimeSpan(22, 0, 0), edited.Sun_NightStart.TimeOfDay);
+            Assert.Equal(new TimeSpan(14, 0, 0), given.Sat_EveningStart.TimeOfDay);
+        }
+
+        [Fact]
+        public void QuickReportOkWritesTitleAndTickedSectionsIntoTheReportHandedIn()
+        {
+            var report = new PeriodicReport { StartTime = new DateTime(2024, 3, 1, 8, 0, 0), EndTime = new DateTime(2024, 3, 4, 18, 0, 0) };
+            report.Sections.Add(new ReportSection { Type = SectionType.DeviceSummary, Measurements = new List<Common.Measurement> { Common.Measurement.leq1min, Common.Measurement.LCpeak } });
+            var dlg = new ReportGeneratorSimple { ReportGenerator = report };
+            var boxes = dlg.Controls.OfType<CheckBox>().ToDictionary(c => c.Text);
+            Assert.True(boxes["Device summary"].Checked);
+            boxes["Device summary"].Checked = false;
+            boxes["Daily averages"].Checked = true;
+            boxes["Lden"].Checked = true;
+            dlg.Controls.OfType<TextBox>().Single().Text = "Site A";
+            dlg.Show();
+            ((Button)dlg.AcceptButton).PerformClick();
+            dlg.Close();
+
+            Assert.Equal("Site A", report.Title);
+            Assert.Equal(new[] { SectionType.DayColumns, SectionType.Lden }, report.Sections.Select(x => x.Type).OrderBy(x => x).ToArray());
+            Assert.Equal(Common.Measurement.leq60min, report.Sections.Single(x => x.Type == SectionType.DayColumns).Measurements[0]);
+            Assert.NotNull(report.Sections.Single(x => x.Type == SectionType.Lden).LimitsDetailed);
+        }
+
+        [Fact]
+        public void DeviceListExportedFromTheTickedDevicesImportsThemAgain()
+        {
+            string file = Path.GetFullPath("devices-test.se3");
+            var devices = new List<KnownDevice>
+            {
+                new KnownDevice { Name = "North", UniqueId = "1-2-3" },
+                new KnownDevice { Name = "South", UniqueId = "4-5-6" },
+                new KnownDevice { Name = "West", UniqueId = "7-8-9" }
+            };
+            Common.SaveDeviceList(file, devices);
+            try
+            {
+                var dlg = new ImportDevicesDialog();
+                dlg.LoadDeviceList(file);
+                var list = dlg.Controls.OfType<CheckedListBox>().Single();
+                list.SetItemChecked(1, false);
+                Common.SaveDeviceList(file, dlg.GetSelectedDevices());
+
+                var again = new ImportDevicesDialog();
+                again.LoadDeviceList(file);
+                Assert.Equal(new[] { "North", "West" }, again.GetSelectedDevices().Select(d => d.Name));
+            }
+            finally
+            {
+                File.Delete(file);
+            }
         }
     }
 }
