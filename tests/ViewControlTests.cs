@@ -35,21 +35,37 @@ namespace Tests
             return mdd;
         }
 
-        [Fact]
-        public void MenuItemClickRaisesItsDataAndTextUnlessDisabledOrHidden()
+        static MenuDropDown Field(SidemenuBasic menu, string name)
         {
-            var clicks = new List<object[]>();
-            var mdd = SideMenu(clicks);
-            mdd.MenuItemEnabled(Menu.Wireless, false);
-            mdd.MenuItemVisible(Menu.Manual, false);
+            return (MenuDropDown)typeof(SidemenuBasic).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(menu);
+        }
 
-            Raise(Item(mdd, "Library"), "OnClick", EventArgs.Empty);
-            Raise(Item(mdd, "Wireless"), "OnClick", EventArgs.Empty);
-            Raise(Item(mdd, "User manual"), "OnClick", EventArgs.Empty);
+        [Fact]
+        public void SideMenuItemClickRaisesItsMenuItemUnlessDisabledOrHidden()
+        {
+            var menu = new SidemenuBasic();
+            var clicks = new List<Sidemenu.MenuItems>();
+            menu.OnMenuClicked += (item, data) => clicks.Add(item);
 
-            Assert.Single(clicks);
-            Assert.Equal(Menu.Library, clicks[0][0]);
-            Assert.Equal("Library", clicks[0][1]);
+            Raise(Item(Field(menu, "mddSetup"), "My devices"), "OnClick", EventArgs.Empty);
+            Raise(Item(Field(menu, "mddSetup"), "Wireless"), "OnClick", EventArgs.Empty);      // disabled
+            Raise(Item(Field(menu, "mddAdvanced"), "Wireless"), "OnClick", EventArgs.Empty);   // hidden
+            Raise(Item(Field(menu, "mddMeasurement"), "Library"), "OnClick", EventArgs.Empty);
+
+            Assert.Equal(new List<Sidemenu.MenuItems> { Sidemenu.MenuItems.MyDevices, Sidemenu.MenuItems.FileOpenLib }, clicks);
+        }
+
+        [Fact]
+        public void SideMenuJumpToGoesToTheOneItemThatHoldsTheMenuItem()
+        {
+            var menu = new SidemenuBasic();
+            var clicks = new List<Sidemenu.MenuItems>();
+            menu.OnMenuClicked += (item, data) => clicks.Add(item);
+
+            menu.JumpTo(Sidemenu.MenuItems.FileLive);
+            menu.JumpTo(Sidemenu.MenuItems.Email);
+
+            Assert.Equal(new List<Sidemenu.MenuItems> { Sidemenu.MenuItems.FileLive, Sidemenu.MenuItems.Email }, clicks);
         }
 
         [Fact]
