@@ -206,7 +206,6 @@ namespace Tests
         public void SilentWirelessMeterGetsOneOfflineMail()
         {
             const int id = 913002;
-            var saved = Common.EmailAlarmSettingsWireless;
             Common.AddKnownDevice(new KnownDevice { UniqueId = id.ToString(), Name = "Roof meter" });
             Common.EmailAlarmSettingsWireless = new AlarmSettingsWireless { Emails = new List<string> { "ops@example.org" }, OfflinePeriod = 0 };
             try
@@ -227,7 +226,8 @@ namespace Tests
             }
             finally
             {
-                Common.EmailAlarmSettingsWireless = saved;
+                // Back to the program's defaults: the monitor keeps running for the other tests.
+                Common.EmailAlarmSettingsWireless = new AlarmSettingsWireless { OfflinePeriod = 10 };
                 Common.RemoveKnownDevice(id.ToString());
                 Common.MeasurementDatabase.DropAllTables(id);
             }
