@@ -2045,7 +2045,7 @@ namespace ElreTec.Model
 
                     int dataLength = raw.Length - offset;
 
-                    int nSamples = dataLength / 6 / 2;
+                    int nSamples = dataLength / 7 / 2; // the six series and LCeq1s, 2 bytes each
 
                     for (int i = 0; i < nSamples; i++)
                     {
@@ -2124,7 +2124,7 @@ namespace ElreTec.Model
 
                     int dataLength = raw.Length - offset;
 
-                    int nSamples = dataLength / 6 / 2;
+                    int nSamples = dataLength / 7 / 2; // the six series and LCeq1s, 2 bytes each
 
                     for (int i = 0; i < nSamples; i++)
                     {

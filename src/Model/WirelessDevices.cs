@@ -398,6 +398,8 @@ namespace ElreTec.Model
             });
             t.IsBackground = true;
             t.Start();
+            // The rows join the caller's open cache transaction, so they are in before it commits.
+            t.Join();
         }
 
         public static void CachedMeasurementV2(int id, byte[] raw, int rssi)
@@ -408,7 +410,7 @@ namespace ElreTec.Model
             Thread t = new Thread(() =>
             {
                 Common.MeasurementFromWirelessV2 meas = new Common.MeasurementFromWirelessV2();
-                meas.InitFromBytesV3(raw);
+                meas.InitFromBytes(raw);
 
                 if (!_onlineDevices.Contains(id))
                 {
@@ -421,6 +423,7 @@ namespace ElreTec.Model
             });
             t.IsBackground = true;
             t.Start();
+            t.Join();
         }
 
         public static void CachedMeasurementV3(int id, byte[] raw, int rssi)
@@ -444,6 +447,7 @@ namespace ElreTec.Model
             });
             t.IsBackground = true;
             t.Start();
+            t.Join();
         }
 
         public static void CachedMeasurementV4(int id, byte[] raw, int rssi)
@@ -467,6 +471,7 @@ namespace ElreTec.Model
             });
             t.IsBackground = true;
             t.Start();
+            t.Join();
         }
 
         public delegate void dConnectionChange(int id, bool isConnected);

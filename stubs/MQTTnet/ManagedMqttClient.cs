@@ -66,11 +66,12 @@ namespace MQTTnet.Extensions.ManagedClient
         }
 
         /// <summary>
-        /// Ends the connection at once (IsConnected is false on return) and forgets the
-        /// subscriptions. DisconnectedAsync follows from the client's thread.
+        /// Ends the connection and forgets the subscriptions; DisconnectedAsync has run on return
+        /// when a connection was up.
         /// </summary>
         public Task StopAsync()
         {
+            Stream stream = null;
             lock (_lock)
             {
                 if (_started != null)
@@ -78,7 +79,7 @@ namespace MQTTnet.Extensions.ManagedClient
                     _started.Cancel();
                     _started = null;
                     _subscriptions.Clear();
-                    Stream stream = _stream;
+                    stream = _stream;
                     _stream = null;
                     if (stream != null)
                     {
@@ -87,6 +88,8 @@ namespace MQTTnet.Extensions.ManagedClient
                     }
                 }
             }
+            if (stream != null)
+                Raise(DisconnectedAsync, new MqttClientDisconnectedEventArgs());
             return Task.CompletedTask;
         }
 
@@ -156,15 +159,15 @@ namespace MQTTnet.Extensions.ManagedClient
                 {
                     tcp.Close();
                 }
-                if (stream != null)
+                bool lost;
+                lock (_lock)
                 {
-                    lock (_lock)
-                    {
-                        if (_stream == stream)
-                            _stream = null;
-                    }
-                    Raise(DisconnectedAsync, new MqttClientDisconnectedEventArgs());
+                    lost = stream != null && _stream == stream;
+                    if (lost)
+                        _stream = null;
                 }
+                if (lost)
+                    Raise(DisconnectedAsync, new MqttClientDisconnectedEventArgs());
                 started.Token.WaitHandle.WaitOne(options.AutoReconnectDelay);
             }
         }
