@@ -88,6 +88,10 @@ namespace Tests
         public MqttTests(Mosquitto broker)
         {
             _broker = broker;
+            // The program reads the refresh interval once through a settings reload, which drops
+            // the tests' data folder: read it here, then set the folder again.
+            _ = Common.WirelessRefreshRateSecs;
+            ProgramFolders.UseTestDataFolder();
         }
 
         static byte[] Payload(string file)
