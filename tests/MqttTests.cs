@@ -106,13 +106,16 @@ namespace Tests
             Assert.True(condition());
         }
 
+        // The meter the tests make known, and one that is not.
+        const int Known = 9107, Unknown = 9108;
+
         /// <summary>
-        /// Connects Se3Mqtt to the site on the test broker with meter 7 known, runs the test, and
-        /// disconnects.
+        /// Connects Se3Mqtt to the site on the test broker with meter Known known, runs the test,
+        /// and disconnects.
         /// </summary>
         void WithSite(string site, Action<Se3Mqtt> test)
         {
-            Common.AddKnownDevice(new KnownDevice { Name = "Meter 7", UniqueId = "7" });
+            Common.AddKnownDevice(new KnownDevice { Name = "MQTT meter", UniqueId = Known.ToString() });
             var mqtt = new Se3Mqtt();
             try
             {
@@ -123,7 +126,9 @@ namespace Tests
             finally
             {
                 mqtt.Disconnect();
-                Common.RemoveKnownDevice("7");
+                Common.RemoveKnownDevice(Known.ToString());
+                Common.MeasurementDatabase.RemoveDevice("MQTT meter", Known);
+                Common.MeasurementDatabase.DropAllTables(Known);
             }
         }
 
@@ -136,19 +141,19 @@ namespace Tests
             Common.NewHighRes onRecord = (id, record) => { lock (records) records.Add((id, record)); };
             WirelessDevices.OnMeasurementReceived += onLevels;
             Common.OnNewHighResRecord += onRecord;
-            var interval = _broker.Subscribe("se3/live/7/res");
+            var interval = _broker.Subscribe($"se3/live/{Known}/res");
             try
             {
                 WithSite("live", mqtt =>
                 {
-                    _broker.Play("live", 8, "ns_v4");
-                    _broker.Play("live", 7, "ns_v4");
-                    _broker.Play("live", 7, "highres_v4");
+                    _broker.Play("live", Unknown, "ns_v4");
+                    _broker.Play("live", Known, "ns_v4");
+                    _broker.Play("live", Known, "highres_v4");
                     WaitFor(() => levels.Count > 0 && records.Count > 0);
                     Thread.Sleep(300);
 
                     var (id, meas) = levels.Single();
-                    Assert.Equal(7, id);
+                    Assert.Equal(Known, id);
                     Assert.Equal((72.3f, 68.0f), (meas.LAFmax, meas.LCeq60min));
                     Assert.InRange(meas.MeasurementTime, DateTime.Now.AddMinutes(-1), DateTime.Now);
                     var record = records.Single().record;
@@ -158,7 +163,7 @@ namespace Tests
                     interval.WaitForExit();
                     Assert.Equal(BitConverter.ToString(BitConverter.GetBytes(Common.WirelessRefreshRateSecs)).Replace("-", "").ToLower(),
                         interval.StandardOutput.ReadToEnd().Trim());
-                    Assert.Equal(WirelessDevices.WirelessType.Mqtt, Common.DeviceFromUniqueId("7").WirelessDeviceType);
+                    Assert.Equal(WirelessDevices.WirelessType.Mqtt, Common.DeviceFromUniqueId(Known.ToString()).WirelessDeviceType);
                 });
                 Assert.False(WirelessDevices.MqttConnected);
             }
@@ -173,8 +178,7 @@ namespace Tests
         public void CacheTopicOfAKnownMeterIsStoredInTheDatabase()
         {
             var db = Common.MeasurementDatabase;
-            db.DropAllTables(7);
-            db.DropAllTables(9);
+            db.DropAllTables(Known);
             var records = new List<Common.HighResRecordV2>();
             Common.NewHighRes onRecord = (id, record) => { lock (records) records.Add(record); };
             Common.OnCachedHighResRecord += onRecord;
@@ -182,14 +186,14 @@ namespace Tests
             {
                 WithSite("stored", mqtt =>
                 {
-                    _broker.Play("stored", 9, "cache");
-                    _broker.Play("stored", 7, "cache");
+                    _broker.Play("stored", Unknown, "cache");
+                    _broker.Play("stored", Known, "cache");
                     var v2Time = new DateTime(2024, 5, 1, 11, 0, 0);
                     var v4Time = new DateTime(2024, 5, 1, 12, 0, 0, DateTimeKind.Utc).ToLocalTime();
                     WaitFor(() => records.Count > 0);
                     Thread.Sleep(300);
 
-                    var device = new Library.KnownLibraryDevice { UniqueId = "7", Name = "Meter 7", MeasPointName = "" };
+                    var device = new Library.KnownLibraryDevice { UniqueId = Known.ToString(), Name = "MQTT meter", MeasPointName = "" };
                     var loaded = db.LoadMeasurements(new List<Library.KnownLibraryDevice> { device }, v2Time.Date, v2Time.Date.AddDays(1),
                         TimeSpan.Zero, new TimeSpan(23, 59, 59), new List<Common.Measurement> { Common.Measurement.leq60min, Common.Measurement.lceq60min });
                     var laeq60 = loaded.Single().MeasurementsFromType(Common.Measurement.leq60min);
@@ -198,7 +202,7 @@ namespace Tests
                     Assert.Equal(new[] { 57.9, 57.9 }, laeq60.Yvalues.Take(2).Select(y => Math.Round(y, 1)));
                     Assert.Equal(68.0, lceq60.Yvalues[laeq60.Xvalues[0] == v4Time.ToOADate() ? 0 : 1], 3);
                     Assert.Equal(10, records.Single().LCeq1s.Count);
-                    Assert.Empty(db.GetAvailableDates(9));
+                    Assert.Empty(db.GetAvailableDates(Unknown));
                 });
             }
             finally
