@@ -165,12 +165,44 @@ namespace Tests
                         interval.StandardOutput.ReadToEnd().Trim());
                     Assert.Equal(WirelessDevices.WirelessType.Mqtt, Common.DeviceFromUniqueId(Known.ToString()).WirelessDeviceType);
                 });
-                Assert.False(WirelessDevices.MqttConnected);
+                WaitFor(() => !WirelessDevices.MqttConnected);
             }
             finally
             {
                 WirelessDevices.OnMeasurementReceived -= onLevels;
                 Common.OnNewHighResRecord -= onRecord;
+            }
+        }
+
+        [Fact]
+        public void NewSiteIdReconnectsToThatSiteAlone()
+        {
+            string file = Common.CommonProgramDir + "SiteId.txt";
+            string saved = File.Exists(file) ? File.ReadAllText(file) : null;
+            int count = 0;
+            WirelessDevices.MeasurementReceived onLevels = (id, meas, rssi) => { if (id == Known) Interlocked.Increment(ref count); };
+            WirelessDevices.OnMeasurementReceived += onLevels;
+            try
+            {
+                WithSite("old", mqtt =>
+                {
+                    Common.SiteId = "new";
+                    WaitFor(() => WirelessDevices.MqttConnected);
+                    Thread.Sleep(300);
+                    _broker.Play("old", Known, "ns_v4");
+                    _broker.Play("new", Known, "ns_v4");
+                    WaitFor(() => count > 0);
+                    Thread.Sleep(500);
+                    Assert.Equal(1, count);
+                });
+            }
+            finally
+            {
+                WirelessDevices.OnMeasurementReceived -= onLevels;
+                if (saved == null)
+                    File.Delete(file);
+                else
+                    File.WriteAllText(file, saved);
             }
         }
 

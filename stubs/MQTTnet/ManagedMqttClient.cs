@@ -66,12 +66,12 @@ namespace MQTTnet.Extensions.ManagedClient
         }
 
         /// <summary>
-        /// Ends the connection and forgets the subscriptions; DisconnectedAsync has run on return
-        /// when a connection was up.
+        /// Ends the connection at once (IsConnected is false on return) and forgets the
+        /// subscriptions. DisconnectedAsync follows from the client's thread, so a handler that
+        /// starts the client again does not connect before this returns.
         /// </summary>
         public Task StopAsync()
         {
-            Stream stream = null;
             lock (_lock)
             {
                 if (_started != null)
@@ -79,7 +79,7 @@ namespace MQTTnet.Extensions.ManagedClient
                     _started.Cancel();
                     _started = null;
                     _subscriptions.Clear();
-                    stream = _stream;
+                    Stream stream = _stream;
                     _stream = null;
                     if (stream != null)
                     {
@@ -88,8 +88,6 @@ namespace MQTTnet.Extensions.ManagedClient
                     }
                 }
             }
-            if (stream != null)
-                Raise(DisconnectedAsync, new MqttClientDisconnectedEventArgs());
             return Task.CompletedTask;
         }
 
@@ -159,15 +157,15 @@ namespace MQTTnet.Extensions.ManagedClient
                 {
                     tcp.Close();
                 }
-                bool lost;
-                lock (_lock)
+                if (stream != null)
                 {
-                    lost = stream != null && _stream == stream;
-                    if (lost)
-                        _stream = null;
-                }
-                if (lost)
+                    lock (_lock)
+                    {
+                        if (_stream == stream)
+                            _stream = null;
+                    }
                     Raise(DisconnectedAsync, new MqttClientDisconnectedEventArgs());
+                }
                 started.Token.WaitHandle.WaitOne(options.AutoReconnectDelay);
             }
         }

@@ -34,6 +34,10 @@ namespace ElreTec.Controller.Mqtt
             WirelessDevices.OnMeasurementReceived += WirelessDevices_OnMeasurementReceived;
             Common.OnWirelessRefreshRateChange += Common_OnWirelessRefreshRateChange;
             Common.OnSiteIdChanged += Common_OnSiteIdChanged;
+            _mqttClient.ConnectedAsync += _mqttClient_ConnectedAsync;
+            _mqttClient.DisconnectedAsync += _mqttClient_DisconnectedAsync;
+            _mqttClient.ConnectingFailedAsync += _mqttClient_ConnectingFailedAsync;
+            _mqttClient.ApplicationMessageReceivedAsync += _mqttClient_ApplicationMessageRecivedAsync;
         }
 
         public void SetConnected(bool connected)
@@ -101,8 +105,7 @@ namespace ElreTec.Controller.Mqtt
 
         /// <summary>
         /// Always returns true, even when setup throws. Failure shows only through
-        /// WirelessDevices.MqttConnected. The event handlers are attached on every call, and
-        /// ReConnect comes back through here.
+        /// WirelessDevices.MqttConnected. ReConnect comes back through here.
         /// </summary>
         public bool Connect(string siteId, string url, string user, string pass, int port)
         {
@@ -144,10 +147,6 @@ namespace ElreTec.Controller.Mqtt
                         .WithClientOptions(builder.Build())
                         .Build();
 
-                _mqttClient.ConnectedAsync += _mqttClient_ConnectedAsync;
-                _mqttClient.DisconnectedAsync += _mqttClient_DisconnectedAsync;
-                _mqttClient.ConnectingFailedAsync += _mqttClient_ConnectingFailedAsync;
-                _mqttClient.ApplicationMessageReceivedAsync += _mqttClient_ApplicationMessageRecivedAsync;
 
 
                 // The managed client keeps these subscriptions and applies them once connected, so
