@@ -19,18 +19,21 @@ namespace Tests
     static class ProgramFolders
     {
         /// <summary>
-        /// Sets the program's data folder (its DataDir user setting) to an absolute folder before
-        /// any test touches the program: under Mono the default one is relative, which the database
-        /// cannot open.
+        /// Sets the program's data folder and program folder (its DataDir and ProgramDataDir user
+        /// settings) to folders beside the tests before any test touches the program, so that the
+        /// tests share neither with the program nor with another test run on this machine.
         /// </summary>
         [ModuleInitializer]
         internal static void UseTestDataFolder()
         {
-            string dir = Path.GetFullPath("data");
-            Directory.CreateDirectory(dir);
             Type settingsType = typeof(ElreTec.Model.Common).Assembly.GetType("ElreTec.Properties.Settings");
             object settings = settingsType.GetProperty("Default").GetValue(null);
-            settingsType.GetProperty("DataDir").SetValue(settings, dir + "\\");
+            foreach (var folder in new[] { Tuple.Create("DataDir", "data"), Tuple.Create("ProgramDataDir", "program") })
+            {
+                string dir = Path.GetFullPath(folder.Item2);
+                Directory.CreateDirectory(dir);
+                settingsType.GetProperty(folder.Item1).SetValue(settings, dir + "\\");
+            }
         }
     }
 }

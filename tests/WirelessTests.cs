@@ -32,9 +32,6 @@ namespace Tests
 
         public WirelessTests()
         {
-            // Under Mono the program's data folder is relative ("AlnoTor3 data"), and its database
-            // opens only where that folder exists.
-            Directory.CreateDirectory("AlnoTor3 data");
             Common.KnownDevices.AddRange(_known);
             WirelessDevices.Receiver = _socket.AmberProtocol.GetAmberDevices().Single();
             WirelessDevices.OnMeasurementReceived += Measured;
