@@ -27,7 +27,7 @@ namespace ElreTec.View
         {
             Title = "Day, evening and night limits";
             Message = "The time each period starts, and its limit in dB.";
-            ClientSize = new Size(800, 360);
+            ClientSize = new Size(680, 290);
             var table = new NoFlickerTableLayout { Location = new Point(20, 90), AutoSize = true, ColumnCount = 7, RowCount = 5 };
             for (int p = 0; p < 3; p++)
             {
@@ -48,7 +48,7 @@ namespace ElreTec.View
             table.Controls.Add(_lblEveningPenalty, 0, 4);
             table.Controls.Add(_eveningPenalty, 1, 4);
             table.Controls.Add(_lblNightPenalty, 4, 4);
-            table.Controls.Add(_nightPenalty, 5, 4);
+            table.Controls.Add(_nightPenalty, 6, 4);
             table.SetColumnSpan(_lblNightPenalty, 2);
             Controls.Add(table);
             table.BringToFront();

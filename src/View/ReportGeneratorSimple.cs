@@ -33,7 +33,7 @@ namespace ElreTec.View
         {
             Title = "Create report";
             Message = "";
-            ClientSize = new Size(440, 420);
+            ClientSize = new Size(440, 350);
             var lblTitle = new Label { Text = "Title" };
             lblTitle.SetBounds(20, 55, 80, 24);
             _title.SetBounds(100, 52, 320, 24);
