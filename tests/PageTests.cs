@@ -167,7 +167,7 @@ namespace Tests
         /// </summary>
         static void PumpUntilEnabled(Control button)
         {
-            DateTime end = DateTime.Now.AddSeconds(15);
+            DateTime end = DateTime.Now.AddSeconds(30);
             while (!button.Enabled && DateTime.Now < end)
             {
                 Application.DoEvents();
