@@ -133,7 +133,7 @@ namespace Tests
         }
 
         [Fact]
-        public void SiteDeliversAKnownMetersLevelsAndHighResRecordsGetsTheIntervalAndDisconnects()
+        public void SiteDeliversAKnownMetersDeviceLevelsAndHighResRecordsGetsTheIntervalAndDisconnects()
         {
             var levels = new List<(int id, Common.MeasurementFromWirelessV2 meas)>();
             var records = new List<(int id, Common.HighResRecordV2 record)>();
@@ -147,6 +147,7 @@ namespace Tests
                 WithSite("live", mqtt =>
                 {
                     _broker.Play("live", Unknown, "ns_v4");
+                    _broker.Play("live", Known, "device");
                     _broker.Play("live", Known, "ns_v4");
                     _broker.Play("live", Known, "highres_v4");
                     WaitFor(() => levels.Count > 0 && records.Count > 0);
@@ -163,7 +164,8 @@ namespace Tests
                     interval.WaitForExit();
                     Assert.Equal(BitConverter.ToString(BitConverter.GetBytes(Common.WirelessRefreshRateSecs)).Replace("-", "").ToLower(),
                         interval.StandardOutput.ReadToEnd().Trim());
-                    Assert.Equal(WirelessDevices.WirelessType.Mqtt, Common.DeviceFromUniqueId(Known.ToString()).WirelessDeviceType);
+                    var device = Common.DeviceFromUniqueId(Known.ToString());
+                    Assert.Equal((WirelessDevices.WirelessType.Mqtt, "Workshop", "Meter 7"), (device.WirelessDeviceType, device.MeasPointName, device.FwVersions[0].Name));
                 });
                 WaitFor(() => !WirelessDevices.MqttConnected);
             }
