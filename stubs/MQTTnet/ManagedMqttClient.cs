@@ -67,7 +67,8 @@ namespace MQTTnet.Extensions.ManagedClient
 
         /// <summary>
         /// Ends the connection at once (IsConnected is false on return) and forgets the
-        /// subscriptions. DisconnectedAsync follows from the client's thread.
+        /// subscriptions. DisconnectedAsync follows from the client's thread, so a handler that
+        /// starts the client again does not connect before this returns.
         /// </summary>
         public Task StopAsync()
         {
