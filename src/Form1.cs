@@ -276,7 +276,10 @@ namespace ElreTec
             _quickPredefined.SelectedDevices = Common.KnownDevices.Where(x => x.Variant != MountingVariant.WirelessReceiver).ToList();
 
             // Started only after the arrival, removal and advert handlers are attached, so no
-            // event arrives unhandled.
+            // event arrives unhandled. The window's handle is made first: without it the handlers'
+            // InvokeRequired is false, and a receiver present at start would be handled (and its
+            // registration popup shown) on the search thread.
+            CreateHandle();
             _wlSocket.StartFindDevices();
 
             LevelMeter.OnUsbHostState += new LevelMeter.dUsbHostState(LevelMeter_OnUsbHostState);
