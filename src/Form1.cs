@@ -279,6 +279,7 @@ namespace ElreTec
             // event arrives unhandled. The window's handle is made first: without it the handlers'
             // InvokeRequired is false, and a receiver present at start would be handled (and its
             // registration popup shown) on the search thread.
+            Splash();
             CreateHandle();
             _wlSocket.StartFindDevices();
 
@@ -300,7 +301,6 @@ namespace ElreTec
 
                 FixFilePermissions();
             };
-            Splash();
         }
 
         void FixFilePermissions()
