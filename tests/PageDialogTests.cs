@@ -119,5 +119,45 @@ namespace Tests
                 File.Delete(file);
             }
         }
+    
+        [Fact]
+        public void ImportDialogTakesOnlyTheTickedLegacyFoldersIntoTheDatabase()
+        {
+            string run = Guid.NewGuid().ToString("N").Substring(0, 8);
+            string ticked = "ticked" + run, unticked = "unticked" + run;
+            foreach (string name in new[] { ticked, unticked })
+            {
+                Directory.CreateDirectory(Path.Combine(Common.DataDir + "PC", name));
+                File.Copy(MeasurementImportTests.Input("room_7-2024-03-04.csv"), Path.Combine(Common.DataDir + "PC", name, name + "-2024-03-04.csv"));
+            }
+            try
+            {
+                Library.LoadLibraryDevicesLegacy();
+                var dlg = new ImportDialog();
+                dlg.Show();
+                var list = dlg.Controls.OfType<CheckedListBox>().Single();
+                for (int i = 0; i < list.Items.Count; i++)
+                    list.SetItemChecked(i, ((string)list.Items[i]).StartsWith(ticked + " "));
+                dlg.Controls.OfType<Button>().Single(b => b.Text == "Import").PerformClick();
+                var status = dlg.Controls.Find("lblStatus", false).Single();
+                DateTime end = DateTime.Now.AddSeconds(60);
+                while (status.Text != "Import finished." && DateTime.Now < end)
+                {
+                    Application.DoEvents();
+                    System.Threading.Thread.Sleep(20);
+                }
+                dlg.Close();
+
+                Assert.Equal("Import finished.", status.Text);
+                var names = Common.MeasurementDatabase.GetDevices().Select(d => d.Name).ToList();
+                Assert.Contains(ticked, names);
+                Assert.DoesNotContain(unticked, names);
+            }
+            finally
+            {
+                foreach (string name in new[] { ticked, unticked })
+                    Directory.Delete(Path.Combine(Common.DataDir + "PC", name), true);
+            }
+        }
     }
 }

@@ -16,7 +16,7 @@ namespace ElreTec.View
     {
         private readonly CheckedListBox _list = new CheckedListBox { CheckOnClick = true };
         private readonly ProgressBar _progress = new ProgressBar();
-        private readonly Label _status = new Label();
+        private readonly Label _status = new Label { Name = "lblStatus" };
         private readonly Button _import = new Button { Text = "Import" };
         private readonly CsvImporter _importer = new CsvImporter();
         private readonly List<KnownLibraryDevice> _devices = LibraryDevicesLegacy.ToList();
