@@ -1638,8 +1638,10 @@ namespace ElreTec.Controller
                         {
                             if (items.Length > fit.Index)
                             {
+                                // An empty cell adds nothing, but its column still counts.
                                 if (items[fit.Index] == "")
                                 {
+                                    measCount++;
                                     continue;
                                 }
                                 if (!float.TryParse(items[fit.Index], NumberStyles.Float, fileCi, out thisMeasurment))
