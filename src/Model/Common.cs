@@ -3190,7 +3190,7 @@ namespace ElreTec.Model
                     else // Else extract information from the filepath string
                     {
                         // Check filepath is valid
-                        var indexOfLastSlash = _filepath.LastIndexOf("\\", StringComparison.Ordinal);
+                        var indexOfLastSlash = _filepath.LastIndexOfAny(new[] { '\\', Path.DirectorySeparatorChar });
                         if (indexOfLastSlash != -1)
                         {
                             dirLocation = _filepath.Substring(0, indexOfLastSlash);

@@ -130,7 +130,9 @@ namespace ElreTec.View
             cbItem.Location = new Point(x - (cbWidth / 2) + width / 2, y + height);
             cbItem.Size = new Size(cbWidth, 21);
             cbItem.Hide();
-            cbItem.SelectedIndexChanged += new EventHandler(cbItem_SelectedIndexChanged);
+            // Only the user's pick links or removes: Mono's ComboBox also selects the item that
+            // matches its text ("Remove") when it drops down.
+            cbItem.SelectionChangeCommitted += new EventHandler(cbItem_SelectedIndexChanged);
             cbItem.GotFocus += new EventHandler(cbo_GotFocus);
             cbItem.Tag = deviceName;
             cbItem.Font = new System.Drawing.Font("Arial", 10F);
@@ -380,7 +382,9 @@ namespace ElreTec.View
                 if ((floorplanConfig != null) && (comboList[idx].SelectedItem.ToString() != null))
                 {
                     floorplanConfig.KnownDeviceName = comboList[idx].SelectedItem.ToString();
-                    Point tempPnt = floorplanPoint.Location;
+                    // The point the marker was placed at (its bottom centre), as placing it again
+                    // expects.
+                    Point tempPnt = floorplanPoint.Location + new Size(floorplanPoint.Width / 2, floorplanPoint.Height);
                     floorplanConfig.PosX = tempPnt.X;
                     floorplanConfig.PosY = tempPnt.Y;
                     // From here on, timer1_Tick matches this marker by the chosen device name. The
@@ -461,8 +465,10 @@ namespace ElreTec.View
             // overwrite the same image path later.
             try
             {
-                // Load the file and get the bitmap's size.
-                using (Bitmap bm_temp = new Bitmap(file_name))
+                // Load the file and get the bitmap's size. Read through a stream: GDI+ under Mono
+                // opens no path with backslashes.
+                using (System.IO.Stream stream = System.IO.File.OpenRead(file_name))
+                using (Bitmap bm_temp = new Bitmap(stream))
                 {
                     return new Bitmap(bm_temp);
                 }
