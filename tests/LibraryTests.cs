@@ -13,6 +13,23 @@ namespace Tests
     public class LibraryTests
     {
         /// <summary>
+        /// Takes a page's handlers off the program's static events, so a page a test is done with
+        /// is not called by the tests after it.
+        /// </summary>
+        internal static void Unsubscribe(object page, Type owner)
+        {
+            foreach (EventInfo ev in owner.GetEvents(BindingFlags.Public | BindingFlags.Static))
+            {
+                var handlers = (Delegate)owner.GetField(ev.Name, BindingFlags.NonPublic | BindingFlags.Static)?.GetValue(null);
+                foreach (Delegate d in handlers?.GetInvocationList() ?? new Delegate[0])
+                {
+                    if (d.Target == page)
+                        ev.RemoveEventHandler(null, d);
+                }
+            }
+        }
+
+        /// <summary>
         /// The library page's load (LibrarySelect.LoadAll with request id 1) for one device, three
         /// days of which the middle one has no data, and the hours 08:00 to 09:00; the chart
         /// shows what the database hands back and exports it as CSV.
@@ -57,9 +74,9 @@ namespace Tests
             ProgressIndicator.ProgressCallback onProgress = p => { if (writing && p == 100) written.Set(); };
             ProgressIndicator.OnDescriptionCallback += onAction;
             ProgressIndicator.OnProgressCallback += onProgress;
+            var data = (RealTimeData)typeof(LibraryChart).GetField("realTimeData1", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(chart);
             try
             {
-                var data = (RealTimeData)typeof(LibraryChart).GetField("realTimeData1", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(chart);
                 data.SaveAllToCsv(csv);
                 Assert.True(written.Wait(30000));
                 var lines = File.ReadAllLines(csv);
@@ -73,6 +90,9 @@ namespace Tests
                 ProgressIndicator.OnDescriptionCallback -= onAction;
                 ProgressIndicator.OnProgressCallback -= onProgress;
                 File.Delete(csv);
+                Unsubscribe(chart, typeof(Library));
+                Unsubscribe(data, typeof(Common));
+                Unsubscribe(typeof(LibraryChart).GetField("_peaks", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(chart), typeof(Common));
                 chart.Dispose();
                 db.RemoveDevice("Library meter", 9102);
             }

@@ -12,6 +12,22 @@ namespace Tests
 {
     public class MyDevicesTests
     {
+        class PumpedContext : SynchronizationContext
+        {
+            readonly System.Collections.Concurrent.ConcurrentQueue<Action> _posted = new System.Collections.Concurrent.ConcurrentQueue<Action>();
+
+            public override void Post(SendOrPostCallback d, object state)
+            {
+                _posted.Enqueue(() => d(state));
+            }
+
+            public void RunPosted()
+            {
+                while (_posted.TryDequeue(out Action a))
+                    a();
+            }
+        }
+
         static void AddDeviceWithMeasurements(string name, int id)
         {
             Common.AddKnownDevice(new KnownDevice { Name = name, UniqueId = id.ToString() });
@@ -41,23 +57,38 @@ namespace Tests
         static void Delete(MyDevices page, string name, DialogResult measurementsAlso)
         {
             var answers = new Queue<DialogResult>(new[] { DialogResult.OK, measurementsAlso });
+            // The page's awaits come back to this thread, as to the program's one UI thread (Mono's
+            // WinForms context posts to the first thread that used WinForms).
+            var context = SynchronizationContext.Current;
+            var pumped = new PumpedContext();
+            WindowsFormsSynchronizationContext.AutoInstall = false;
+            SynchronizationContext.SetSynchronizationContext(pumped);
             var timer = new System.Windows.Forms.Timer { Interval = 50 };
             timer.Tick += (s, e) =>
             {
-                var dialog = Application.OpenForms.OfType<SEdialog>().FirstOrDefault(f => f.Visible);
+                var dialog = Application.OpenForms.OfType<SEdialog>().LastOrDefault(f => f.Visible);
                 if (dialog != null && answers.Count > 0)
                     dialog.DialogResult = answers.Dequeue();
             };
-            timer.Start();
-            var row = All(page).OfType<RemovableListItem>().Single(r => r.ItemText == name);
-            ViewControlTests.Raise(All(row).OfType<Button>().Single(b => !(b is DoubleClickButton)), "OnClick", EventArgs.Empty);
-            var until = DateTime.Now.AddSeconds(20);
-            while ((Rows(page).Contains(name) || answers.Count > 0) && DateTime.Now < until)
+            try
             {
-                Application.DoEvents();
-                Thread.Sleep(10);
+                timer.Start();
+                var row = All(page).OfType<RemovableListItem>().Single(r => r.ItemText == name);
+                ViewControlTests.Raise(All(row).OfType<Button>().Single(b => !(b is DoubleClickButton)), "OnClick", EventArgs.Empty);
+                var until = DateTime.Now.AddSeconds(20);
+                while ((Rows(page).Contains(name) || answers.Count > 0) && DateTime.Now < until)
+                {
+                    Application.DoEvents();
+                    pumped.RunPosted();
+                    Thread.Sleep(10);
+                }
             }
-            timer.Dispose();
+            finally
+            {
+                timer.Dispose();
+                SynchronizationContext.SetSynchronizationContext(context);
+                WindowsFormsSynchronizationContext.AutoInstall = true;
+            }
             Assert.DoesNotContain(name, Rows(page));
         }
 
@@ -68,23 +99,34 @@ namespace Tests
             AddDeviceWithMeasurements("Removable B", 9202);
             var page = new MyDevices();
             var handle = page.Handle;
-            Assert.Contains("Removable A", Rows(page));
-            Assert.Contains("Removable B", Rows(page));
+            try
+            {
+                Assert.Contains("Removable A", Rows(page));
+                Assert.Contains("Removable B", Rows(page));
 
-            Delete(page, "Removable A", DialogResult.Cancel);
-            Assert.DoesNotContain(Common.KnownDevices, d => d.UniqueId == "9201");
-            Assert.DoesNotContain(Common.LoadKnownDevices(Common.KnownDeviceFile), d => d.UniqueId == "9201");
-            Assert.Contains(Common.MeasurementDatabase.GetDevices(), d => d.UniqueId == "9201");
-            Assert.Single(Common.MeasurementDatabase.GetAvailableDates("9201"));
+                Delete(page, "Removable A", DialogResult.Cancel);
+                Assert.DoesNotContain(Common.KnownDevices, d => d.UniqueId == "9201");
+                Assert.DoesNotContain(Common.LoadKnownDevices(Common.KnownDeviceFile), d => d.UniqueId == "9201");
+                Assert.Contains(Common.MeasurementDatabase.GetDevices(), d => d.UniqueId == "9201");
+                Assert.Single(Common.MeasurementDatabase.GetAvailableDates("9201"));
 
-            Delete(page, "Removable B", DialogResult.OK);
-            Assert.DoesNotContain(Common.KnownDevices, d => d.UniqueId == "9202");
-            Assert.DoesNotContain(Common.MeasurementDatabase.GetDevices(), d => d.UniqueId == "9202");
-            Assert.DoesNotContain(Library.LibraryDevices, d => d.UniqueId == "9202");
-            // Its table went with it.
-            Assert.Empty(Common.MeasurementDatabase.GetAvailableDates("9202"));
-            page.Dispose();
-            Common.MeasurementDatabase.RemoveDevice("Removable A", 9201);
+                Delete(page, "Removable B", DialogResult.OK);
+                Assert.DoesNotContain(Common.KnownDevices, d => d.UniqueId == "9202");
+                Assert.DoesNotContain(Common.MeasurementDatabase.GetDevices(), d => d.UniqueId == "9202");
+                Assert.DoesNotContain(Library.LibraryDevices, d => d.UniqueId == "9202");
+                // Its table went with it.
+                Assert.Empty(Common.MeasurementDatabase.GetAvailableDates("9202"));
+            }
+            finally
+            {
+                LibraryTests.Unsubscribe(page, typeof(Common));
+                LibraryTests.Unsubscribe(page, typeof(Library));
+                page.Dispose();
+                Common.RemoveKnownDevice("9201");
+                Common.RemoveKnownDevice("9202");
+                Common.MeasurementDatabase.RemoveDevice("Removable A", 9201);
+                Common.MeasurementDatabase.RemoveDevice("Removable B", 9202);
+            }
         }
 
         /// <summary>
