@@ -391,6 +391,10 @@ namespace ElreTec.View
                 this.Top = f.Top + (f.Height - this.Height) / 2;
                 this.BringToFront();
                 this.ShowDialog();
+                // Windows enables the other windows again when a dialog ends by Hide, as this
+                // one's buttons end it; Mono leaves them disabled.
+                foreach (Form form in Application.OpenForms)
+                    form.Enabled = true;
                 if (Common.NoiseWebService.IsLoggedIn())
                 {
                     this.connectionType1.SelectType(ConnectionType.ConnectType.Cloud);
