@@ -128,15 +128,8 @@ namespace ElreTec.View
             string result;
             try
             {
-                bool written = false;
-                ManualResetEvent done = new ManualResetEvent(false);
                 ShowStatus("Writing the firmware to the meter...", 0);
-                _fileSocket.WriteAsync(MeterPath, data, percent => ShowStatus(null, percent / 2), ok => { written = ok; done.Set(); });
-                done.WaitOne();
-                if (!written)
-                {
-                    throw new Exception("The firmware could not be written to the meter.");
-                }
+                SettingsPage.WriteFile(_fileSocket, MeterPath, data, percent => ShowStatus(null, percent / 2));
                 ShowStatus("Updating the meter...", 50);
                 _meterSocket.RequestOTAStart();
                 float progress = 0;
