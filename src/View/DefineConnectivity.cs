@@ -55,7 +55,7 @@ namespace ElreTec.View
             byte[] data = new Common.ConnectivityConfigTarget(_connectConfig.Config).GetBytes();
             WriteSettings("Failed transferring LAN/WLAN configuration to device",
                 () => WriteFile(_fileSocket, ConnectFile, data, percent => ProgressIndicator.HandleProgress((int)percent)),
-                null, d => { });
+                null, null);
         }
     }
 }

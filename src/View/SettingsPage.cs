@@ -243,8 +243,8 @@ namespace ElreTec.View
         /// Writes the settings: to the USB meter with usb (unless null), and then into the selected device when
         /// it is the only one; else, on a radio page with the receiver connected, to every selected
         /// device in turn with radio (a device that fails is reported and, after a second, the next
-        /// one follows). store puts the settings into a device, which Common.UpdateKnownDevice
-        /// then keeps.
+        /// one follows). store (unless null) puts the settings into a device, which
+        /// Common.UpdateKnownDevice then keeps.
         /// </summary>
         protected void WriteSettings(string error, Action usb, Action<KnownDevice> radio, Action<KnownDevice> store)
         {
@@ -254,7 +254,7 @@ namespace ElreTec.View
                 Run("Writing settings to device..", error, () =>
                 {
                     usb();
-                    if (devices.Count == 1)
+                    if (store != null && devices.Count == 1)
                     {
                         store(devices[0]);
                         Common.UpdateKnownDevice(devices[0]);
