@@ -249,6 +249,7 @@ namespace Tests
     {
         private readonly ReceiverStandIn _standIn = new ReceiverStandIn();
         private readonly WirelessSocket _socket = new WirelessSocket();
+        private readonly KnownDevice _receiver = new KnownDevice { UniqueId = "A10KXB7Q", Name = "Receiver", Variant = LevelMeter.MountingVariant.WirelessReceiver, WirelessChannel = 120, WirelessNet = 5, WirelessId = 99, WirelessDeviceType = WirelessDevices.WirelessType.f868MHz };
         private readonly List<KnownDevice> _meters = new List<KnownDevice>
         {
             new KnownDevice { UniqueId = "2C0041-3436510B-36383133", Name = "Stage left", WirelessChannel = 120, WirelessNet = 5, WirelessId = 1, WirelessDeviceType = WirelessDevices.WirelessType.f868MHz },
@@ -257,6 +258,7 @@ namespace Tests
 
         public MeterPagesRadioTests()
         {
+            Common.AddKnownDevice(_receiver);
             _meters.ForEach(Common.AddKnownDevice);
             WirelessDevices.Receiver = _socket.AmberProtocol.GetAmberDevices().Single();
             _socket.OpenDevice("A10KXB7Q").Wait();
@@ -270,6 +272,7 @@ namespace Tests
             _standIn.Dispose();
             WirelessDevices.Receiver = null;
             _meters.ForEach(m => Common.RemoveKnownDevice(m.UniqueId));
+            Common.RemoveKnownDevice(_receiver.UniqueId);
         }
 
         private T Page<T>(T page) where T : SettingsPage
