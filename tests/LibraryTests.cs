@@ -97,5 +97,35 @@ namespace Tests
                 db.RemoveDevice("Library meter", 9102);
             }
         }
+
+        /// <summary>
+        /// "Choose Destination folder": the library is read from and written to the database in
+        /// the chosen folder from then on.
+        /// </summary>
+        [Fact]
+        public void ChosenDataFolderHoldsTheLibraryFromThenOn()
+        {
+            string original = Common.DataDir;
+            string chosen = Path.Combine(Path.GetTempPath(), "data folder " + Guid.NewGuid());
+            Directory.CreateDirectory(chosen);
+            try
+            {
+                Common.DataDir = chosen;
+                Assert.True(File.Exists(Path.Combine(chosen, "measurements.db")));
+                Common.MeasurementDatabase.AddDevice("Moved meter", 9401);
+                var stored = new Library.DeviceMeasurements { Id = "9401", Name = "Moved meter" };
+                stored.MeasurementsFromType(Common.Measurement.leq1min).Add(new DateTime(2024, 3, 10, 7, 0, 0).ToOADate(), 44);
+                Common.MeasurementDatabase.AddSlowMeasurements(new List<Library.DeviceMeasurements> { stored });
+                Assert.Contains(Library.LibraryDevices, d => d.UniqueId == "9401" && d.Name == "Moved meter");
+                Assert.Equal(new[] { new DateTime(2024, 3, 10) }, Common.MeasurementDatabase.GetAvailableDates("9401"));
+            }
+            finally
+            {
+                Common.DataDir = original.TrimEnd('\\');
+                Directory.Delete(chosen, true);
+            }
+            Assert.Equal(original, Common.DataDir);
+            Assert.DoesNotContain(Library.LibraryDevices, d => d.UniqueId == "9401");
+        }
     }
 }

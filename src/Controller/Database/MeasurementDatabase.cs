@@ -61,6 +61,21 @@ namespace ElreTec.Controller.Database
             LevelMeter.OnRealTimeDataBasic += LevelMeter_OnRealTimeDataBasic;
             LevelMeter.OnConnectionChange += LevelMeter_OnConnectionChange;
             LevelMeter.OnLEQDataBasic += LevelMeter_OnLEQDataBasic;
+            Common.OnDataDirChanged += Common_OnDataDirChanged;
+        }
+
+        /// <summary>
+        /// A newly chosen data folder holds the database from then on, as AddDevice, RemoveDevice
+        /// and GetDevices already open it there; the library's device list is read from it again.
+        /// </summary>
+        private void Common_OnDataDirChanged()
+        {
+            var old = _db;
+            _db = new SQLite.Models.SQLiteDatabase(Common.DataDir + "\\" + _dbName, true, true);
+            _db.OpenConnection(false);
+            CreateDeviceTable();
+            old.CloseConnection();
+            Model.Library.DeviceAdded();
         }
 
         /// <summary>
