@@ -56,6 +56,14 @@ namespace Tests
                 }
                 main.Window.Click("Define Settings");
                 Assert.Equal("DefineSettings", main.Window.Page("DefineSettings"));
+
+                // A device picked in the wireless menu brings its own menu and its live chart.
+                main.Window.PickDevice();
+                Assert.Equal("LiveSingle", main.Window.Page("LiveSingle"));
+                main.Window.Choose(Sidemenu.MenuItems.DeviceInfo);
+                Assert.Equal("BoardInfo", main.Window.Page("BoardInfo"));
+                main.Window.Choose(Sidemenu.MenuItems.AdvancedAnalog);
+                Assert.Equal("AnalogOutput", main.Window.Page("AnalogOutput"));
                 Assert.Equal("", main.Window.Errors());
             }
         }
@@ -186,6 +194,13 @@ namespace Tests
         public void WirelessUp()
         {
             WirelessDevices.F868MhzConnected = true;
+        }
+
+        /// <summary>A wireless meter picked, as a click on it in the wireless menu's device list does.</summary>
+        public void PickDevice()
+        {
+            var device = new KnownDevice { UniqueId = "2C0041-3436510B-36383143", Name = "Hall", WirelessDeviceType = WirelessDevices.WirelessType.f868MHz, WirelessChannel = 120, WirelessNet = 5, WirelessId = 1 };
+            typeof(Form1).Assembly.GetType("ElreTec.Model.Gui").GetMethod("RequestDeviceMenu").Invoke(null, new object[] { device });
         }
 
         /// <summary>Presses a header button: they are added in the order of Header.ButtonClick.</summary>
