@@ -745,7 +745,7 @@ namespace ElreTec.View
             this.noFlickerTableLayout1.RowStyles.Add(new System.Windows.Forms.RowStyle());
             this.noFlickerTableLayout1.RowStyles.Add(new System.Windows.Forms.RowStyle());
             this.noFlickerTableLayout1.RowStyles.Add(new System.Windows.Forms.RowStyle(System.Windows.Forms.SizeType.Absolute, 39F));
-            this.noFlickerTableLayout1.RowStyles.Add(new System.Windows.Forms.RowStyle(System.Windows.Forms.SizeType.Absolute, 21F));
+            this.noFlickerTableLayout1.RowStyles.Add(new System.Windows.Forms.RowStyle(System.Windows.Forms.SizeType.Percent, 100F));
             this.noFlickerTableLayout1.Size = new System.Drawing.Size(1079, 574);
             this.noFlickerTableLayout1.TabIndex = 17;
             // 

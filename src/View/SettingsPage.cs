@@ -45,7 +45,9 @@ namespace ElreTec.View
             page.RowStyles.Add(new RowStyle(SizeType.Percent, 100F));
             page.RowStyles.Add(new RowStyle(SizeType.Absolute, 34F));
             page.RowStyles.Add(new RowStyle(SizeType.Absolute, 69F));
-            page.Controls.Add(Separator(AnchorStyles.Top), 0, 0);
+            Panel top = Separator(AnchorStyles.Top), bottom = Separator(AnchorStyles.Bottom);
+            page.Controls.Add(top, 0, 0);
+            page.SetColumnSpan(top, 2);
             page.Controls.Add(new Label
             {
                 Text = title,
@@ -55,7 +57,8 @@ namespace ElreTec.View
                 Margin = new Padding(25, 5, 3, 0)
             }, 0, 1);
             page.Controls.Add(_rows, 0, 2);
-            page.Controls.Add(Separator(AnchorStyles.Bottom), 0, 3);
+            page.Controls.Add(bottom, 0, 3);
+            page.SetColumnSpan(bottom, 2);
             page.Controls.Add(Note, 0, 4);
             page.Controls.Add(Configure, 1, 4);
             Controls.Add(page);
@@ -102,8 +105,7 @@ namespace ElreTec.View
 
         private static Panel Separator(AnchorStyles side)
         {
-            Panel p = new Panel { Height = 3, BackColor = Color.FromArgb(58, 69, 76), Anchor = side | AnchorStyles.Left | AnchorStyles.Right, Margin = new Padding(30, 0, 30, 0) };
-            return p;
+            return new Panel { Height = 3, BackColor = Color.FromArgb(58, 69, 76), Anchor = side | AnchorStyles.Left | AnchorStyles.Right, Margin = new Padding(30, 0, 30, 0) };
         }
 
         /// <summary>
@@ -129,11 +131,11 @@ namespace ElreTec.View
         }
 
         /// <summary>
-        /// A check box drawn like the other settings pages' check boxes.
+        /// A check box of the settings pages' kind (SEcheckBox), with its own frame.
         /// </summary>
         protected static SEcheckBox CheckBox()
         {
-            return new SEcheckBox { BackgroundImage = Properties.Resources._26x26_afkrydsningsfelt, Size = new Size(27, 27) };
+            return new SEcheckBox { Size = new Size(27, 27) };
         }
 
         /// <summary>
