@@ -77,5 +77,33 @@ namespace Tests
                 File.Delete(cfg);
             }
         }
+
+        /// <summary>
+        /// "Pick from Map" shows the map; "Select Map" makes the shown map area the floor plan
+        /// image.
+        /// </summary>
+        [Fact]
+        public void MapAreaIsTakenAsTheFloorPlanImage()
+        {
+            string img = Common.GetFloorPlanImageName();
+            File.Delete(img);
+            var page = new FloorPlan();
+            var handle = page.Handle;
+            try
+            {
+                var pick = page.Controls.OfType<Button>().Single(b => b.Name == "btnPickFromMap");
+                ViewControlTests.Raise(pick, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0));
+                Assert.Equal("Select Map", pick.Text);
+                ViewControlTests.Raise(pick, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0));
+                Assert.Equal("Pick from Map", pick.Text);
+                Assert.True(File.Exists(img));
+                Assert.NotNull(Plan(page).Image);
+            }
+            finally
+            {
+                page.Dispose();
+                File.Delete(img);
+            }
+        }
     }
 }

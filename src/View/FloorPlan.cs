@@ -332,12 +332,14 @@ namespace ElreTec.View
             if (btnPickFromMap.Text == "Select Map")
             {
                 // The visible map area becomes the floor plan. It is saved as JPEG to the floor
-                // plan image path and reloaded through LoadBitmapUnlocked so the file is not left
+                // plan image path (through a stream, as GDI+ under Mono opens no path with
+                // backslashes) and reloaded through LoadBitmapUnlocked so the file is not left
                 // locked.
                 Image img = gMapControl1.ToImage();
 
                 floorplanPictureFilename = ElreTec.Model.Common.GetFloorPlanImageName();
-                img.Save(floorplanPictureFilename, ImageFormat.Jpeg);
+                using (System.IO.Stream file = System.IO.File.Create(floorplanPictureFilename))
+                    img.Save(file, ImageFormat.Jpeg);
                 pictureBox1.SizeMode = PictureBoxSizeMode.StretchImage;
                 pictureBox1.Image = LoadBitmapUnlocked(floorplanPictureFilename);
                 pictureBox1.SendToBack();
