@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
+using System.Windows.Forms;
 using ElreTec.Model;
 using ElreTec.View;
 using Xunit;
@@ -29,10 +30,26 @@ namespace Tests
             }
         }
 
+        static T Field<T>(object page, string name)
+        {
+            return (T)page.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(page);
+        }
+
+        static void PumpUntil(Func<bool> done)
+        {
+            var until = DateTime.Now.AddSeconds(20);
+            while (!done() && DateTime.Now < until)
+            {
+                Application.DoEvents();
+                Thread.Sleep(10);
+            }
+            Assert.True(done());
+        }
+
         /// <summary>
-        /// The library page's load (LibrarySelect.LoadAll with request id 1) for one device, three
-        /// days of which the middle one has no data, and the hours 08:00 to 09:00; the chart
-        /// shows what the database hands back and exports it as CSV.
+        /// The library page: a device is ticked, of its days with data two are picked (the day
+        /// between them has none and cannot be picked), the hours 08:00 to 09:00 are set and
+        /// "Show..." loads them from the database into the chart, which exports them as CSV.
         /// </summary>
         [Fact]
         public void LibraryLoadsTheChosenHoursOfTheChosenDaysIntoTheChartAndExportsThemToCsv()
@@ -47,36 +64,44 @@ namespace Tests
                     stored.MeasurementsFromType(Common.Measurement.leq1min).Add(day.AddMinutes(m).ToOADate(), 40 + m / 60);
             }
             db.AddSlowMeasurements(new List<Library.DeviceMeasurements> { stored });
-            // Only days with data are offered in the date list.
-            Assert.Equal(new[] { new DateTime(2024, 3, 4), new DateTime(2024, 3, 6) }, db.GetAvailableDates("9102").OrderBy(d => d));
 
-            // As the library page sets up its chart.
-            var chart = new LibraryChart { CurrentMeasurement = Common.Measurement.leq1min };
-            var handle = chart.Handle;
-            chart.IsActive = true;
-            var device = Library.LibraryDevices.Single(d => d.UniqueId == "9102");
-            Library.DevicesMeasurements.Clear();
-            var dates = new List<DateTime> { new DateTime(2024, 3, 4), new DateTime(2024, 3, 5), new DateTime(2024, 3, 6) };
-            db.LoadMeasurements(1, device, dates, new TimeSpan(8, 0, 0), new TimeSpan(9, 0, 0),
-                new List<Common.Measurement> { Common.Measurement.LCpeak, Common.Measurement.peaksAbove105, Common.Measurement.leq1min });
-
-            var leq = Library.DevicesMeasurements.Single(d => d.Id == "9102").MeasurementsFromType(Common.Measurement.leq1min);
-            var times = leq.Xvalues.Select(DateTime.FromOADate).ToList();
-            Assert.Equal(14, times.Count);
-            Assert.All(times, t => Assert.InRange(t.TimeOfDay, new TimeSpan(8, 0, 0), new TimeSpan(9, 0, 0)));
-            Assert.DoesNotContain(times, t => t.Day == 5);
-            Assert.True(chart.AreAnySeriesLoaded());
-
+            var page = new LibrarySelect();
+            var handle = page.Handle;
+            page.IsActive = true;
+            var chart = Field<LibraryChart>(page, "libraryChart1");
+            var data = Field<RealTimeData>(chart, "realTimeData1");
             string csv = Path.GetTempFileName();
             var written = new ManualResetEventSlim();
             bool writing = false;
             ProgressIndicator.StringCallback onAction = a => writing |= a == "Writing data to CSV file...";
             ProgressIndicator.ProgressCallback onProgress = p => { if (writing && p == 100) written.Set(); };
-            ProgressIndicator.OnDescriptionCallback += onAction;
-            ProgressIndicator.OnProgressCallback += onProgress;
-            var data = (RealTimeData)typeof(LibraryChart).GetField("realTimeData1", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(chart);
             try
             {
+                Library.DevicesMeasurements.Clear();
+                var devices = Field<SelectDevices>(page, "_selectDevices");
+                var dates = Field<DateSelect>(page, "_selectStartDate");
+                Field<FlowLayoutPanel>(devices, "flowLayoutPanel1").Controls.OfType<CheckBox>()
+                    .Single(c => ((Library.KnownLibraryDevice)c.Tag).UniqueId == "9102").Checked = true;
+                PumpUntil(() => dates.AvailableDates.Count == 2);
+                foreach (int day in new[] { 4, 5, 6 })
+                {
+                    var button = dates.Controls.OfType<Button>().Single(b => b.Tag is DateTime d && d == new DateTime(2024, 3, day));
+                    ViewControlTests.Raise(button, "OnClick", EventArgs.Empty);
+                }
+                Assert.Equal(new[] { new DateTime(2024, 3, 4), new DateTime(2024, 3, 6) }, dates.SelectedDates);
+                var times = Field<TimeSelect>(page, "_selectTime").Controls.OfType<DateTimePicker>().ToList();
+                times[0].Value = DateTime.Today.AddHours(8);
+                times[1].Value = DateTime.Today.AddHours(9);
+
+                ViewControlTests.Raise(Field<Button>(page, "btnLoad"), "OnClick", EventArgs.Empty);
+                PumpUntil(() => chart.AreAnySeriesLoaded());
+                Assert.True(Field<Button>(page, "btnReport").Enabled);
+                var loaded = Library.DevicesMeasurements.Single(d => d.Id == "9102").MeasurementsFromType(Common.Measurement.leq1min).Xvalues.Select(DateTime.FromOADate).ToList();
+                Assert.Equal(14, loaded.Count);
+                Assert.All(loaded, t => Assert.InRange(t.TimeOfDay, new TimeSpan(8, 0, 0), new TimeSpan(9, 0, 0)));
+
+                ProgressIndicator.OnDescriptionCallback += onAction;
+                ProgressIndicator.OnProgressCallback += onProgress;
                 data.SaveAllToCsv(csv);
                 Assert.True(written.Wait(30000));
                 var lines = File.ReadAllLines(csv);
@@ -90,10 +115,12 @@ namespace Tests
                 ProgressIndicator.OnDescriptionCallback -= onAction;
                 ProgressIndicator.OnProgressCallback -= onProgress;
                 File.Delete(csv);
+                Unsubscribe(page, typeof(Library));
                 Unsubscribe(chart, typeof(Library));
                 Unsubscribe(data, typeof(Common));
-                Unsubscribe(typeof(LibraryChart).GetField("_peaks", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(chart), typeof(Common));
-                chart.Dispose();
+                Unsubscribe(Field<object>(chart, "_peaks"), typeof(Common));
+                Unsubscribe(Field<object>(page, "_selectDevices"), typeof(Library));
+                page.Dispose();
                 db.RemoveDevice("Library meter", 9102);
             }
         }
