@@ -5,12 +5,16 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Threading;
 using System.Threading.Tasks;
+using System.Windows.Forms;
+using ElreTec;
 using CloudStandIn;
 using ElreTec.Controller;
 using ElreTec.Controller.CloudWebService;
 using ElreTec.Model;
+using ElreTec.View;
 using Xunit;
 using static ElreTec.Model.Library;
 
@@ -23,6 +27,7 @@ namespace Tests
     {
         private readonly string _dir = Path.Combine(Path.GetTempPath(), "cloudtests-" + Guid.NewGuid().ToString("N"));
         private CloudServer _server;
+        private string _url;
 
         public void Dispose()
         {
@@ -41,9 +46,9 @@ namespace Tests
             string data = Path.Combine(_dir, "cloud.json");
             File.Copy(Path.Combine(ExampleDir, "example.json"), data);
             _server = new CloudServer(data, Path.Combine(ExampleDir, "updates"), tokenSeconds);
-            string url = "http://127.0.0.1:" + FreePort() + "/";
-            _server.Start(url);
-            PointAt(url);
+            _url = "http://127.0.0.1:" + FreePort() + "/";
+            _server.Start(_url);
+            PointAt(_url);
         }
 
         private static string ExampleDir => Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "cloud");
@@ -178,6 +183,295 @@ namespace Tests
             Assert.Equal("Error getting version...", server.LatestVersion("software").Result);
             Assert.Empty(server.ListFolder("/Presets").Result);
             Assert.Empty(server.Download("Presets/Restaurant/", "config.bin"));
+        }
+    
+        /// <summary>
+        /// The main window with both settings pointing at the stand-in (started first), and a
+        /// data folder and program folder of the test's own.
+        /// </summary>
+        private MainWindow StartWindow()
+        {
+            if (_server == null)
+                StartServer();
+            string data = Path.Combine(_dir, "data"), program = Path.Combine(_dir, "program");
+            Directory.CreateDirectory(data);
+            Directory.CreateDirectory(program);
+            var main = new MainWindow("CloudApiUrl=" + _url, "UpdateServerUrl=" + _url, "DataDir=" + data + "\\", "ProgramDataDir=" + program + "\\");
+            main.Window.Page("LiveMeasurement");
+            return main;
+        }
+
+        /// <summary>The devices and their locations the stand-in holds now.</summary>
+        private List<CloudDevice> HeldDevices()
+        {
+            return Newtonsoft.Json.JsonConvert.DeserializeObject<CloudData>(File.ReadAllText(Path.Combine(_dir, "cloud.json"))).Devices;
+        }
+
+        /// <summary>
+        /// Sign-in through the side menu's (hidden) sign-in button: the login dialog, then the
+        /// site; the device lists come from the site in the cloud until the sign-out. The login
+        /// is kept in the program folder: the next start fills the dialog with it, and a wrong
+        /// password then signs nobody in.
+        /// </summary>
+        [Fact]
+        public void SignInLoadsTheSitesDevicesSignOutTheLocalOnesAndTheLoginIsKept()
+        {
+            using (var main = StartWindow())
+            {
+                var cloud = main.Beside<CloudPages>();
+
+                Assert.Equal("", cloud.SignIn("demo@example.com", "demo123", true, "Ringvejen"));
+                Assert.Equal("Sign out from: Ringvejen", cloud.SignInText());
+                Assert.Equal(new[] { "Stage left", "Stage right" }, cloud.KnownDevices());
+                Assert.Equal(new[] { "Stage left", "Stage right" }, cloud.LibraryDevices());
+
+                cloud.SignIn(null, null, false, null);
+                Assert.Equal("Sign in..", cloud.SignInText());
+                Assert.Empty(cloud.KnownDevices());
+                Assert.Equal("", main.Window.Errors());
+            }
+            using (var main = StartWindow())
+            {
+                var cloud = main.Beside<CloudPages>();
+
+                Assert.Equal("demo123", cloud.SignIn("demo@example.com", "wrong", true, "Ringvejen"));
+                Assert.Equal("Failed to login: Wrong e-mail or password", cloud.LastError());
+                Assert.Equal("Sign in...", cloud.SignInText());
+                Assert.Empty(cloud.KnownDevices());
+            }
+        }
+
+        /// <summary>
+        /// Signed in, the library lists the site's devices, takes a device's days from the cloud
+        /// and loads the chosen hours of them into its chart; its report reads them from there too.
+        /// </summary>
+        [Fact]
+        public void TheLibraryLoadsItsChartAndReportFromTheCloud()
+        {
+            using (var main = StartWindow())
+            {
+                var cloud = main.Beside<CloudPages>();
+                cloud.SignIn("demo@example.com", "demo123", false, "Ringvejen");
+
+                Assert.Equal(new[] { 70.1, 66.4, 72.0 }, cloud.LoadLibrary("Stage left", new[] { new DateTime(2024, 5, 1), new DateTime(2024, 5, 2) }, 9, 20));
+                string report = cloud.LibraryReport();
+                Assert.Contains("Device Stage left at 2024-05-02, 72.0", report);
+                Assert.Equal("", main.Window.Errors());
+            }
+        }
+
+        /// <summary>Signed in, removing a device in My devices deletes its location in the cloud.</summary>
+        [Fact]
+        public void RemovingADeviceInMyDevicesDeletesItsLocationInTheCloud()
+        {
+            using (var main = StartWindow())
+            {
+                var cloud = main.Beside<CloudPages>();
+                cloud.SignIn("demo@example.com", "demo123", false, "Ringvejen");
+
+                Assert.Equal(new[] { "Stage left" }, cloud.RemoveInMyDevices("Stage right"));
+                Assert.DoesNotContain(HeldDevices(), d => d.MeasurementLocationName == "Stage right");
+                Assert.Contains(HeldDevices(), d => d.MeasurementLocationName == "Stage left");
+                Assert.Equal(new[] { "Stage left" }, cloud.KnownDevices());
+            }
+        }
+
+        /// <summary>
+        /// The predefined settings page lists the presets of the update server, fetched into the
+        /// program folder.
+        /// </summary>
+        [Fact]
+        public void PredefinedSettingsListThePresetsOfTheUpdateServer()
+        {
+            using (var main = StartWindow())
+            {
+                var cloud = main.Beside<CloudPages>();
+
+                Assert.Equal(new[] { "Restaurant" }, cloud.Presets());
+                Assert.Equal(File.ReadAllBytes(Path.Combine(ExampleDir, "updates", "Presets", "Restaurant", "config.bin")),
+                    File.ReadAllBytes(Path.Combine(_dir, "program", "Presets", "Restaurant", "config.bin")));
+            }
+        }
+    }
+
+    /// <summary>Lives in the window's domain: runs the cloud jobs through the pages the window shows.</summary>
+    public sealed class CloudPages : MarshalByRefObject
+    {
+        static Form1 Form => (Form1)typeof(Form1).Assembly.GetType("ElreTec.Program").GetProperty("MainForm").GetValue(null);
+
+        static T Field<T>(object owner, string name)
+        {
+            return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
+        }
+
+        static SidemenuBasic BasicMenu => (SidemenuBasic)WindowDriver.Find(Form, c => c is SidemenuBasic);
+
+        readonly List<string> _error = new List<string>();
+        int _ended;
+
+        /// <summary>Follows the program's command line: its errors and each end of a job.</summary>
+        public CloudPages()
+        {
+            ProgressIndicator.OnErrorCallback += e => _error.Add(e);
+            ProgressIndicator.OnProgressCallback += p => _ended += p == 100 ? 1 : 0;
+        }
+
+        /// <summary>Shows a side-menu item's page, as the side menu does.</summary>
+        static T Show<T>(Sidemenu.MenuItems item, string page, object data = null)
+        {
+            typeof(Form1).GetMethod("sidemenu1_OnMenuClicked", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Form, new[] { item, data });
+            return Field<T>(Form, page);
+        }
+
+        /// <summary>Waits (pumping the window's messages) until done, 20 s at most.</summary>
+        void Until(Func<bool> done)
+        {
+            WindowDriver.Wait(done, 20000);
+            if (!done())
+                throw new TimeoutException("Not done; the program's errors: " + string.Join(" | ", _error));
+        }
+
+        /// <summary>
+        /// Runs act, answering each dialog of type T that opens meanwhile with the next answer, and
+        /// waits until done.
+        /// </summary>
+        void Answering<T>(Action act, Func<bool> done, params Action<T>[] answers) where T : Form
+        {
+            var left = new Queue<Action<T>>(answers);
+            var timer = new System.Windows.Forms.Timer { Interval = 50 };
+            timer.Tick += (s, e) =>
+            {
+                var dialog = Application.OpenForms.OfType<T>().LastOrDefault(f => f.Visible);
+                if (dialog != null && left.Count > 0)
+                    left.Dequeue()(dialog);
+            };
+            try
+            {
+                timer.Start();
+                act();
+                Until(() => left.Count == 0 && done());
+            }
+            finally
+            {
+                timer.Dispose();
+            }
+        }
+
+        /// <summary>
+        /// Presses the sign-in button (its handler: the designer hides it) and answers the login
+        /// dialog and the site list as a user does; null user answers nothing (a sign-out). Waits
+        /// until the sign-in's work has ended, and gives the password the login dialog came with.
+        /// </summary>
+        public string SignIn(string user, string password, bool keep, string site)
+        {
+            string given = null;
+            int ended = _ended, errors = _error.Count;
+            var timer = new System.Windows.Forms.Timer { Interval = 50 };
+            timer.Tick += (s, e) =>
+            {
+                var login = Application.OpenForms.OfType<LoginDialog>().FirstOrDefault(f => f.Visible);
+                if (login != null)
+                {
+                    var name = login.Controls.OfType<TextBox>().Single(b => !b.UseSystemPasswordChar);
+                    var pass = login.Controls.OfType<TextBox>().Single(b => b.UseSystemPasswordChar);
+                    given = pass.Text;
+                    name.Text = user;
+                    pass.Text = password;
+                    login.Controls.OfType<CheckBox>().Single().Checked = keep;
+                    login.DialogResult = DialogResult.OK;
+                }
+                var sites = Application.OpenForms.OfType<SEdialogWithList>().FirstOrDefault(f => f.Visible);
+                if (sites != null)
+                {
+                    sites.Controls.OfType<ListBox>().Single().SelectedItem = site;
+                    sites.DialogResult = DialogResult.OK;
+                }
+            };
+            try
+            {
+                timer.Start();
+                typeof(SidemenuBasic).GetMethod("btnSignIn_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(BasicMenu, new object[] { null, EventArgs.Empty });
+                Until(() => _ended > ended || _error.Count > errors);
+            }
+            finally
+            {
+                timer.Dispose();
+            }
+            return given;
+        }
+
+        public string SignInText()
+        {
+            return Field<Button>(BasicMenu, "btnSignIn").Text;
+        }
+
+        public string[] KnownDevices()
+        {
+            return Common.KnownDevices.Select(x => x.Name).ToArray();
+        }
+
+        public string[] LibraryDevices()
+        {
+            return ElreTec.Model.Library.LibraryDevices.Select(x => x.Name).ToArray();
+        }
+
+        public string LastError()
+        {
+            return _error.LastOrDefault();
+        }
+
+        /// <summary>
+        /// The library page: the device ticked, the days picked, the hours set, "Show..." pressed;
+        /// gives the levels loaded into the chart.
+        /// </summary>
+        public double[] LoadLibrary(string device, DateTime[] days, int fromHour, int toHour)
+        {
+            var page = Show<LibrarySelect>(Sidemenu.MenuItems.FileOpenLib, "_lib");
+            var dates = Field<DateSelect>(page, "_selectStartDate");
+            Field<FlowLayoutPanel>(Field<SelectDevices>(page, "_selectDevices"), "flowLayoutPanel1").Controls.OfType<CheckBox>()
+                .Single(c => ((ElreTec.Model.Library.KnownLibraryDevice)c.Tag).Name == device).Checked = true;
+            Until(() => dates.AvailableDates.Count > 0);
+            foreach (var day in days)
+                ViewControlTests.Raise(dates.Controls.OfType<Button>().Single(b => b.Tag is DateTime d && d == day), "OnClick", EventArgs.Empty);
+            var times = Field<TimeSelect>(page, "_selectTime").Controls.OfType<DateTimePicker>().ToList();
+            times[0].Value = DateTime.Today.AddHours(fromHour);
+            times[1].Value = DateTime.Today.AddHours(toHour);
+            ViewControlTests.Raise(Field<Button>(page, "btnLoad"), "OnClick", EventArgs.Empty);
+            Until(() => Field<LibraryChart>(page, "libraryChart1").AreAnySeriesLoaded());
+            var levels = ElreTec.Model.Library.DevicesMeasurements.Single(d => d.Name == device).MeasurementsFromType(Common.Measurement.leq1min);
+            return levels.Yvalues.Take(levels.Count).Select(y => Math.Round(y, 3)).ToArray();
+        }
+
+        /// <summary>The library's report of what it shows: the text of the PDF it writes.</summary>
+        public string LibraryReport()
+        {
+            string folder = Common.CommonProgramDir;
+            int ended = _ended;
+            Answering<ReportGeneratorSimple>(() => ViewControlTests.Raise(Field<Button>(Field<LibrarySelect>(Form, "_lib"), "btnReport"), "OnClick", EventArgs.Empty),
+                () => _ended > ended, d => d.DialogResult = DialogResult.OK);
+            string pdf = Directory.GetFiles(folder, "*.pdf").Single().Replace('\\', '/');
+            var text = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("pdftotext", "\"" + pdf + "\" -") { UseShellExecute = false, RedirectStandardOutput = true });
+            return text.StandardOutput.ReadToEnd();
+        }
+
+        /// <summary>My devices: a row's delete pressed, the removal confirmed, the measurements kept; gives the rows then.</summary>
+        public string[] RemoveInMyDevices(string name)
+        {
+            var page = Show<MyDevices>(Sidemenu.MenuItems.MyDevices, "_myDevices");
+            Func<string[]> rows = () => WindowDriver.All(page).OfType<RemovableListItem>().Select(r => r.ItemText).ToArray();
+            var row = WindowDriver.All(page).OfType<RemovableListItem>().Single(r => r.ItemText == name);
+            Answering<SEdialog>(() => ViewControlTests.Raise(WindowDriver.All(row).OfType<Button>().Single(b => !(b is DoubleClickButton)), "OnClick", EventArgs.Empty),
+                () => !rows().Contains(name), d => d.DialogResult = DialogResult.OK, d => d.DialogResult = DialogResult.Cancel);
+            return rows();
+        }
+
+        /// <summary>The predefined settings page: the presets it lists once it has fetched them.</summary>
+        public string[] Presets()
+        {
+            var page = Show<QuickPredefined>(Sidemenu.MenuItems.QuickPredefined, "_quickPredefined");
+            Func<string[]> listed = () => WindowDriver.All(page).OfType<RadioButton>().Select(r => r.Text).ToArray();
+            Until(() => listed().Length > 0);
+            return listed();
         }
     }
 }

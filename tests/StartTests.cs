@@ -98,7 +98,8 @@ namespace Tests
         readonly string _receivers = Environment.GetEnvironmentVariable("FTD2XX_DEVICES");
         public readonly WindowDriver Window;
 
-        public MainWindow()
+        /// <summary>Settings given as "name=value" stand for a user.config that holds them.</summary>
+        public MainWindow(params string[] settings)
         {
             // No meter and no receiver: empty stand-in buses of its own.
             string dir = Path.Combine(Path.GetTempPath(), "start-" + Guid.NewGuid().ToString("N"));
@@ -108,7 +109,13 @@ namespace Tests
             Environment.SetEnvironmentVariable("FTD2XX_DEVICES", Path.Combine(dir, "ftdi"));
             _domain = AppDomain.CreateDomain("main window", null, AppDomain.CurrentDomain.SetupInformation);
             Window = (WindowDriver)_domain.CreateInstanceAndUnwrap(typeof(WindowDriver).Assembly.FullName, typeof(WindowDriver).FullName);
-            Window.Start();
+            Window.Start(settings);
+        }
+
+        /// <summary>An object of type T made in the window's domain, to act there beside the window.</summary>
+        public T Beside<T>() where T : MarshalByRefObject
+        {
+            return (T)_domain.CreateInstanceAndUnwrap(typeof(T).Assembly.FullName, typeof(T).FullName);
         }
 
         public void Dispose()
@@ -127,8 +134,17 @@ namespace Tests
         bool _closed;
         string _log;
 
-        public void Start()
+        public void Start(string[] settings)
         {
+            // Given now and again at each load from the file (the window reloads its settings).
+            var stored = (ApplicationSettingsBase)typeof(Form1).Assembly.GetType("ElreTec.Properties.Settings").GetProperty("Default").GetValue(null);
+            SettingsLoadedEventHandler give = (sender, e) =>
+            {
+                foreach (string setting in settings)
+                    stored[setting.Split('=')[0]] = setting.Substring(setting.IndexOf('=') + 1);
+            };
+            give(null, null);
+            stored.SettingsLoaded += give;
             _log = new Common.Files().GetProgramLogFile();
             // As Program.Main, which then runs the message loop that Wait runs here.
             Application.EnableVisualStyles();
@@ -138,7 +154,7 @@ namespace Tests
             _form.Show();
         }
 
-        static void Wait(Func<bool> done, int ms)
+        internal static void Wait(Func<bool> done, int ms)
         {
             for (int i = 0; i < ms / 20 && !done(); i++)
             {
@@ -148,12 +164,12 @@ namespace Tests
             Application.DoEvents();
         }
 
-        static System.Collections.Generic.IEnumerable<Control> All(Control root)
+        internal static System.Collections.Generic.IEnumerable<Control> All(Control root)
         {
             return new[] { root }.Concat(root.Controls.Cast<Control>().SelectMany(All));
         }
 
-        static Control Find(Control root, Func<Control, bool> match)
+        internal static Control Find(Control root, Func<Control, bool> match)
         {
             return All(root).FirstOrDefault(match);
         }

@@ -477,8 +477,9 @@ namespace ElreTec.View
                 // Underscores are formatted and then replaced, because ':' in a custom format
                 // prints the culture's time separator. This gives literal colons in the title.
                 pr.Title = "Alnotor report " + DateTime.Now.ToString("yyyy-MM-dd HH_mm_ss").Replace('_', ':');
-                // Colons are replaced because Windows file names cannot contain them.
-                pr.Filename = "Alnotor report " + DateTime.Now.ToString().Replace(':', '-') + ".pdf";
+                // Colons and the date's slashes (a culture's separator) are replaced because file
+                // names cannot contain them.
+                pr.Filename = "Alnotor report " + DateTime.Now.ToString().Replace(':', '-').Replace('/', '-') + ".pdf";
                 pr.Id = Guid.NewGuid();
                 pr.LowerLimit = 60;
                 pr.UpperLimit = 80;
