@@ -523,7 +523,10 @@ namespace ElreTec
 
         private void Form1_OnSettingsReadCompleted(bool ok)
         {
-
+            // A USB meter that is not known yet is registered in the configuration popup, which
+            // its firmware, name and variant events have filled by now.
+            if (ok && !Common.IsDeviceKnown(LevelMeter.Id))
+                Invoke((MethodInvoker)delegate { _cfgPopup.ShowCentered(); });
         }
 
         #endregion Construction and form load/unload

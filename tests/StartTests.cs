@@ -98,13 +98,14 @@ namespace Tests
         readonly string _receivers = Environment.GetEnvironmentVariable("FTD2XX_DEVICES");
         public readonly WindowDriver Window;
 
-        public MainWindow()
+        /// <param name="usbBus">the USB stand-in bus to start with; by default an empty one</param>
+        public MainWindow(string usbBus = null)
         {
             // No meter and no receiver: empty stand-in buses of its own.
             string dir = Path.Combine(Path.GetTempPath(), "start-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(Path.Combine(dir, "usb"));
             Directory.CreateDirectory(Path.Combine(dir, "ftdi"));
-            Environment.SetEnvironmentVariable("USB_STANDIN_DIR", Path.Combine(dir, "usb"));
+            Environment.SetEnvironmentVariable("USB_STANDIN_DIR", usbBus ?? Path.Combine(dir, "usb"));
             Environment.SetEnvironmentVariable("FTD2XX_DEVICES", Path.Combine(dir, "ftdi"));
             _domain = AppDomain.CreateDomain("main window", null, AppDomain.CurrentDomain.SetupInformation);
             Window = (WindowDriver)_domain.CreateInstanceAndUnwrap(typeof(WindowDriver).Assembly.FullName, typeof(WindowDriver).FullName);
@@ -121,7 +122,7 @@ namespace Tests
     }
 
     /// <summary>Lives in the window's domain: starts the window and acts and answers for it.</summary>
-    public sealed class WindowDriver : MarshalByRefObject
+    public sealed partial class WindowDriver : MarshalByRefObject
     {
         Form1 _form;
         bool _closed;

@@ -9,8 +9,8 @@ namespace ElreTec.View
     /// <summary>
     /// The devices waiting to be set up in the configuration popup, one line each (name, else
     /// unique id, and the variant). Adding a device that is listed already (same UniqueId) updates
-    /// its line. A click on a line, and the first device added while none is selected, selects
-    /// that device and raises OnDeviceClicked with it.
+    /// its line. A click on a line, the first device added while none is selected, and an update
+    /// of the selected one, select that device and raise OnDeviceClicked with it.
     /// </summary>
     public class DeviceList : UserControl
     {
@@ -44,7 +44,7 @@ namespace ElreTec.View
             }
             _devices[dev.UniqueId] = dev;
             line.Text = (string.IsNullOrEmpty(dev.Name) ? dev.UniqueId : dev.Name) + "\r\n" + dev.Variant;
-            if (_selected == null)
+            if (_selected == null || _selected == dev.UniqueId)
             {
                 Select(dev.UniqueId);
             }

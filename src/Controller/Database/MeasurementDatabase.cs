@@ -247,6 +247,8 @@ namespace ElreTec.Controller.Database
                     }
 
                     DebugLog.Log("Adding Slow: " + _slow.MeasurementTime.ToString());
+                    // The meter's id is read only after it connected, so its table is made here.
+                    CreateTables(intId);
                     AddSlow(intId, _slow, false);
 
                 }
