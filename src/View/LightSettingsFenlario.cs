@@ -9,7 +9,7 @@ using static ElreTec.Model.Common;
 namespace ElreTec.View
 {
     /// <summary>
-    /// Light settings of the office meter variant (Fenlario): its ears follow LAeq 1 s (the first
+    /// Light settings of the office meter variant: its ears follow LAeq 1 s (the first
     /// LED set) and its line the LAeq over 15 minutes (the second LED set), each green below the
     /// yellow level, yellow up to the red level and red above it; at night (the night window) the
     /// lights are off. Read from and written to the USB meter.
