@@ -196,7 +196,7 @@ namespace Tests
             string data = Path.Combine(_dir, "data"), program = Path.Combine(_dir, "program");
             Directory.CreateDirectory(data);
             Directory.CreateDirectory(program);
-            var main = new MainWindow("CloudApiUrl=" + _url, "UpdateServerUrl=" + _url, "DataDir=" + data + "\\", "ProgramDataDir=" + program + "\\");
+            var main = new MainWindow(settings: new[] { "CloudApiUrl=" + _url, "UpdateServerUrl=" + _url, "DataDir=" + data + "\\", "ProgramDataDir=" + program + "\\" });
             main.Window.Page("LiveMeasurement");
             return main;
         }
