@@ -110,7 +110,10 @@ namespace Tests
             Environment.SetEnvironmentVariable("FTD2XX_DEVICES", Path.Combine(dir, "ftdi"));
             _domain = AppDomain.CreateDomain("main window", null, AppDomain.CurrentDomain.SetupInformation);
             Window = (WindowDriver)_domain.CreateInstanceAndUnwrap(typeof(WindowDriver).Assembly.FullName, typeof(WindowDriver).FullName);
-            Window.Start(settings ?? new string[0]);
+            // The tests' own data and program folders (ProgramFolders), which the window's domain
+            // would not have: the module initializer does not run there.
+            var folders = (ApplicationSettingsBase)typeof(Form1).Assembly.GetType("ElreTec.Properties.Settings").GetProperty("Default").GetValue(null);
+            Window.Start(new[] { "DataDir=" + folders["DataDir"], "ProgramDataDir=" + folders["ProgramDataDir"] }.Concat(settings ?? new string[0]).ToArray());
         }
 
         /// <summary>An object of type T made in the window's domain, to act there beside the window.</summary>
