@@ -189,14 +189,14 @@ namespace Tests
         /// The main window with both settings pointing at the stand-in (started first), and a
         /// data folder and program folder of the test's own.
         /// </summary>
-        private MainWindow StartWindow()
+        private MainWindow StartWindow(string usbBus = null)
         {
             if (_server == null)
                 StartServer();
             string data = Path.Combine(_dir, "data"), program = Path.Combine(_dir, "program");
             Directory.CreateDirectory(data);
             Directory.CreateDirectory(program);
-            var main = new MainWindow(settings: new[] { "CloudApiUrl=" + _url, "UpdateServerUrl=" + _url, "DataDir=" + data + "\\", "ProgramDataDir=" + program + "\\" });
+            var main = new MainWindow(usbBus, new[] { "CloudApiUrl=" + _url, "UpdateServerUrl=" + _url, "DataDir=" + data + "\\", "ProgramDataDir=" + program + "\\" });
             main.Window.Page("LiveMeasurement");
             return main;
         }
@@ -273,6 +273,47 @@ namespace Tests
                 Assert.DoesNotContain(HeldDevices(), d => d.MeasurementLocationName == "Stage right");
                 Assert.Contains(HeldDevices(), d => d.MeasurementLocationName == "Stage left");
                 Assert.Equal(new[] { "Stage left" }, cloud.KnownDevices());
+            }
+        }
+
+        /// <summary>
+        /// Signed in, a meter plugged in is registered in the configuration popup as a cloud
+        /// device: it is created in the site with its location.
+        /// </summary>
+        [Fact]
+        public void RegisteringAMeterCreatesItInTheCloud()
+        {
+            using (var usb = new UsbMeterFixture())
+            {
+                usb.Command("unplug");
+                using (var main = StartWindow(usb.Dir))
+                {
+                    var cloud = main.Beside<CloudPages>();
+                    cloud.SignIn("demo@example.com", "demo123", false, "Ringvejen");
+                    usb.Command("plug");
+
+                    string id = cloud.RegisterInPopup("Bar");
+
+                    Assert.Contains(HeldDevices(), d => d.SoundMeterID.ToString() == id && d.MeasurementLocationName == "Bar" && d.SiteID == 112343);
+                    Assert.Equal(new[] { "Bar", "Stage left", "Stage right" }, cloud.KnownDevices());
+                }
+            }
+        }
+
+        /// <summary>
+        /// Device Info's check for firmware updates: the latest version on the update server beside
+        /// the meter's; Download fetches it as the file to update the meter with.
+        /// </summary>
+        [Fact]
+        public void DeviceInfoFindsTheLatestFirmwareOnTheUpdateServer()
+        {
+            using (var usb = new UsbMeterFixture())
+            using (var main = StartWindow(usb.Dir))
+            {
+                var cloud = main.Beside<CloudPages>();
+
+                Assert.Equal("Latest: 3.2.0, meter: 3.1.7", cloud.CheckFirmware());
+                Assert.Equal("Version 3.2.0 (SE SLM300)", cloud.DownloadFirmware());
             }
         }
 
@@ -463,6 +504,42 @@ namespace Tests
             Answering<SEdialog>(() => ViewControlTests.Raise(WindowDriver.All(row).OfType<Button>().Single(b => !(b is DoubleClickButton)), "OnClick", EventArgs.Empty),
                 () => !rows().Contains(name), d => d.DialogResult = DialogResult.OK, d => d.DialogResult = DialogResult.Cancel);
             return rows();
+        }
+
+        /// <summary>
+        /// The configuration popup that a meter not known yet brings up: its location typed and OK
+        /// pressed, as a cloud device (chosen for it when signed in); gives the meter's id once it
+        /// is known.
+        /// </summary>
+        public string RegisterInPopup(string location)
+        {
+            Func<ConfigurationPopup> popup = () => Application.OpenForms.OfType<ConfigurationPopup>().FirstOrDefault(f => f.Visible);
+            Until(() => popup() != null && Field<TextBox>(popup(), "txtLocation").Text != ""
+                && Field<ConnectionType>(popup(), "connectionType1").GetSelectedType() == ConnectionType.ConnectType.Cloud);
+            Field<TextBox>(popup(), "txtLocation").Text = location;
+            Field<Button>(popup(), "btnOk").PerformClick();
+            Until(() => popup() == null && Common.IsDeviceKnown(LevelMeter.Id));
+            return LevelMeter.Id;
+        }
+
+        static FirmwareUpdate Firmware => Application.OpenForms.OfType<FirmwareUpdate>().Single();
+
+        /// <summary>Device Info's "Check for firmware updates...": what the window found on the update server.</summary>
+        public string CheckFirmware()
+        {
+            var check = Field<Button>(Show<BoardInfo>(Sidemenu.MenuItems.DeviceInfo, "_boardInfo"), "configButton2");
+            Until(() => check.Enabled);
+            check.PerformClick();
+            Until(() => Application.OpenForms.OfType<FirmwareUpdate>().Any() && Field<Button>(Firmware, "_download").Enabled);
+            return Field<Label>(Firmware, "_server").Text;
+        }
+
+        /// <summary>The firmware window's Download: the version of the file it then holds.</summary>
+        public string DownloadFirmware()
+        {
+            Field<Button>(Firmware, "_download").PerformClick();
+            Until(() => Field<Button>(Firmware, "_start").Enabled);
+            return Field<Label>(Firmware, "_version").Text;
         }
 
         /// <summary>The predefined settings page: the presets it lists once it has fetched them.</summary>

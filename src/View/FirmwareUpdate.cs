@@ -11,20 +11,28 @@ using ElreTec.Model;
 namespace ElreTec.View
 {
     /// <summary>
-    /// Firmware update of the USB meter: the user chooses a firmware file, the window shows the
-    /// version the file holds and, for a valid file, writes it to the meter's drive as
-    /// 1:/firmware.bin, starts the update and follows its progress until 100 %, an error or Cancel.
+    /// Firmware update of the USB meter: the window checks the update server for the latest
+    /// firmware, which Download fetches, or the user chooses a firmware file; it shows the version
+    /// the file holds and, for a valid file, writes it to the meter's drive as 1:/firmware.bin,
+    /// starts the update and follows its progress until 100 %, an error or Cancel.
     /// </summary>
     public class FirmwareUpdate : Form
     {
         /// <summary>Where the firmware file is written on the meter's drive.</summary>
         public const string MeterPath = "1:/firmware.bin";
 
+        /// <summary>
+        /// The update server's firmware folder: latest.txt holds the latest version, and
+        /// {version}/firmware.bin is its file.
+        /// </summary>
+        public const string ServerFolder = "firmware";
+
         private FileSocket _fileSocket;
         private MeterSocket _meterSocket;
         private Common.FirmwareFile _firmware;
         private Thread _update;
         private volatile bool _cancel;
+        private string _latest;
 
         private readonly TextBox _file = new TextBox { ReadOnly = true, Bounds = new Rectangle(20, 45, 390, 28) };
         private readonly Label _version = new Label { Bounds = new Rectangle(20, 85, 490, 24) };
@@ -32,6 +40,8 @@ namespace ElreTec.View
         private readonly Label _status = new Label { Bounds = new Rectangle(20, 152, 490, 24) };
         private readonly Button _start = new Button { Text = "Update", Enabled = false, Bounds = new Rectangle(330, 190, 85, 32) };
         private readonly Button _close = new Button { Text = "Close", Bounds = new Rectangle(425, 190, 85, 32) };
+        private readonly Label _server = new Label { Text = "Checking for updates...", Bounds = new Rectangle(20, 196, 210, 24) };
+        private readonly Button _download = new Button { Text = "Download", Enabled = false, Bounds = new Rectangle(235, 190, 85, 32) };
 
         public FirmwareUpdate()
         {
@@ -48,9 +58,43 @@ namespace ElreTec.View
             browse.Click += (s, e) => ChooseFile();
             _start.Click += (s, e) => StartUpdate();
             _close.Click += (s, e) => Close();
+            _download.Click += (s, e) => DownloadLatest();
             Controls.Add(new Label { Text = "Firmware file:", Bounds = new Rectangle(20, 18, 300, 24) });
-            Controls.AddRange(new Control[] { _file, browse, _version, _progress, _status, _start, _close });
+            Controls.AddRange(new Control[] { _file, browse, _version, _progress, _status, _start, _close, _server, _download });
             FormClosing += FirmwareUpdate_FormClosing;
+            Shown += (s, e) => new Thread(CheckServer) { IsBackground = true }.Start();
+        }
+
+        /// <summary>
+        /// Asks the update server for the latest firmware version and shows it beside the meter's.
+        /// </summary>
+        private void CheckServer()
+        {
+            string latest = new Controller.RemoteServer().LatestVersion(ServerFolder).Result.Trim();
+            bool found = Version.TryParse(latest, out Version _);
+            BeginInvoke(new Action(() =>
+            {
+                _latest = found ? latest : null;
+                _server.Text = found ? "Latest: " + latest + (LevelMeter.IsConnected ? ", meter: " + LevelMeter.FwVersion : "") : "No answer from the update server.";
+                _download.Enabled = found;
+            }));
+        }
+
+        /// <summary>
+        /// Fetches the latest firmware from the update server into the temporary folder and
+        /// takes it as the chosen file.
+        /// </summary>
+        private void DownloadLatest()
+        {
+            byte[] data = new Controller.RemoteServer().Download(ServerFolder + "/" + _latest + "/", "firmware.bin");
+            if (data.Length == 0)
+            {
+                _status.Text = "The download failed.";
+                return;
+            }
+            string path = Path.Combine(Path.GetTempPath(), "firmware-" + _latest + ".bin");
+            File.WriteAllBytes(path, data);
+            LoadFile(path);
         }
 
         public void fileSocket(FileSocket socket)
