@@ -189,14 +189,14 @@ namespace Tests
         /// The main window with both settings pointing at the stand-in (started first), and a
         /// data folder and program folder of the test's own.
         /// </summary>
-        private MainWindow StartWindow(string usbBus = null)
+        private MainWindow StartWindow(string usbBus = null, params string[] settings)
         {
             if (_server == null)
                 StartServer();
             string data = Path.Combine(_dir, "data"), program = Path.Combine(_dir, "program");
             Directory.CreateDirectory(data);
             Directory.CreateDirectory(program);
-            var main = new MainWindow(usbBus, new[] { "CloudApiUrl=" + _url, "UpdateServerUrl=" + _url, "DataDir=" + data + "\\", "ProgramDataDir=" + program + "\\" });
+            var main = new MainWindow(usbBus, new[] { "CloudApiUrl=" + _url, "UpdateServerUrl=" + _url, "DataDir=" + data + "\\", "ProgramDataDir=" + program + "\\" }.Concat(settings).ToArray());
             main.Window.Page("LiveMeasurement");
             return main;
         }
@@ -257,6 +257,30 @@ namespace Tests
                 string report = cloud.LibraryReport();
                 Assert.Contains("Device Stage left at 2024-05-02, 72.0", report);
                 Assert.Equal("", main.Window.Errors());
+            }
+        }
+
+        /// <summary>
+        /// After the sign-in the program connects to the cloud's MQTT host, a WebSocket server
+        /// (here websockify in front of mosquitto), with the site's name: a meter of the site that
+        /// reports there is answered with its refresh interval.
+        /// </summary>
+        [Fact]
+        public void SignedInTheProgramTakesTheSitesMetersFromTheCloudsMqttHost()
+        {
+            using (var broker = new Mosquitto())
+            using (var bridge = new WebSocketBridge(broker.Port))
+            using (var main = StartWindow(null, "MqttCloudUrl=ws://127.0.0.1", "MqttCloudPort=" + bridge.Port))
+            {
+                var cloud = main.Beside<CloudPages>();
+                cloud.SignIn("demo@example.com", "demo123", false, "Ringvejen");
+                Assert.True(cloud.MqttConnected());
+
+                var interval = broker.Subscribe("se3/Ringvejen/1001/res").StandardOutput.ReadToEndAsync();
+                broker.Play("Ringvejen", 1001, "ns");
+                for (int i = 0; i < 100 && !interval.IsCompleted; i++)
+                    cloud.Run(100);
+                Assert.Equal("3c000000", interval.Result.Trim());
             }
         }
 
@@ -332,6 +356,51 @@ namespace Tests
                 Assert.Equal(File.ReadAllBytes(Path.Combine(ExampleDir, "updates", "Presets", "Restaurant", "config.bin")),
                     File.ReadAllBytes(Path.Combine(_dir, "program", "Presets", "Restaurant", "config.bin")));
             }
+        }
+    }
+
+    /// <summary>
+    /// Debian's websockify on a free loopback port: a WebSocket server that hands the bytes on to
+    /// a TCP port (the cloud's MQTT host in front of mosquitto).
+    /// </summary>
+    public sealed class WebSocketBridge : IDisposable
+    {
+        private readonly System.Diagnostics.Process _process;
+
+        public int Port { get; }
+
+        public WebSocketBridge(int target)
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            Port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            _process = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("websockify", "127.0.0.1:" + Port + " 127.0.0.1:" + target) { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true });
+            _process.OutputDataReceived += (s, e) => { };
+            _process.ErrorDataReceived += (s, e) => { };
+            _process.BeginOutputReadLine();
+            _process.BeginErrorReadLine();
+            for (int i = 0; i < 50 && !Accepts(); i++)
+                Thread.Sleep(100);
+        }
+
+        private bool Accepts()
+        {
+            try
+            {
+                new TcpClient("127.0.0.1", Port).Close();
+                return true;
+            }
+            catch (SocketException)
+            {
+                return false;
+            }
+        }
+
+        public void Dispose()
+        {
+            _process.Kill();
+            _process.WaitForExit();
         }
     }
 
@@ -456,6 +525,19 @@ namespace Tests
             return ElreTec.Model.Library.LibraryDevices.Select(x => x.Name).ToArray();
         }
 
+        /// <summary>Lets the window run for a while (the MQTT client's events wait for it).</summary>
+        public void Run(int ms)
+        {
+            WindowDriver.Wait(() => false, ms);
+        }
+
+        /// <summary>Whether the MQTT link is up, once the connection had its time.</summary>
+        public bool MqttConnected()
+        {
+            WindowDriver.Wait(() => WirelessDevices.MqttConnected, 10000);
+            return WirelessDevices.MqttConnected;
+        }
+
         public string LastError()
         {
             return _error.LastOrDefault();
@@ -490,9 +572,7 @@ namespace Tests
             int ended = _ended;
             Answering<ReportGeneratorSimple>(() => ViewControlTests.Raise(Field<Button>(Field<LibrarySelect>(Form, "_lib"), "btnReport"), "OnClick", EventArgs.Empty),
                 () => _ended > ended, d => d.DialogResult = DialogResult.OK);
-            string pdf = Directory.GetFiles(folder, "*.pdf").Single().Replace('\\', '/');
-            var text = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("pdftotext", "\"" + pdf + "\" -") { UseShellExecute = false, RedirectStandardOutput = true });
-            return text.StandardOutput.ReadToEnd();
+            return ReportingTests.PdfText(File.ReadAllBytes(Directory.GetFiles(folder, "*.pdf").Single()));
         }
 
         /// <summary>My devices: a row's delete pressed, the removal confirmed, the measurements kept; gives the rows then.</summary>

@@ -93,7 +93,7 @@ namespace Tests
             return report;
         }
 
-        static string PdfText(byte[] pdf)
+        internal static string PdfText(byte[] pdf)
         {
             var reader = new PdfReader(pdf);
             var text = new StringBuilder();

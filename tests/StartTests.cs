@@ -145,7 +145,10 @@ namespace Tests
             SettingsLoadedEventHandler give = (sender, e) =>
             {
                 foreach (string setting in settings)
-                    stored[setting.Split('=')[0]] = setting.Substring(setting.IndexOf('=') + 1);
+                {
+                    string name = setting.Split('=')[0];
+                    stored[name] = Convert.ChangeType(setting.Substring(setting.IndexOf('=') + 1), stored.Properties[name].PropertyType);
+                }
             };
             give(null, null);
             stored.SettingsLoaded += give;

@@ -169,8 +169,8 @@ namespace ElreTec.Model
 
         private static BrokerDetails _mqttCloudHost = new BrokerDetails
         {
-            Url = "YOUR_INSTANCE.cloudmqtt.com",
-            Port = 443,
+            Url = Settings.Default.MqttCloudUrl,
+            Port = Settings.Default.MqttCloudPort,
             User = "YOUR_MQTT_USER",
             Pass = "YOUR_MQTT_PASSWORD"
         };

@@ -103,6 +103,31 @@ namespace ElreTec.Properties {
             }
         }
         
+        /// <summary>The cloud's MQTT host (a WebSocket server) that the program connects to when signed in.</summary>
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("YOUR_INSTANCE.cloudmqtt.com")]
+        public string MqttCloudUrl {
+            get {
+                return ((string)(this["MqttCloudUrl"]));
+            }
+            set {
+                this["MqttCloudUrl"] = value;
+            }
+        }
+        
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("443")]
+        public int MqttCloudPort {
+            get {
+                return ((int)(this["MqttCloudPort"]));
+            }
+            set {
+                this["MqttCloudPort"] = value;
+            }
+        }
+        
         /// <summary>
         /// The address a UDP socket is connected to (no packet is sent) to learn the local address
         /// of the outbound route.

@@ -1,6 +1,6 @@
 // Replacement of the MQTTnet 4.x managed client that the program calls (that version is not served
-// for net48): MQTT 3.1.1 over TCP, written from the program's calls and the MQTT 3.1.1
-// specification. Subscriptions made before or between connections are applied once connected,
+// for net48): MQTT 3.1.1 over TCP or a WebSocket, written from the program's calls and the MQTT
+// 3.1.1 specification. Subscriptions made before or between connections are applied once connected,
 // messages queued while disconnected are sent then, and a lost connection is tried again after the
 // auto-reconnect delay. Everything is sent and subscribed at QoS 0.
 using System;
@@ -121,13 +121,18 @@ namespace MQTTnet.Extensions.ManagedClient
             while (!started.IsCancellationRequested)
             {
                 TcpClient tcp = new TcpClient();
-                Stream stream = null;
+                Stream stream = null, connecting = null;
                 try
                 {
                     if (o.WebSocketServer != null)
-                        throw new NotSupportedException("This MQTT client connects over TCP only, not to " + o.WebSocketServer);
-                    tcp.Connect(o.Server, o.Port);
-                    NetworkStream connecting = tcp.GetStream();
+                    {
+                        connecting = new WebSocketStream(o.WebSocketServer, o.Tls != null && o.Tls.UseTls);
+                    }
+                    else
+                    {
+                        tcp.Connect(o.Server, o.Port);
+                        connecting = tcp.GetStream();
+                    }
                     Send(connecting, Connect, ConnectBody(o));
                     var (header, body) = Read(connecting);
                     if (header != ConnAck || body.Length < 2 || body[1] != 0)
@@ -155,6 +160,7 @@ namespace MQTTnet.Extensions.ManagedClient
                 }
                 finally
                 {
+                    connecting?.Close();
                     tcp.Close();
                 }
                 if (stream != null)

@@ -36,8 +36,8 @@ namespace MQTTnet.Client
     }
 
     /// <summary>
-    /// Where and as whom to connect. A WebSocket server and the TLS parameters are kept, but this
-    /// replacement connects over plain TCP only.
+    /// Where and as whom to connect: a TCP server, or a WebSocket server (wss:// when TLS is asked
+    /// for; the TLS protocol is left to the system).
     /// </summary>
     public class MqttClientOptions
     {
