@@ -326,7 +326,8 @@ namespace Tests
 
         /// <summary>
         /// Device Info's check for firmware updates: the latest version on the update server beside
-        /// the meter's; Download fetches it as the file to update the meter with.
+        /// the meter's; Download fetches it as the file to update the meter with. A server that does
+        /// not answer is told.
         /// </summary>
         [Fact]
         public void DeviceInfoFindsTheLatestFirmwareOnTheUpdateServer()
@@ -338,6 +339,9 @@ namespace Tests
 
                 Assert.Equal("Latest: 3.2.0, meter: 3.1.7", cloud.CheckFirmware());
                 Assert.Equal("Version 3.2.0 (SE SLM300)", cloud.DownloadFirmware());
+                _server.Stop();
+                _server = null;
+                Assert.Equal("No answer from the update server.", cloud.CheckFirmware());
             }
         }
 
@@ -610,7 +614,7 @@ namespace Tests
             var check = Field<Button>(Show<BoardInfo>(Sidemenu.MenuItems.DeviceInfo, "_boardInfo"), "configButton2");
             Until(() => check.Enabled);
             check.PerformClick();
-            Until(() => Application.OpenForms.OfType<FirmwareUpdate>().Any() && Field<Button>(Firmware, "_download").Enabled);
+            Until(() => Application.OpenForms.OfType<FirmwareUpdate>().Any() && Field<Label>(Firmware, "_server").Text != "Checking for updates...");
             return Field<Label>(Firmware, "_server").Text;
         }
 
@@ -619,7 +623,9 @@ namespace Tests
         {
             Field<Button>(Firmware, "_download").PerformClick();
             Until(() => Field<Button>(Firmware, "_start").Enabled);
-            return Field<Label>(Firmware, "_version").Text;
+            string version = Field<Label>(Firmware, "_version").Text;
+            Firmware.Close();
+            return version;
         }
 
         /// <summary>The predefined settings page: the presets it lists once it has fetched them.</summary>
