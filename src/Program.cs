@@ -17,6 +17,10 @@ namespace ElreTec
             Application.SetCompatibleTextRenderingDefault(false);
             MainForm = new Form1();
             Application.Run(MainForm);
+            // Ends the threads still running (as the end of the process does on Windows): Mono
+            // waits at the end for a thread that cannot be aborted, such as an MQTT handler
+            // blocked in Control.Invoke once the message loop has ended.
+            Environment.Exit(0);
         }
     }
 }
