@@ -99,7 +99,8 @@ namespace Tests
         public readonly WindowDriver Window;
 
         /// <param name="usbBus">the USB stand-in bus to start with; by default an empty one</param>
-        public MainWindow(string usbBus = null)
+        /// <param name="settings">"name=value": settings as a user.config that holds them gives them</param>
+        public MainWindow(string usbBus = null, string[] settings = null)
         {
             // No meter and no receiver: empty stand-in buses of its own.
             string dir = Path.Combine(Path.GetTempPath(), "start-" + Guid.NewGuid().ToString("N"));
@@ -109,7 +110,16 @@ namespace Tests
             Environment.SetEnvironmentVariable("FTD2XX_DEVICES", Path.Combine(dir, "ftdi"));
             _domain = AppDomain.CreateDomain("main window", null, AppDomain.CurrentDomain.SetupInformation);
             Window = (WindowDriver)_domain.CreateInstanceAndUnwrap(typeof(WindowDriver).Assembly.FullName, typeof(WindowDriver).FullName);
-            Window.Start();
+            // The tests' own data and program folders (ProgramFolders), which the window's domain
+            // would not have: the module initializer does not run there.
+            var folders = (ApplicationSettingsBase)typeof(Form1).Assembly.GetType("ElreTec.Properties.Settings").GetProperty("Default").GetValue(null);
+            Window.Start(new[] { "DataDir=" + folders["DataDir"], "ProgramDataDir=" + folders["ProgramDataDir"] }.Concat(settings ?? new string[0]).ToArray());
+        }
+
+        /// <summary>An object of type T made in the window's domain, to act there beside the window.</summary>
+        public T Beside<T>() where T : MarshalByRefObject
+        {
+            return (T)_domain.CreateInstanceAndUnwrap(typeof(T).Assembly.FullName, typeof(T).FullName);
         }
 
         public void Dispose()
@@ -128,8 +138,20 @@ namespace Tests
         bool _closed;
         string _log;
 
-        public void Start()
+        public void Start(string[] settings)
         {
+            // Given now and again at each load from the file (the window reloads its settings).
+            var stored = (ApplicationSettingsBase)typeof(Form1).Assembly.GetType("ElreTec.Properties.Settings").GetProperty("Default").GetValue(null);
+            SettingsLoadedEventHandler give = (sender, e) =>
+            {
+                foreach (string setting in settings)
+                {
+                    string name = setting.Split('=')[0];
+                    stored[name] = Convert.ChangeType(setting.Substring(setting.IndexOf('=') + 1), stored.Properties[name].PropertyType);
+                }
+            };
+            give(null, null);
+            stored.SettingsLoaded += give;
             _log = new Common.Files().GetProgramLogFile();
             // As Program.Main, which then runs the message loop that Wait runs here.
             Application.EnableVisualStyles();
@@ -139,7 +161,7 @@ namespace Tests
             _form.Show();
         }
 
-        static void Wait(Func<bool> done, int ms)
+        internal static void Wait(Func<bool> done, int ms)
         {
             for (int i = 0; i < ms / 20 && !done(); i++)
             {
@@ -149,12 +171,12 @@ namespace Tests
             Application.DoEvents();
         }
 
-        static System.Collections.Generic.IEnumerable<Control> All(Control root)
+        internal static System.Collections.Generic.IEnumerable<Control> All(Control root)
         {
             return new[] { root }.Concat(root.Controls.Cast<Control>().SelectMany(All));
         }
 
-        static Control Find(Control root, Func<Control, bool> match)
+        internal static Control Find(Control root, Func<Control, bool> match)
         {
             return All(root).FirstOrDefault(match);
         }
