@@ -273,14 +273,21 @@ namespace Tests
             using (var main = StartWindow(null, "MqttCloudUrl=ws://127.0.0.1", "MqttCloudPort=" + bridge.Port))
             {
                 var cloud = main.Beside<CloudPages>();
-                cloud.SignIn("demo@example.com", "demo123", false, "Ringvejen");
-                Assert.True(cloud.MqttConnected());
+                try
+                {
+                    cloud.SignIn("demo@example.com", "demo123", false, "Ringvejen");
+                    Assert.True(cloud.MqttConnected());
 
-                var interval = broker.Subscribe("se3/Ringvejen/1001/res").StandardOutput.ReadToEndAsync();
-                broker.Play("Ringvejen", 1001, "ns");
-                for (int i = 0; i < 100 && !interval.IsCompleted; i++)
-                    cloud.Run(100);
-                Assert.Equal("3c000000", interval.Result.Trim());
+                    var interval = broker.Subscribe("se3/Ringvejen/1001/res").StandardOutput.ReadToEndAsync();
+                    broker.Play("Ringvejen", 1001, "ns");
+                    for (int i = 0; i < 100 && !interval.IsCompleted; i++)
+                        cloud.Run(100);
+                    Assert.Equal("3c000000", interval.Result.Trim());
+                }
+                finally
+                {
+                    cloud.Disconnect();
+                }
             }
         }
 
@@ -533,6 +540,13 @@ namespace Tests
         public void Run(int ms)
         {
             WindowDriver.Wait(() => false, ms);
+        }
+
+        /// <summary>Ends the MQTT link, with the window running until it is down.</summary>
+        public void Disconnect()
+        {
+            ((Sidemenu)WindowDriver.Find(Form, c => c is Sidemenu)).CloudProvider.Disconnect();
+            WindowDriver.Wait(() => !WirelessDevices.MqttConnected, 10000);
         }
 
         /// <summary>Whether the MQTT link is up, once the connection had its time.</summary>
