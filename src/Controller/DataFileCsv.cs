@@ -307,9 +307,10 @@ namespace ElreTec.Controller
 
 
         /// <summary>
-        /// Maps header cells to measurement types. The header is always split on ';'. Known
-        /// spellings are rewritten to the type's description so that callers can match by Title;
-        /// LCF and LCS keep their short names. Unknown headers are kept with Measurement.unknown
+        /// Maps header cells to measurement types. The header is split on the list separator of
+        /// culture, as its rows are (the program writes its minute files with the user's list
+        /// separator). Known spellings are rewritten to the type's description so that callers
+        /// can match by Title; LCF and LCS keep their short names. Unknown headers are kept with Measurement.unknown
         /// and their raw text. Unit is always "dB". On a read error the list is empty.
         /// </summary>
         public List<LoggedMeasurement> AvailableMeasurements(string path, CultureInfo culture)
@@ -321,7 +322,7 @@ namespace ElreTec.Controller
                 string text = sr.ReadLine();
                 sr.Close();
 
-                string listSeparator = ";";
+                string listSeparator = culture.TextInfo.ListSeparator;
                 string[] settings = text.Split(listSeparator.ToCharArray()[0]);
 
                 for (var x = 0; x < settings.Length; x++)
