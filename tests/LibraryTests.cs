@@ -49,7 +49,8 @@ namespace Tests
         /// <summary>
         /// The library page: a device is ticked, of its days with data two are picked (the day
         /// between them has none and cannot be picked), the hours 08:00 to 09:00 are set and
-        /// "Show..." loads them from the database into the chart, which exports them as CSV.
+        /// "Show..." loads them from the database into the chart, which exports them as CSV; shown
+        /// as hours and as days, it exports each view as it shows it.
         /// </summary>
         [Fact]
         public void LibraryLoadsTheChosenHoursOfTheChosenDaysIntoTheChartAndExportsThemToCsv()
@@ -61,7 +62,10 @@ namespace Tests
             foreach (var day in new[] { new DateTime(2024, 3, 4), new DateTime(2024, 3, 6) })
             {
                 for (int m = 0; m < 24 * 60; m += 10)
+                {
                     stored.MeasurementsFromType(Common.Measurement.leq1min).Add(day.AddMinutes(m).ToOADate(), 40 + m / 60);
+                    stored.MeasurementsFromType(Common.Measurement.leq60min).Add(day.AddMinutes(m).ToOADate(), 40 + day.Day);
+                }
             }
             db.AddSlowMeasurements(new List<Library.DeviceMeasurements> { stored });
 
@@ -73,7 +77,7 @@ namespace Tests
             string csv = Path.GetTempFileName();
             var written = new ManualResetEventSlim();
             bool writing = false;
-            ProgressIndicator.StringCallback onAction = a => writing |= a == "Writing data to CSV file...";
+            ProgressIndicator.StringCallback onAction = a => writing = a == "Writing data to CSV file..." || a == "Exporting current view to CSV file...";
             ProgressIndicator.ProgressCallback onProgress = p => { if (writing && p == 100) written.Set(); };
             try
             {
@@ -109,6 +113,34 @@ namespace Tests
                 Assert.Equal(15, lines.Length);
                 Assert.Equal("2024-03-04;08:00:00;48.0;", lines[1]);
                 Assert.Equal("2024-03-06;09:00:00;49.0;", lines[14]);
+
+                // "Show as: Hours" shows each day's LAeq,1h hour by hour, "Show as: Days" the LAeq
+                // of each day; each view exports what it shows.
+                string sep = ElreTec.Controller.Helpers.GetCulture().TextInfo.ListSeparator;
+                var showAs = Field<MenuDropDown>(chart, "mddShowAs");
+                var hours = Field<List<Library.DayData>>(data, "_hoursSummaries");
+                showAs.SelectMenuItem(RealTimeData.ViewType.Day);
+                PumpUntil(() => hours.Count == 2);
+                written.Reset();
+                data.SaveAllToCsv(csv);
+                Assert.True(written.Wait(30000));
+                lines = File.ReadAllLines(csv);
+                Assert.Equal("Date" + sep + "Library meter[LAeq,1h]" + sep, lines[0]);
+                // Every hour from 4 March 00:00 to 7 March 00:00; values in the chosen hours only.
+                Assert.Equal(74, lines.Length);
+                Assert.Equal(new DateTime(2024, 3, 4, 8, 0, 0) + sep + 44.0.ToString("0.0") + sep, lines[9]);
+                Assert.Equal(new DateTime(2024, 3, 6, 9, 0, 0) + sep + 46.0.ToString("0.0") + sep, lines[58]);
+                Assert.Equal(4, lines.Count(l => !l.EndsWith(sep + sep) && l != lines[0]));
+
+                var days = Field<List<ElreTec.Model.Library.DaySummary>>(data, "_daysSummaries");
+                showAs.SelectMenuItem(RealTimeData.ViewType.Week);
+                PumpUntil(() => days.Count == 2);
+                written.Reset();
+                data.SaveAllToCsv(csv);
+                Assert.True(written.Wait(30000));
+                Assert.Equal(new[] { "Date" + sep + "Library meter[Laeq, day]" + sep,
+                    new DateTime(2024, 3, 4).ToShortDateString() + sep + 44.0.ToString("0.0") + sep,
+                    new DateTime(2024, 3, 6).ToShortDateString() + sep + 46.0.ToString("0.0") + sep }, File.ReadAllLines(csv));
             }
             finally
             {

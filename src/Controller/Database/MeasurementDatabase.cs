@@ -783,8 +783,10 @@ namespace ElreTec.Controller.Database
         public void StartTransaction()
         {
             // Replaces any earlier _tr. Only one transaction at a time is tracked on the shared
-            // connection.
-            _tr = _db.Connection.BeginTransaction(IsolationLevel.ReadCommitted);
+            // connection. It takes the write lock at once (BEGIN IMMEDIATE): a deferred one that
+            // another thread's read on the shared connection had begun could no longer write
+            // once another connection had written (SQLITE_BUSY), and its rows were lost.
+            _tr = _db.Connection.BeginTransaction(IsolationLevel.Serializable);
         }
 
         public void CommitTransaction()
@@ -906,8 +908,10 @@ namespace ElreTec.Controller.Database
 
         /// <summary>
         /// Imports collections per device. The table is created if needed, and each device is
-        /// written in its own transaction.
+        /// written in its own transaction. One call at a time: the transaction is the shared
+        /// connection's only one (_tr), which importers on their own threads would otherwise share.
         /// </summary>
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
         public void AddSlowMeasurements(List<DeviceMeasurements> measurements)
         {
             int id = 0;
