@@ -189,14 +189,14 @@ namespace Tests
         /// The main window with both settings pointing at the stand-in (started first), and a
         /// data folder and program folder of the test's own.
         /// </summary>
-        private MainWindow StartWindow()
+        private MainWindow StartWindow(string usbBus = null, params string[] settings)
         {
             if (_server == null)
                 StartServer();
             string data = Path.Combine(_dir, "data"), program = Path.Combine(_dir, "program");
             Directory.CreateDirectory(data);
             Directory.CreateDirectory(program);
-            var main = new MainWindow(settings: new[] { "CloudApiUrl=" + _url, "UpdateServerUrl=" + _url, "DataDir=" + data + "\\", "ProgramDataDir=" + program + "\\" });
+            var main = new MainWindow(usbBus, new[] { "CloudApiUrl=" + _url, "UpdateServerUrl=" + _url, "DataDir=" + data + "\\", "ProgramDataDir=" + program + "\\" }.Concat(settings).ToArray());
             main.Window.Page("LiveMeasurement");
             return main;
         }
@@ -260,6 +260,30 @@ namespace Tests
             }
         }
 
+        /// <summary>
+        /// After the sign-in the program connects to the cloud's MQTT host, a WebSocket server
+        /// (here websockify in front of mosquitto), with the site's name: a meter of the site that
+        /// reports there is answered with its refresh interval.
+        /// </summary>
+        [Fact]
+        public void SignedInTheProgramTakesTheSitesMetersFromTheCloudsMqttHost()
+        {
+            using (var broker = new Mosquitto())
+            using (var bridge = new WebSocketBridge(broker.Port))
+            using (var main = StartWindow(null, "MqttCloudUrl=ws://127.0.0.1", "MqttCloudPort=" + bridge.Port))
+            {
+                var cloud = main.Beside<CloudPages>();
+                cloud.SignIn("demo@example.com", "demo123", false, "Ringvejen");
+                Assert.True(cloud.MqttConnected());
+
+                var interval = broker.Subscribe("se3/Ringvejen/1001/res").StandardOutput.ReadToEndAsync();
+                broker.Play("Ringvejen", 1001, "ns");
+                for (int i = 0; i < 100 && !interval.IsCompleted; i++)
+                    cloud.Run(100);
+                Assert.Equal("3c000000", interval.Result.Trim());
+            }
+        }
+
         /// <summary>Signed in, removing a device in My devices deletes its location in the cloud.</summary>
         [Fact]
         public void RemovingADeviceInMyDevicesDeletesItsLocationInTheCloud()
@@ -273,6 +297,47 @@ namespace Tests
                 Assert.DoesNotContain(HeldDevices(), d => d.MeasurementLocationName == "Stage right");
                 Assert.Contains(HeldDevices(), d => d.MeasurementLocationName == "Stage left");
                 Assert.Equal(new[] { "Stage left" }, cloud.KnownDevices());
+            }
+        }
+
+        /// <summary>
+        /// Signed in, a meter plugged in is registered in the configuration popup as a cloud
+        /// device: it is created in the site with its location.
+        /// </summary>
+        [Fact]
+        public void RegisteringAMeterCreatesItInTheCloud()
+        {
+            using (var usb = new UsbMeterFixture())
+            {
+                usb.Command("unplug");
+                using (var main = StartWindow(usb.Dir))
+                {
+                    var cloud = main.Beside<CloudPages>();
+                    cloud.SignIn("demo@example.com", "demo123", false, "Ringvejen");
+                    usb.Command("plug");
+
+                    string id = cloud.RegisterInPopup("Bar");
+
+                    Assert.Contains(HeldDevices(), d => d.SoundMeterID.ToString() == id && d.MeasurementLocationName == "Bar" && d.SiteID == 112343);
+                    Assert.Equal(new[] { "Bar", "Stage left", "Stage right" }, cloud.KnownDevices());
+                }
+            }
+        }
+
+        /// <summary>
+        /// Device Info's check for firmware updates: the latest version on the update server beside
+        /// the meter's; Download fetches it as the file to update the meter with.
+        /// </summary>
+        [Fact]
+        public void DeviceInfoFindsTheLatestFirmwareOnTheUpdateServer()
+        {
+            using (var usb = new UsbMeterFixture())
+            using (var main = StartWindow(usb.Dir))
+            {
+                var cloud = main.Beside<CloudPages>();
+
+                Assert.Equal("Latest: 3.2.0, meter: 3.1.7", cloud.CheckFirmware());
+                Assert.Equal("Version 3.2.0 (SE SLM300)", cloud.DownloadFirmware());
             }
         }
 
@@ -291,6 +356,51 @@ namespace Tests
                 Assert.Equal(File.ReadAllBytes(Path.Combine(ExampleDir, "updates", "Presets", "Restaurant", "config.bin")),
                     File.ReadAllBytes(Path.Combine(_dir, "program", "Presets", "Restaurant", "config.bin")));
             }
+        }
+    }
+
+    /// <summary>
+    /// Debian's websockify on a free loopback port: a WebSocket server that hands the bytes on to
+    /// a TCP port (the cloud's MQTT host in front of mosquitto).
+    /// </summary>
+    public sealed class WebSocketBridge : IDisposable
+    {
+        private readonly System.Diagnostics.Process _process;
+
+        public int Port { get; }
+
+        public WebSocketBridge(int target)
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            Port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            _process = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("websockify", "127.0.0.1:" + Port + " 127.0.0.1:" + target) { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true });
+            _process.OutputDataReceived += (s, e) => { };
+            _process.ErrorDataReceived += (s, e) => { };
+            _process.BeginOutputReadLine();
+            _process.BeginErrorReadLine();
+            for (int i = 0; i < 50 && !Accepts(); i++)
+                Thread.Sleep(100);
+        }
+
+        private bool Accepts()
+        {
+            try
+            {
+                new TcpClient("127.0.0.1", Port).Close();
+                return true;
+            }
+            catch (SocketException)
+            {
+                return false;
+            }
+        }
+
+        public void Dispose()
+        {
+            _process.Kill();
+            _process.WaitForExit();
         }
     }
 
@@ -415,6 +525,19 @@ namespace Tests
             return ElreTec.Model.Library.LibraryDevices.Select(x => x.Name).ToArray();
         }
 
+        /// <summary>Lets the window run for a while (the MQTT client's events wait for it).</summary>
+        public void Run(int ms)
+        {
+            WindowDriver.Wait(() => false, ms);
+        }
+
+        /// <summary>Whether the MQTT link is up, once the connection had its time.</summary>
+        public bool MqttConnected()
+        {
+            WindowDriver.Wait(() => WirelessDevices.MqttConnected, 10000);
+            return WirelessDevices.MqttConnected;
+        }
+
         public string LastError()
         {
             return _error.LastOrDefault();
@@ -449,9 +572,7 @@ namespace Tests
             int ended = _ended;
             Answering<ReportGeneratorSimple>(() => ViewControlTests.Raise(Field<Button>(Field<LibrarySelect>(Form, "_lib"), "btnReport"), "OnClick", EventArgs.Empty),
                 () => _ended > ended, d => d.DialogResult = DialogResult.OK);
-            string pdf = Directory.GetFiles(folder, "*.pdf").Single().Replace('\\', '/');
-            var text = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("pdftotext", "\"" + pdf + "\" -") { UseShellExecute = false, RedirectStandardOutput = true });
-            return text.StandardOutput.ReadToEnd();
+            return ReportingTests.PdfText(File.ReadAllBytes(Directory.GetFiles(folder, "*.pdf").Single()));
         }
 
         /// <summary>My devices: a row's delete pressed, the removal confirmed, the measurements kept; gives the rows then.</summary>
@@ -463,6 +584,42 @@ namespace Tests
             Answering<SEdialog>(() => ViewControlTests.Raise(WindowDriver.All(row).OfType<Button>().Single(b => !(b is DoubleClickButton)), "OnClick", EventArgs.Empty),
                 () => !rows().Contains(name), d => d.DialogResult = DialogResult.OK, d => d.DialogResult = DialogResult.Cancel);
             return rows();
+        }
+
+        /// <summary>
+        /// The configuration popup that a meter not known yet brings up: its location typed and OK
+        /// pressed, as a cloud device (chosen for it when signed in); gives the meter's id once it
+        /// is known.
+        /// </summary>
+        public string RegisterInPopup(string location)
+        {
+            Func<ConfigurationPopup> popup = () => Application.OpenForms.OfType<ConfigurationPopup>().FirstOrDefault(f => f.Visible);
+            Until(() => popup() != null && Field<TextBox>(popup(), "txtLocation").Text != ""
+                && Field<ConnectionType>(popup(), "connectionType1").GetSelectedType() == ConnectionType.ConnectType.Cloud);
+            Field<TextBox>(popup(), "txtLocation").Text = location;
+            Field<Button>(popup(), "btnOk").PerformClick();
+            Until(() => popup() == null && Common.IsDeviceKnown(LevelMeter.Id));
+            return LevelMeter.Id;
+        }
+
+        static FirmwareUpdate Firmware => Application.OpenForms.OfType<FirmwareUpdate>().Single();
+
+        /// <summary>Device Info's "Check for firmware updates...": what the window found on the update server.</summary>
+        public string CheckFirmware()
+        {
+            var check = Field<Button>(Show<BoardInfo>(Sidemenu.MenuItems.DeviceInfo, "_boardInfo"), "configButton2");
+            Until(() => check.Enabled);
+            check.PerformClick();
+            Until(() => Application.OpenForms.OfType<FirmwareUpdate>().Any() && Field<Button>(Firmware, "_download").Enabled);
+            return Field<Label>(Firmware, "_server").Text;
+        }
+
+        /// <summary>The firmware window's Download: the version of the file it then holds.</summary>
+        public string DownloadFirmware()
+        {
+            Field<Button>(Firmware, "_download").PerformClick();
+            Until(() => Field<Button>(Firmware, "_start").Enabled);
+            return Field<Label>(Firmware, "_version").Text;
         }
 
         /// <summary>The predefined settings page: the presets it lists once it has fetched them.</summary>
