@@ -408,8 +408,10 @@ namespace Tests
             }
         }
 
+        /// <summary>Ends websockify and the process it forked for each connection.</summary>
         public void Dispose()
         {
+            System.Diagnostics.Process.Start("pkill", "-P " + _process.Id).WaitForExit();
             _process.Kill();
             _process.WaitForExit();
         }
