@@ -124,6 +124,22 @@ namespace ElreTec.Controller
         }
 
         /// <summary>
+        /// Opens a file in the program the desktop has for its type. Mono (6.8) refuses to hand a
+        /// file that is not executable to the desktop's opener, so there xdg-open is started with it.
+        /// </summary>
+        public static void OpenInDefaultProgram(string path)
+        {
+            try
+            {
+                System.Diagnostics.Process.Start(path);
+            }
+            catch (System.ComponentModel.Win32Exception) when (Environment.OSVersion.Platform == PlatformID.Unix)
+            {
+                System.Diagnostics.Process.Start("xdg-open", "\"" + path + "\"");
+            }
+        }
+
+        /// <summary>
         /// Get the string of physical units from the Measurement.
         /// </summary>
         /// <param name="m"></param>

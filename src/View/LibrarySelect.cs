@@ -477,8 +477,9 @@ namespace ElreTec.View
                 // Underscores are formatted and then replaced, because ':' in a custom format
                 // prints the culture's time separator. This gives literal colons in the title.
                 pr.Title = "Alnotor report " + DateTime.Now.ToString("yyyy-MM-dd HH_mm_ss").Replace('_', ':');
-                // Colons are replaced because Windows file names cannot contain them.
-                pr.Filename = "Alnotor report " + DateTime.Now.ToString().Replace(':', '-') + ".pdf";
+                // Colons and slashes (the date separator of many cultures) are replaced, because
+                // file names cannot contain them.
+                pr.Filename = "Alnotor report " + DateTime.Now.ToString().Replace(':', '-').Replace('/', '-') + ".pdf";
                 pr.Id = Guid.NewGuid();
                 pr.LowerLimit = 60;
                 pr.UpperLimit = 80;
@@ -498,9 +499,9 @@ namespace ElreTec.View
                         {
                             pdf.GenerateReport(pr, ProgressIndicator.DescribeAction, false, false);
                             ProgressIndicator.HandleProgress(100);
-                            // Opens the finished PDF with the application Windows associates with
-                            // it.
-                            Process.Start(pr.FullPath);
+                            // Opens the finished PDF with the application the desktop associates
+                            // with it.
+                            Controller.Helpers.OpenInDefaultProgram(pr.FullPath);
                         }
                         catch (Exception ex)
                         {

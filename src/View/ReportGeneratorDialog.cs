@@ -221,8 +221,12 @@ namespace ElreTec.View
             }
             // Columns are generated from the ReportDevice properties. The setter and btnOk_Click
             // read Cells[0] as Include and Cells[2] as UniqueId, so reordering those properties
-            // changes the indices.
-            dataGridView2.DataSource = _reportDevices;
+            // changes the indices. Bound through a BindingList, since Mono makes the cells of a
+            // plain list read-only, so that the Include boxes could not be ticked; Mono's automatic
+            // column sizing fails on rebinding a BindingList, so the columns are sized by the
+            // calls here and in DataBindingComplete only.
+            dataGridView2.AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.None;
+            dataGridView2.DataSource = new BindingList<ReportDevice>(_reportDevices) { AllowNew = false };
             dataGridView2.AutoResizeColumns(DataGridViewAutoSizeColumnsMode.DisplayedCells);
 
             // This runs rdbDay_CheckedChanged, which hides the weekday combos and disables the

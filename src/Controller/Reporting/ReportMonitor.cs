@@ -218,7 +218,7 @@ namespace ElreTec.Controller.Reporting
             creator.GenerateReport(generator, null, true, fakeMeasurements);
             if (openInReader)
             {
-                System.Diagnostics.Process.Start(generator.FullPath);
+                Helpers.OpenInDefaultProgram(generator.FullPath);
             }
             reportHandler.SendMessage("Noise report from AlnoTor Software", generator);
 
