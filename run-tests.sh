@@ -4,6 +4,8 @@
 set -uo pipefail
 cd "$(dirname "$0")"
 export MONO_IOMAP=all
+# The user settings that the program saves (Mono keeps them under XDG_DATA_HOME) stay with this clone's tests.
+export XDG_DATA_HOME="$PWD/tests/bin/user-settings"
 log=$(mktemp)
 xvfb-run -a -s "-screen 0 1280x1024x24" \
   dotnet test tests/Tests.csproj -c Release --blame-hang-timeout 5m --blame-hang-dump-type none "$@" 2>&1 | tee "$log"

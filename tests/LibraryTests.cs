@@ -30,7 +30,7 @@ namespace Tests
             }
         }
 
-        static T Field<T>(object page, string name)
+        internal static T Field<T>(object page, string name)
         {
             return (T)page.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(page);
         }

@@ -22,7 +22,7 @@ namespace Tests
         /// Runs act on the first visible window of type T once one opens (a modal dialog's own
         /// message loop runs the timer).
         /// </summary>
-        static void WhenOpen<T>(Action<T> act) where T : Form
+        internal static void WhenOpen<T>(Action<T> act) where T : Form
         {
             var timer = new System.Windows.Forms.Timer { Interval = 50 };
             timer.Tick += (s, e) =>
@@ -44,12 +44,12 @@ namespace Tests
             return form;
         }
 
-        static T Find<T>(Control page, string name) where T : Control
+        internal static T Find<T>(Control page, string name) where T : Control
         {
             return (T)page.Controls.Find(name, true).Single();
         }
 
-        static void Click(Control page, string buttonTitle)
+        internal static void Click(Control page, string buttonTitle)
         {
             ViewControlTests.Raise(page.Controls.OfType<ConfigButton>().Single(b => b.Title == buttonTitle), "OnClick", EventArgs.Empty);
         }

@@ -34,6 +34,8 @@ namespace Tests
                 Directory.CreateDirectory(dir);
                 settingsType.GetProperty(folder.Item1).SetValue(settings, dir + "\\");
             }
+            // Saved, because the main window reloads the settings from the file when it starts.
+            settingsType.GetMethod("Save").Invoke(settings, null);
         }
     }
 }

@@ -64,7 +64,7 @@ namespace Tests
         /// <summary>
         /// The decoded attachment of a mail: the base64 MIME part after "filename=".
         /// </summary>
-        static byte[] Attachment(string mail)
+        internal static byte[] Attachment(string mail)
         {
             string part = mail.Substring(mail.IndexOf("filename=", StringComparison.Ordinal));
             part = part.Substring(part.IndexOf("\n\n", StringComparison.Ordinal) + 2);
@@ -93,7 +93,7 @@ namespace Tests
             return report;
         }
 
-        static string PdfText(byte[] pdf)
+        internal static string PdfText(byte[] pdf)
         {
             var reader = new PdfReader(pdf);
             var text = new StringBuilder();

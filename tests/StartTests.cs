@@ -121,7 +121,7 @@ namespace Tests
     }
 
     /// <summary>Lives in the window's domain: starts the window and acts and answers for it.</summary>
-    public sealed class WindowDriver : MarshalByRefObject
+    public sealed partial class WindowDriver : MarshalByRefObject
     {
         Form1 _form;
         bool _closed;
@@ -129,6 +129,8 @@ namespace Tests
 
         public void Start()
         {
+            // Mono does not run the test module's initializer again in this domain.
+            ProgramFolders.UseTestDataFolder();
             _log = new Common.Files().GetProgramLogFile();
             // As Program.Main, which then runs the message loop that Wait runs here.
             Application.EnableVisualStyles();
