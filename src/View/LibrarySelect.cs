@@ -477,8 +477,8 @@ namespace ElreTec.View
                 // Underscores are formatted and then replaced, because ':' in a custom format
                 // prints the culture's time separator. This gives literal colons in the title.
                 pr.Title = "Alnotor report " + DateTime.Now.ToString("yyyy-MM-dd HH_mm_ss").Replace('_', ':');
-                // Colons and slashes (the date separator of many cultures) are replaced, because
-                // file names cannot contain them.
+                // Colons and the date's slashes (a culture's separator) are replaced because file
+                // names cannot contain them.
                 pr.Filename = "Alnotor report " + DateTime.Now.ToString().Replace(':', '-').Replace('/', '-') + ".pdf";
                 pr.Id = Guid.NewGuid();
                 pr.LowerLimit = 60;
