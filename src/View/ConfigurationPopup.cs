@@ -188,11 +188,11 @@ namespace ElreTec.View
                 }
             });
             t.Start();
-            // The variant of the previous selection replaces the clicked device's own variant
-            // unless it is Unknown.
+            // A device whose variant is not known yet (a USB meter's, reported before it was
+            // listed) takes the variant of the previous selection unless that is Unknown.
             LevelMeter.MountingVariant variant = _selected.Variant;
             this._selected = selected;
-            if (variant != LevelMeter.MountingVariant.Unknown)
+            if (variant != LevelMeter.MountingVariant.Unknown && selected.Variant == LevelMeter.MountingVariant.Unknown)
             {
                 selected.Variant = variant;
             }
@@ -392,9 +392,11 @@ namespace ElreTec.View
                 this.BringToFront();
                 this.ShowDialog();
                 // Windows enables the other windows again when a dialog ends by Hide, as this
-                // one's buttons end it; Mono leaves them disabled.
+                // one's buttons end it; Mono leaves them disabled, and destroys this window's
+                // handle, which the radio answers' Invoke needs: it is made again here.
                 foreach (Form form in Application.OpenForms)
                     form.Enabled = true;
+                var handle = this.Handle;
                 if (Common.NoiseWebService.IsLoggedIn())
                 {
                     this.connectionType1.SelectType(ConnectionType.ConnectType.Cloud);
