@@ -51,6 +51,26 @@ namespace Tests
             WaitFor("receiver: ready");
         }
 
+        /// <summary>How many lines it printed so far.</summary>
+        public int Count
+        {
+            get { lock (_lines) return _lines.Count; }
+        }
+
+        /// <summary>Whether it printed a line that contains text, from line number from on.</summary>
+        public bool Printed(string text, int from = 0)
+        {
+            lock (_lines)
+                return _lines.Skip(from).Any(x => x.Contains(text));
+        }
+
+        /// <summary>All it printed, one line each.</summary>
+        public override string ToString()
+        {
+            lock (_lines)
+                return string.Join("\n", _lines);
+        }
+
         public void Command(string line)
         {
             _process.StandardInput.WriteLine(line);
