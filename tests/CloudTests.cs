@@ -273,14 +273,21 @@ namespace Tests
             using (var main = StartWindow(null, "MqttCloudUrl=ws://127.0.0.1", "MqttCloudPort=" + bridge.Port))
             {
                 var cloud = main.Beside<CloudPages>();
-                cloud.SignIn("demo@example.com", "demo123", false, "Ringvejen");
-                Assert.True(cloud.MqttConnected());
+                try
+                {
+                    cloud.SignIn("demo@example.com", "demo123", false, "Ringvejen");
+                    Assert.True(cloud.MqttConnected());
 
-                var interval = broker.Subscribe("se3/Ringvejen/1001/res").StandardOutput.ReadToEndAsync();
-                broker.Play("Ringvejen", 1001, "ns");
-                for (int i = 0; i < 100 && !interval.IsCompleted; i++)
-                    cloud.Run(100);
-                Assert.Equal("3c000000", interval.Result.Trim());
+                    var interval = broker.Subscribe("se3/Ringvejen/1001/res").StandardOutput.ReadToEndAsync();
+                    broker.Play("Ringvejen", 1001, "ns");
+                    for (int i = 0; i < 100 && !interval.IsCompleted; i++)
+                        cloud.Run(100);
+                    Assert.Equal("3c000000", interval.Result.Trim());
+                }
+                finally
+                {
+                    cloud.Disconnect();
+                }
             }
         }
 
@@ -326,7 +333,8 @@ namespace Tests
 
         /// <summary>
         /// Device Info's check for firmware updates: the latest version on the update server beside
-        /// the meter's; Download fetches it as the file to update the meter with.
+        /// the meter's; Download fetches it as the file to update the meter with. A server that does
+        /// not answer is told.
         /// </summary>
         [Fact]
         public void DeviceInfoFindsTheLatestFirmwareOnTheUpdateServer()
@@ -338,6 +346,9 @@ namespace Tests
 
                 Assert.Equal("Latest: 3.2.0, meter: 3.1.7", cloud.CheckFirmware());
                 Assert.Equal("Version 3.2.0 (SE SLM300)", cloud.DownloadFirmware());
+                _server.Stop();
+                _server = null;
+                Assert.Equal("No answer from the update server.", cloud.CheckFirmware());
             }
         }
 
@@ -531,6 +542,13 @@ namespace Tests
             WindowDriver.Wait(() => false, ms);
         }
 
+        /// <summary>Ends the MQTT link, with the window running until it is down.</summary>
+        public void Disconnect()
+        {
+            ((Sidemenu)WindowDriver.Find(Form, c => c is Sidemenu)).CloudProvider.Disconnect();
+            WindowDriver.Wait(() => !WirelessDevices.MqttConnected, 10000);
+        }
+
         /// <summary>Whether the MQTT link is up, once the connection had its time.</summary>
         public bool MqttConnected()
         {
@@ -610,7 +628,7 @@ namespace Tests
             var check = Field<Button>(Show<BoardInfo>(Sidemenu.MenuItems.DeviceInfo, "_boardInfo"), "configButton2");
             Until(() => check.Enabled);
             check.PerformClick();
-            Until(() => Application.OpenForms.OfType<FirmwareUpdate>().Any() && Field<Button>(Firmware, "_download").Enabled);
+            Until(() => Application.OpenForms.OfType<FirmwareUpdate>().Any() && Field<Label>(Firmware, "_server").Text != "Checking for updates...");
             return Field<Label>(Firmware, "_server").Text;
         }
 
@@ -619,7 +637,9 @@ namespace Tests
         {
             Field<Button>(Firmware, "_download").PerformClick();
             Until(() => Field<Button>(Firmware, "_start").Enabled);
-            return Field<Label>(Firmware, "_version").Text;
+            string version = Field<Label>(Firmware, "_version").Text;
+            Firmware.Close();
+            return version;
         }
 
         /// <summary>The predefined settings page: the presets it lists once it has fetched them.</summary>
