@@ -499,9 +499,9 @@ namespace ElreTec.View
                         {
                             pdf.GenerateReport(pr, ProgressIndicator.DescribeAction, false, false);
                             ProgressIndicator.HandleProgress(100);
-                            // Opens the finished PDF with the application Windows associates with
-                            // it.
-                            Process.Start(pr.FullPath);
+                            // Opens the finished PDF with the application the desktop associates
+                            // with it.
+                            Controller.Helpers.OpenInDefaultProgram(pr.FullPath);
                         }
                         catch (Exception ex)
                         {
