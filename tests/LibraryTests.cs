@@ -35,7 +35,7 @@ namespace Tests
             return (T)page.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(page);
         }
 
-        static void PumpUntil(Func<bool> done)
+        internal static void PumpUntil(Func<bool> done)
         {
             var until = DateTime.Now.AddSeconds(20);
             while (!done() && DateTime.Now < until)

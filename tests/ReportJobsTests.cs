@@ -71,6 +71,14 @@ namespace Tests
                     Assert.Contains("Subject: Noise report from ", mail);
                     Assert.Contains("X-RcptTo: team@example.org", mail);
                     Assert.Contains("(Hall meter)", ReportingTests.PdfText(ReportingTests.Attachment(mail)));
+
+                    // A second later, as the PDF's name holds the time to the second.
+                    Thread.Sleep(1000);
+                    main.Window.SendNow(title);
+                    // The window's thread runs what the sending hands to it (its progress).
+                    for (int i = 0; i < 300 && sink.Mails.Length < 2; i++)
+                        main.Window.Pump(100);
+                    Assert.Equal(2, sink.Mails.Length);
                     Assert.Equal("", main.Window.Errors());
                 }
                 finally
@@ -109,14 +117,14 @@ namespace Tests
                 var dates = LibraryTests.Field<DateSelect>(page, "_selectStartDate");
                 LibraryTests.Field<FlowLayoutPanel>(LibraryTests.Field<SelectDevices>(page, "_selectDevices"), "flowLayoutPanel1").Controls.OfType<CheckBox>()
                     .Single(c => ((Library.KnownLibraryDevice)c.Tag).UniqueId == id.ToString()).Checked = true;
-                PumpUntil(() => dates.AvailableDates.Count == 2);
+                LibraryTests.PumpUntil(() => dates.AvailableDates.Count == 2);
                 ViewControlTests.Raise(dates.Controls.OfType<Button>().Single(b => b.Tag is DateTime d && d == DateTime.Today), "OnClick", EventArgs.Empty);
                 ViewControlTests.Raise(LibraryTests.Field<Button>(page, "btnLoad"), "OnClick", EventArgs.Empty);
-                PumpUntil(() => chart.AreAnySeriesLoaded());
+                LibraryTests.PumpUntil(() => chart.AreAnySeriesLoaded());
 
                 PageTests.WhenOpen<ReportGeneratorSimple>(d => ((Button)d.AcceptButton).PerformClick());
                 ViewControlTests.Raise(LibraryTests.Field<Button>(page, "btnReport"), "OnClick", EventArgs.Empty);
-                PumpUntil(() => File.Exists(opened) && File.ReadAllText(opened).EndsWith("\n"));
+                LibraryTests.PumpUntil(() => File.Exists(opened) && File.ReadAllText(opened).EndsWith("\n"));
 
                 pdf = File.ReadAllText(opened).Trim();
                 Assert.StartsWith("Alnotor report ", Path.GetFileName(pdf.Replace('\\', '/')));
@@ -136,17 +144,6 @@ namespace Tests
                 page.Dispose();
                 Common.MeasurementDatabase.RemoveDevice("Library report meter", id);
             }
-        }
-
-        static void PumpUntil(Func<bool> done)
-        {
-            var until = DateTime.Now.AddSeconds(30);
-            while (!done() && DateTime.Now < until)
-            {
-                Application.DoEvents();
-                Thread.Sleep(10);
-            }
-            Assert.True(done());
         }
     }
 
@@ -227,6 +224,14 @@ namespace Tests
                 PageTests.Find<Button>(d, "btnOk").PerformClick();
             });
             PageTests.Click(Shown<DefineReport>(), "Add");
+        }
+
+        /// <summary>The report selected in the page's list and "Send now" pressed.</summary>
+        public void SendNow(string title)
+        {
+            var page = Shown<DefineReport>();
+            page.Controls.OfType<ListView>().Single().Items.Cast<ListViewItem>().Single(i => i.Text == title).Selected = true;
+            PageTests.Click(page, "Send now");
         }
 
         /// <summary>The report as stored: limits, devices, recipients, sections and time.</summary>

@@ -203,7 +203,7 @@ namespace Tests
         }
 
         [Fact]
-        public void SilentWirelessMeterGetsOneOfflineMail()
+        public void SilentWirelessMeterGetsOneOfflineMailPerOutage()
         {
             const int id = 913002;
             Common.AddKnownDevice(new KnownDevice { UniqueId = id.ToString(), Name = "Roof meter" });
@@ -223,6 +223,12 @@ namespace Tests
                 string mail = Assert.Single(_mail.Mails);
                 Assert.Contains("Subject: Device Roof meter is not sending measurements", mail);
                 Assert.Contains("X-RcptTo: ops@example.org", mail);
+
+                // Data again ends the outage, and the next silence is mailed again.
+                WirelessDevices.NewMeasurement(id, raw, -60);
+                WaitForMails(2, 15);
+                Thread.Sleep(3000);
+                Assert.Equal(2, _mail.Mails.Length);
             }
             finally
             {
