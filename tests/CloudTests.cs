@@ -372,7 +372,8 @@ namespace Tests
 
     /// <summary>
     /// Debian's websockify on a free loopback port: a WebSocket server that hands the bytes on to
-    /// a TCP port (the cloud's MQTT host in front of mosquitto).
+    /// a TCP port (the cloud's MQTT host in front of mosquitto). Left behind by a test run that was
+    /// ended, it ends itself after a minute without connections.
     /// </summary>
     public sealed class WebSocketBridge : IDisposable
     {
@@ -386,7 +387,7 @@ namespace Tests
             listener.Start();
             Port = ((IPEndPoint)listener.LocalEndpoint).Port;
             listener.Stop();
-            _process = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("websockify", "127.0.0.1:" + Port + " 127.0.0.1:" + target) { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true });
+            _process = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("websockify", "--idle-timeout=60 127.0.0.1:" + Port + " 127.0.0.1:" + target) { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true });
             _process.OutputDataReceived += (s, e) => { };
             _process.ErrorDataReceived += (s, e) => { };
             _process.BeginOutputReadLine();
