@@ -19,11 +19,16 @@ namespace Tests
     /// </summary>
     public sealed class RadioWindowFixture : IDisposable
     {
-        internal readonly MainWindow Main = new MainWindow();
+        internal readonly MainWindow Main;
         internal readonly ReceiverStandIn StandIn;
 
         public RadioWindowFixture()
         {
+            // A preset fetched earlier from the update server: the program lists the presets at its start.
+            string preset = Path.Combine(Common.CommonProgramDir, "Presets", "Restaurant");
+            Directory.CreateDirectory(preset);
+            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "cloud", "updates", "Presets", "Restaurant", "config.bin"), Path.Combine(preset, "config.bin"), true);
+            Main = new MainWindow();
             Window.Do((f, list) => RadioJobs.Meters(list, true), Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "example-devices.se3"));
             Window.Do(f => RadioJobs.RegisterReceiverOnNet5(f));
             StandIn = new ReceiverStandIn();
@@ -214,7 +219,7 @@ namespace Tests
         public void PredefinedSettingsGoToTheMeterOverTheRadio()
         {
             PickDevice(Bar);
-            Window.Do((f, preset) => RadioJobs.QuickSetup(f, preset), Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "cloud", "updates", "Presets", "Restaurant", "config.bin"));
+            Window.Do(f => RadioJobs.QuickSetup(f));
             Assert.Equal("QuickPredefined", Window.Page("QuickPredefined"));
             Assert.True(Window.Until(f => RadioJobs.ChoosePreset(f, "Restaurant")));
             int from = StandIn.Count;
@@ -403,12 +408,9 @@ namespace Tests
             return string.Join(" ", MainWindowJobs.All(MainWindowJobs.Page(f)).OfType<NumericUpDown>().Select(n => n.Value).OrderBy(n => n).Select(n => n.ToString("0")));
         }
 
-        /// <summary>The device menu's quick setup (its button is not on the menu), with the preset in the program folder.</summary>
-        internal static bool QuickSetup(Form1 f, string preset)
+        /// <summary>The device menu's quick setup (its button is not on the menu).</summary>
+        internal static bool QuickSetup(Form1 f)
         {
-            string folder = Path.Combine(Common.CommonProgramDir, "Presets", "Restaurant");
-            Directory.CreateDirectory(folder);
-            File.Copy(preset, Path.Combine(folder, "config.bin"), true);
             var menu = MainWindowJobs.All(f).OfType<SidemenuWirelessDevice>().Single();
             menu.GetType().GetMethod("btnQuickSetup_Click", Any).Invoke(menu, new object[] { null, EventArgs.Empty });
             return true;
