@@ -121,6 +121,9 @@ namespace Tests
             Assert.True(Window.Until(f => RadioJobs.AllDevicesMenu(f)));
             Window.Choose(Sidemenu.MenuItems.FileLive);
             Assert.Equal("LiveMultiple", Window.Page("LiveMultiple"));
+            // The statistics of all meters on LAeq,1s (cleared by a change of a known device until the
+            // next minute): the highest is one of Main hall's levels.
+            Assert.True(Window.Until(f => new[] { "All 75.2", "All 80.6", "All 66.3" }.Contains(RadioJobs.Statistics(f)), 90000), Window.Do(f => RadioJobs.Statistics(f)));
             // LAeq,1min on the slider: the columns show each meter's last minute.
             Assert.Equal("Foyer 60.7|62.9 Main hall 74.8|79.9|66", Window.Do(f => RadioJobs.Columns(f)));
             Assert.Equal("RealtimeMultiple", Window.Do(f => RadioJobs.FullScreen()));
@@ -226,6 +229,34 @@ namespace Tests
             Window.Do(f => RadioJobs.Configure(f));
             UntilPrinted(from, "36383144: night window", 30);
             Assert.True(StandIn.Printed("36383144: day LED 2"));
+        }
+
+        /// <summary>
+        /// The e-mail page's account on the mail stand-in and its shortest offline period: a meter
+        /// that stays silent for it is mailed.
+        /// </summary>
+        [Fact]
+        public void SilentMeterIsMailedOffline()
+        {
+            using (var sink = new MailSink())
+            {
+                Window.ChooseHidden(Sidemenu.MenuItems.Email);
+                Assert.Equal("DefineEmailConfiguration", Window.Page("DefineEmailConfiguration"));
+                Window.Do(f => PageTests.Find<NumericUpDown>(MainWindowJobs.Page(f), "numOfflinePeriod").Value = 1);
+                Window.SaveEmailAccount(sink.Port, "ops@example.org");
+                Func<int> mails = () => sink.Mails.Count(m => m.Contains("Subject: Device Bar is not sending measurements"));
+                int before = mails();
+                StandIn.Command("silent Bar");
+                try
+                {
+                    _fx.Until(() => mails() > before, 150);
+                }
+                finally
+                {
+                    StandIn.Command("wake Bar");
+                    Window.Do(f => RadioJobs.DefaultEmail());
+                }
+            }
         }
 
         [Fact]
@@ -362,6 +393,21 @@ namespace Tests
             timer.Start();
             gui.Invoke(null, null);
             return shown;
+        }
+
+        /// <summary>The overview's statistics: the tab shown and its highest level.</summary>
+        internal static string Statistics(Form1 f)
+        {
+            var peaks = Get<Peaks>(MainWindowJobs.Page(f), "_peaks");
+            return Get<Label>(peaks, "lblDevice2").Text + " " + Get<TextBox>(peaks, "txtMax").Text;
+        }
+
+        /// <summary>The program's own mail account and offline alarm again.</summary>
+        internal static bool DefaultEmail()
+        {
+            Common.SaveCustomEmailConfig(new Common.EmailConfig { UseDefault = true });
+            Common.EmailAlarmSettingsWireless = new Common.AlarmSettingsWireless { OfflinePeriod = 10 };
+            return true;
         }
 
         internal static int ChartPoints(Form1 f)
