@@ -314,7 +314,7 @@ namespace Tests
         [Fact]
         public void RegisteringAMeterCreatesItInTheCloud()
         {
-            using (var usb = new UsbMeterFixture())
+            using (var usb = new UsbMeterFixture(false))
             {
                 usb.Command("unplug");
                 using (var main = StartWindow(usb.Dir))
@@ -339,7 +339,7 @@ namespace Tests
         [Fact]
         public void DeviceInfoFindsTheLatestFirmwareOnTheUpdateServer()
         {
-            using (var usb = new UsbMeterFixture())
+            using (var usb = new UsbMeterFixture(false))
             using (var main = StartWindow(usb.Dir))
             {
                 var cloud = main.Beside<CloudPages>();

@@ -23,7 +23,12 @@ namespace Tests
         public readonly USBProtocol Protocol;
         public readonly Sockets Sockets;
 
-        public UsbMeterFixture()
+        public UsbMeterFixture() : this(true)
+        {
+        }
+
+        /// <param name="host">whether the tests' own USB classes connect to it (not where a main window is its host)</param>
+        internal UsbMeterFixture(bool host)
         {
             string root = AppDomain.CurrentDomain.BaseDirectory;
             while (!File.Exists(Path.Combine(root, "stubs", "meter", "example.state")))
@@ -44,6 +49,8 @@ namespace Tests
             Meter.OutputDataReceived += (sender, e) => { };
             Meter.BeginOutputReadLine();
             Until(() => File.Exists(Path.Combine(Dir, "meter.dev")));
+            if (!host)
+                return;
 
             // As Form1: the protocol with the meter's ids, its status into LevelMeter, the sockets,
             // then the handle registered and the connection opened.
@@ -77,7 +84,7 @@ namespace Tests
 
         public void Dispose()
         {
-            Protocol.Close();
+            Protocol?.Close();
             Meter.StandardInput.Close();
             if (!Meter.WaitForExit(5000))
             {

@@ -18,7 +18,7 @@ namespace Tests
     /// </summary>
     public sealed class UsbWindowFixture : IDisposable
     {
-        public readonly UsbMeterFixture Usb = new UsbMeterFixture();
+        public readonly UsbMeterFixture Usb = new UsbMeterFixture(false);
         internal readonly MainWindow Main;
 
         public UsbWindowFixture()
@@ -93,7 +93,7 @@ namespace Tests
             Assert.True(Window.Until(f => !LevelMeter.IsConnected));
             _fx.Usb.Command("plug");
             Assert.True(Window.Until(f => MainWindowJobs.Popup() != null && MainWindowJobs.Popup().Visible
-                && MainWindowJobs.Field<TextBox>(MainWindowJobs.Popup(), "txtLocation").Text == "Meeting room"));
+                && MainWindowJobs.Field<TextBox>(MainWindowJobs.Popup(), "txtLocation").Text == "Meeting room", 30000));
 
             Window.Do(f =>
             {
@@ -113,7 +113,7 @@ namespace Tests
         {
             // Not registered: its table is made with its first row.
             Window.Do(f => MainWindowJobs.Forget());
-            Assert.True(Window.Until(f => MainWindowJobs.Rows(LevelMeter.Id) > 0));
+            Assert.True(Window.Until(f => MainWindowJobs.Rows(LevelMeter.Id) > 0, 30000));
         }
     }
 

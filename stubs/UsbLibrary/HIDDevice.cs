@@ -33,11 +33,11 @@ namespace UsbLibrary
             return GetAllDevices().Where(path => Matches(path, vid, pid)).ToList();
         }
 
-        internal static List<string> GetAllDevices()
+        internal static List<string> GetAllDevices(string bus = null)
         {
             try
             {
-                return Directory.GetFiles(BusDirectory, "*.dev").OrderBy(p => p, StringComparer.Ordinal).ToList();
+                return Directory.GetFiles(bus ?? BusDirectory, "*.dev").OrderBy(p => p, StringComparer.Ordinal).ToList();
             }
             catch (IOException)
             {

@@ -1,7 +1,8 @@
 // Stand-in for the port component of the USB library the program was built with (not served). It
 // keeps the first present device with VendorId/ProductId open (see HIDDevice.cs for how devices are
 // found) and raises the arrival and removal events. There are no Windows device messages under Mono:
-// RegisterHandle starts watching the bus instead, and ParseMessages has nothing to do.
+// RegisterHandle starts watching the bus instead (the bus folder named then, as a machine keeps its
+// bus), and ParseMessages has nothing to do.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -28,6 +29,7 @@ namespace UsbLibrary
 
         private readonly object _lock = new object();
         private List<string> _present;
+        private string _bus;
         private Thread _watcher;
 
         public int VendorId { get; set; }
@@ -53,7 +55,8 @@ namespace UsbLibrary
                 {
                     return;
                 }
-                _present = HIDDevice.GetAllDevices();
+                _bus = HIDDevice.BusDirectory;
+                _present = HIDDevice.GetAllDevices(_bus);
                 _watcher = new Thread(Watch) { IsBackground = true, Name = "HID bus watcher" };
                 _watcher.Start();
             }
@@ -108,7 +111,7 @@ namespace UsbLibrary
             while (true)
             {
                 Thread.Sleep(WatchIntervalMs);
-                List<string> now = HIDDevice.GetAllDevices();
+                List<string> now = HIDDevice.GetAllDevices(_bus);
                 foreach (string gone in _present.Except(now))
                 {
                     OnDeviceRemoved?.Invoke(this, EventArgs.Empty);

@@ -69,9 +69,10 @@ namespace StandInMeter
             }
             string tmp = _announcePath + ".tmp";
             File.WriteAllText(tmp, string.Format("{0:X4} {1:X4} {2}\n", Vid, Pid, ((IPEndPoint)_listener.LocalEndpoint).Port));
+            // Taken before the host can see the file, which it may connect to at once.
+            _plugged = true;
             File.Delete(_announcePath);
             File.Move(tmp, _announcePath);
-            _plugged = true;
             Console.WriteLine("meter: plugged in as " + _announcePath);
         }
 
