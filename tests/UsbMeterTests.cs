@@ -21,6 +21,7 @@ namespace Tests
         public readonly string Dir = Path.Combine(Path.GetTempPath(), "usbmeter-" + Guid.NewGuid().ToString("N"));
         public readonly Process Meter;
         public readonly USBProtocol Protocol;
+        private readonly List<string> _printed = new List<string>();
         public readonly Sockets Sockets;
 
         public UsbMeterFixture() : this(true)
@@ -46,7 +47,7 @@ namespace Tests
                 RedirectStandardInput = true,
                 RedirectStandardOutput = true,
             });
-            Meter.OutputDataReceived += (sender, e) => { };
+            Meter.OutputDataReceived += (sender, e) => { lock (_printed) _printed.Add(e.Data ?? ""); };
             Meter.BeginOutputReadLine();
             Until(() => File.Exists(Path.Combine(Dir, "meter.dev")));
             if (!host)
@@ -60,6 +61,19 @@ namespace Tests
             Protocol.RegisterHandle(IntPtr.Zero);
             Protocol.OpenUsbConnection();
             Until(() => LevelMeter.IsConnected);
+        }
+
+        /// <summary>The lines the meter printed so far.</summary>
+        public int Count
+        {
+            get { lock (_printed) return _printed.Count; }
+        }
+
+        /// <summary>Whether the meter printed a line holding text from line number from on.</summary>
+        public bool Printed(string text, int from)
+        {
+            lock (_printed)
+                return _printed.Skip(from).Any(l => l.Contains(text));
         }
 
         public void Command(string line)

@@ -23,7 +23,8 @@ namespace Tests
 
         public UsbWindowFixture()
         {
-            Main = new MainWindow(Usb.Dir);
+            // The update and cloud servers on a port of this machine where nothing answers.
+            Main = new MainWindow(Usb.Dir, new[] { "UpdateServerUrl=http://127.0.0.1:9/", "CloudApiUrl=http://127.0.0.1:9/" });
             Main.Window.Page("LiveMeasurement");
         }
 
@@ -73,9 +74,98 @@ namespace Tests
             Assert.True(Window.Until((f, a) => MainWindowJobs.Holds(a[0], a[1]), new[] { Path.Combine(_fx.Usb.Dir, "now.state"), line }));
         }
 
+        /// <summary>Waits, with the window running, for a line the meter prints from line number from on.</summary>
+        private void UntilPrinted(int from, string text)
+        {
+            for (int i = 0; i < 300 && !_fx.Usb.Printed(text, from); i++)
+                Window.Do(f => true);
+            Assert.True(_fx.Usb.Printed(text, from), text);
+        }
+
+        /// <summary>Device Info, whose Configure writes the name and location to the meter.</summary>
+        private void Rename(string nameAndLocation)
+        {
+            Window.Handle(Sidemenu.MenuItems.DeviceInfo);
+            Assert.Equal("BoardInfo", Window.Page("BoardInfo"));
+            Assert.True(Window.Until(f => RadioJobs.BoardInfo(f).StartsWith("AlnoTor300 3."), 30000));
+            Window.Do((f, text) => MainWindowJobs.Rename(f, text), nameAndLocation);
+            UntilHeld("file 1:/name.txt = " + nameAndLocation.Replace("|", @"\r\n"));
+        }
+
+        [Fact]
+        public void DeviceInfoShowsTheMeterAndRenamesAndLocatesIt()
+        {
+            Window.Handle(Sidemenu.MenuItems.DeviceInfo);
+            Assert.True(Window.Until(f => RadioJobs.BoardInfo(f).EndsWith("|Meter 1|Meeting room"), 30000));
+            Rename("Meter 2|Hall 2");
+            Rename("Meter 1|Meeting room");
+        }
+
+        [Fact]
+        public void FirmwareIsUpdatedFromDeviceInfo()
+        {
+            string file = Path.Combine(_fx.Usb.Dir, "firmware.bin");
+            File.WriteAllBytes(file, new byte[] { 0, 0, 3, 2, 0 }.Concat(System.Text.Encoding.ASCII.GetBytes("SE SLM300")).Concat(new byte[200]).ToArray());
+            Window.Handle(Sidemenu.MenuItems.DeviceInfo);
+            Window.Do((f, path) => MainWindowJobs.UpdateFirmware(f, path), file);
+
+            Assert.True(Window.Until(f => MainWindowJobs.FirmwareStatus() == "The meter is updated. It restarts with the new firmware.", 60000));
+            UntilHeld("firmware = 3.2.0");
+            Assert.True(Window.Until(f => !LevelMeter.IsConnected));
+            Assert.True(Window.Until(f => LevelMeter.IsConnected, 30000));
+            Window.Do(f => MainWindowJobs.FirmwareStatus(true) == "");
+        }
+
+        /// <summary>
+        /// The Define Settings tabs of a USB meter (the page shows Wifi/LAN only; the others are run
+        /// through their tab's handler): Configure writes the page's settings to the meter.
+        /// </summary>
+        [Theory]
+        [InlineData("btnNoise", "DefineNoiseLevels", "meter: socket 12 write 2 (7 bytes)")]
+        [InlineData("btnLight", "LightSettingsSimple", "meter: socket 12 write 2 (")]
+        [InlineData("btnNight", "NightSettings", "meter: socket 12 write 2 (7 bytes)")]
+        [InlineData("btnDisplay", "DisplayConfig", "meter: socket 12 write 2 (2 bytes)")]
+        public void SettingsTabsAreWrittenToTheMeter(string tab, string page, string written)
+        {
+            Window.Click("Define Settings");
+            Assert.Equal("DefineSettings", Window.Page("DefineSettings"));
+            Window.Do((f, button) => RadioJobs.Tab(f, button), tab);
+            int from = _fx.Usb.Count;
+            Window.Do((f, part) => RadioJobs.Configure(f, part), page);
+            UntilPrinted(from, written);
+        }
+
+        /// <summary>Wifi/LAN writes 1:/connect.bin; then the Modbus tab writes its part of what it read back.</summary>
+        [Fact]
+        public void WifiAndModbusAreWrittenToConnectBin()
+        {
+            SettingsTabsAreWrittenToTheMeter("btnWifi", "DefineConnectivity", "meter: socket 15 write 18");
+            UntilHeld("file 1:/connect.bin = ");
+            Window.Do(f => RadioJobs.Tab(f, "btnModbus"));
+            Assert.True(Window.Until(f => MainWindowJobs.Field<ModbusConfig>(MainWindowJobs.All(f).OfType<DefineModbus>().Single(), "_modbusConfig").Config.Location != null));
+            int from = _fx.Usb.Count;
+            Window.Do(f => RadioJobs.Configure(f, "DefineModbus"));
+            UntilPrinted(from, "meter: socket 15 write 18");
+        }
+
+        /// <summary>The meter's own pages of the side menu (hidden for a USB meter): shown, then Configure writes to the meter.</summary>
+        [Theory]
+        [InlineData(Sidemenu.MenuItems.AdvancedAnalog, "AnalogOutput", "meter: socket 14 write 2")]
+        [InlineData(Sidemenu.MenuItems.AdvancedMicophone, "Microphone", "meter: socket 12 write 6")]
+        [InlineData(Sidemenu.MenuItems.DeviceLog, "Logging", "meter: socket 12 write 2 (2 bytes)")]
+        public void MeterPagesAreWrittenToTheMeter(Sidemenu.MenuItems item, string page, string written)
+        {
+            Window.Handle(item);
+            Assert.Equal(page, Window.Page(page));
+            int from = _fx.Usb.Count;
+            Window.Do(f => RadioJobs.Configure(f));
+            UntilPrinted(from, written);
+        }
+
         [Fact]
         public void MeterPresentAtTheStartIsReadAndShownLive()
         {
+            Window.Handle(Sidemenu.MenuItems.FileLive);
             Assert.True(Window.Until(f => MainWindowJobs.Header(f) == "Meter 1, Meeting room" && MainWindowJobs.Value(f, "LAF") != "--.-"));
 
             Window.Click("Define Settings");
@@ -106,6 +196,7 @@ namespace Tests
             Assert.True(Window.Until(f => !MainWindowJobs.Popup().Visible));
             Assert.Equal("Meter 1 Lab", Window.Do(f => string.Join(" ", Common.KnownDevices.Where(d => d.UniqueId == LevelMeter.Id).Select(d => d.Name + " " + d.MeasPointName))));
             Assert.Equal("Meter 1", Window.Do(f => Common.MeasurementDatabase.GetDevices().Single(d => d.UniqueId == LevelMeter.Id).Name));
+            Rename("Meter 1|Meeting room");
         }
 
         [Fact]
@@ -120,6 +211,35 @@ namespace Tests
     /// <summary>What the tests do in the main window's domain.</summary>
     static class MainWindowJobs
     {
+        /// <summary>Device Info's Configure with "name|location".</summary>
+        internal static bool Rename(Form1 f, string nameAndLocation)
+        {
+            var page = Page(f);
+            Field<TextBox>(page, "txtName").Text = nameAndLocation.Split('|')[0];
+            Field<TextBox>(page, "txtDescription").Text = nameAndLocation.Split('|')[1];
+            Field<Button>(page, "configButton1").PerformClick();
+            return true;
+        }
+
+        /// <summary>Device Info's firmware update window with this file chosen, and its Update pressed.</summary>
+        internal static bool UpdateFirmware(Form1 f, string file)
+        {
+            Field<Button>(Page(f), "configButton2").PerformClick();
+            var window = Application.OpenForms.OfType<FirmwareUpdate>().Single();
+            window.GetType().GetMethod("LoadFile", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(window, new object[] { file });
+            All(window).OfType<Button>().Single(b => b.Text == "Update").PerformClick();
+            return true;
+        }
+
+        /// <summary>The firmware update window's status; with close, the window is closed.</summary>
+        internal static string FirmwareStatus(bool close = false)
+        {
+            var window = Application.OpenForms.OfType<FirmwareUpdate>().SingleOrDefault();
+            if (window != null && close)
+                window.Close();
+            return window == null || close ? "" : Field<Label>(window, "_status").Text;
+        }
+
         const BindingFlags Any = BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance;
 
         internal static T Field<T>(object owner, string name)

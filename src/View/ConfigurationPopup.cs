@@ -812,12 +812,12 @@ namespace ElreTec.View
                                 this._selected.ConnectedOnUsb = false;
                                 this._waitWrite.Reset();
                                 Common.ConnectivityConfigTarget data = this.GetConnectivityConfig();
-                                if (data.Url.Equals(Common.MqttCloudHost.Url))
+                                if (Encoding.ASCII.GetString(data.Url).TrimEnd('\0') == Common.MqttCloudHost.Url)
                                 {
-                                    data.Url = Encoding.ASCII.GetBytes(Common.MqttCloudHostWs.Url);
+                                    data.Url = Encoding.ASCII.GetBytes(Common.MqttCloudHostWs.Url.PadRight(data.Url.Length, '\0'));
                                     data.Port = Common.MqttCloudHostWs.Port;
-                                    data.User = Encoding.ASCII.GetBytes(Common.MqttCloudHostWs.User);
-                                    data.Pass = Encoding.ASCII.GetBytes(Common.MqttCloudHostWs.Pass);
+                                    data.User = Encoding.ASCII.GetBytes(Common.MqttCloudHostWs.User.PadRight(data.User.Length, '\0'));
+                                    data.Pass = Encoding.ASCII.GetBytes(Common.MqttCloudHostWs.Pass.PadRight(data.Pass.Length, '\0'));
                                 }
                                 this._filesocket.WriteAsync("1:/connect.bin", data.GetBytes(), new FileSocket.Progress(this.Progress), new FileSocket.Complete(this.Complete));
                                 if (!this._waitWrite.WaitOne(5000))

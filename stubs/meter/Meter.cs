@@ -1,7 +1,8 @@
 // Stand-in meter: the device side of the program's USB protocol. Reports are 64 bytes: a report
 // byte, then socket, property (bit 7 set = write, or the meter's answer), data length and 60 data
-// bytes. It answers sockets 10 (production test), 11 (USB MCU), 12 (meter), 14 (analog output) and
-// 15 (files on drive 1:/), keeps what is written, and streams measurement and leq frames.
+// bytes. It answers sockets 10 (production test), 11 (USB MCU), 12 (meter, with the firmware update
+// over the air from 1:/firmware.bin), 14 (analog output) and 15 (files on drive 1:/), keeps what is
+// written, and streams measurement and leq frames.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -17,6 +18,7 @@ namespace StandInMeter
     {
         private const int Vid = 0x0C17, Pid = 0x0901;
         private const byte Ok = 0xFF, Error = 0xFE;
+        private const int OtaMs = 3000;
         private const byte FR_NO_FILE = 4, FR_DENIED = 7, FR_EXIST = 8, FR_INVALID_OBJECT = 9, FR_INVALID_DRIVE = 11;
         private static readonly Encoding Ansi = Encoding.GetEncoding(28591);
 
@@ -30,6 +32,7 @@ namespace StandInMeter
         private readonly float[] _testSamples = new float[960];
         private int _testSampleCount;
         private TimeSpan _clockOffset = TimeSpan.Zero;
+        private DateTime? _otaStart;
         private volatile bool _plugged;
         private volatile bool _streaming;
 
@@ -310,11 +313,49 @@ namespace StandInMeter
                 case 0x83:
                     _streaming = false;
                     return true;
+                case 0x92:
+                    // The update starts from the firmware file on the drive; there must be one.
+                    if (!_state.Files.ContainsKey("1:/firmware.bin"))
+                        return false;
+                    _otaStart = Now;
+                    Send(link, 12, 0x92, new byte[0]);
+                    return true;
+                case 0x13:
+                    Send(link, 12, 0x93, BitConverter.GetBytes(OtaProgress()));
+                    return true;
+                case 0x94:
+                    _otaStart = null;
+                    Console.WriteLine("meter: firmware update cancelled");
+                    break;
                 default:
                     return false;
             }
             Send(link, 12, Ok, new byte[0]);
             return true;
+        }
+
+        /// <summary>
+        /// Percent of the running update (0 when none runs). At 100 the meter takes the file's
+        /// version (the three bytes before its product id "SE ..."), drops the file and reboots.
+        /// </summary>
+        private float OtaProgress()
+        {
+            if (_otaStart == null)
+                return 0;
+            float percent = (float)Math.Min(100, (Now - _otaStart.Value).TotalMilliseconds * 100 / OtaMs);
+            if (percent == 100)
+            {
+                byte[] file = _state.Files["1:/firmware.bin"];
+                int at = Ansi.GetString(file).IndexOf("SE ", 3, StringComparison.Ordinal);
+                if (at > 0)
+                    _state.Firmware = file.Skip(at - 3).Take(3).ToArray();
+                _state.Files.Remove("1:/firmware.bin");
+                _otaStart = null;
+                Console.WriteLine("meter: firmware updated to " + string.Join(".", _state.Firmware));
+                Save();
+                Reboot();
+            }
+            return percent;
         }
 
         /// <summary>
