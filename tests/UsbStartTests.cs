@@ -107,11 +107,13 @@ namespace Tests
             string file = Path.Combine(_fx.Usb.Dir, "firmware.bin");
             File.WriteAllBytes(file, new byte[] { 0, 0, 3, 2, 0 }.Concat(System.Text.Encoding.ASCII.GetBytes("SE SLM300")).Concat(new byte[200]).ToArray());
             Window.Handle(Sidemenu.MenuItems.DeviceInfo);
+            int from = _fx.Usb.Count;
             Window.Do((f, path) => MainWindowJobs.UpdateFirmware(f, path), file);
 
             Assert.True(Window.Until(f => MainWindowJobs.FirmwareStatus() == "The meter is updated. It restarts with the new firmware.", 60000));
             UntilHeld("firmware = 3.2.0");
-            Assert.True(Window.Until(f => !LevelMeter.IsConnected));
+            // It reboots with it.
+            UntilPrinted(from, "meter: plugged in");
             Assert.True(Window.Until(f => LevelMeter.IsConnected, 30000));
             Window.Do(f => MainWindowJobs.FirmwareStatus(true) == "");
         }
