@@ -21,9 +21,15 @@ namespace Tests
         public readonly string Dir = Path.Combine(Path.GetTempPath(), "usbmeter-" + Guid.NewGuid().ToString("N"));
         public readonly Process Meter;
         public readonly USBProtocol Protocol;
+        private readonly List<string> _printed = new List<string>();
         public readonly Sockets Sockets;
 
-        public UsbMeterFixture()
+        public UsbMeterFixture() : this(true)
+        {
+        }
+
+        /// <param name="host">whether the tests' own USB classes connect to it (not where a main window is its host)</param>
+        internal UsbMeterFixture(bool host)
         {
             string root = AppDomain.CurrentDomain.BaseDirectory;
             while (!File.Exists(Path.Combine(root, "stubs", "meter", "example.state")))
@@ -41,9 +47,11 @@ namespace Tests
                 RedirectStandardInput = true,
                 RedirectStandardOutput = true,
             });
-            Meter.OutputDataReceived += (sender, e) => { };
+            Meter.OutputDataReceived += (sender, e) => { lock (_printed) _printed.Add(e.Data ?? ""); };
             Meter.BeginOutputReadLine();
             Until(() => File.Exists(Path.Combine(Dir, "meter.dev")));
+            if (!host)
+                return;
 
             // As Form1: the protocol with the meter's ids, its status into LevelMeter, the sockets,
             // then the handle registered and the connection opened.
@@ -53,6 +61,19 @@ namespace Tests
             Protocol.RegisterHandle(IntPtr.Zero);
             Protocol.OpenUsbConnection();
             Until(() => LevelMeter.IsConnected);
+        }
+
+        /// <summary>The lines the meter printed so far.</summary>
+        public int Count
+        {
+            get { lock (_printed) return _printed.Count; }
+        }
+
+        /// <summary>Whether the meter printed a line holding text from line number from on.</summary>
+        public bool Printed(string text, int from)
+        {
+            lock (_printed)
+                return _printed.Skip(from).Any(l => l.Contains(text));
         }
 
         public void Command(string line)
@@ -77,7 +98,7 @@ namespace Tests
 
         public void Dispose()
         {
-            Protocol.Close();
+            Protocol?.Close();
             Meter.StandardInput.Close();
             if (!Meter.WaitForExit(5000))
             {
