@@ -128,8 +128,7 @@ namespace Tests
         /// <summary>Disconnects, and removes the meter, its rows and the broker setting.</summary>
         public void Forget(string meterId)
         {
-            All(_form).OfType<Sidemenu>().Single().CloudProvider.Disconnect();
-            Wait(() => !WirelessDevices.MqttConnected, 10000);
+            UntilDown(All(_form).OfType<Sidemenu>().Single().CloudProvider.Disconnect);
             Common.RemoveKnownDevice(meterId);
             Common.MeasurementDatabase.RemoveDevice("MQTT meter", int.Parse(meterId));
             Common.MeasurementDatabase.DropAllTables(int.Parse(meterId));
@@ -153,19 +152,38 @@ namespace Tests
             timer.Start();
         }
 
-        /// <summary>The Basic menu's "Cloud devices..." (hidden by its designer): its click handler.</summary>
+        /// <summary>
+        /// The Basic menu's "Cloud devices..." (hidden by its designer): its click handler, until the
+        /// link is up (10 s at most). The client subscribes before it tells so; a record the broker
+        /// gets before that reaches nobody, as with any MQTT client.
+        /// </summary>
         public void CloudDevices()
         {
             var menu = All(_form).OfType<SidemenuBasic>().Single();
             typeof(SidemenuBasic).GetMethod("btnCloud_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(menu, new object[] { null, EventArgs.Empty });
+            Wait(() => WirelessDevices.MqttConnected, 10000);
         }
 
         /// <summary>The wireless menu's "Disconnect cloud..." answered with OK, until the link is down.</summary>
         public void DisconnectCloud()
         {
             AnswerOk();
-            Click("Disconnect cloud...");
-            Wait(() => !WirelessDevices.MqttConnected, 10000);
+            UntilDown(() => Click("Disconnect cloud..."));
+        }
+
+        /// <summary>
+        /// Disconnects, pumping until the client's thread has told the last of the link's listeners
+        /// that it is down (10 s at most): the pages take it through Invoke, so a window closed
+        /// before leaves that thread waiting and the unload of its domain with it.
+        /// </summary>
+        void UntilDown(Action disconnect)
+        {
+            bool down = !WirelessDevices.MqttConnected;
+            WirelessDevices.dWirelessConnectionChange last = (connected, types) => down |= !connected;
+            WirelessDevices.ReceiverConnectionChange += last;
+            disconnect();
+            Wait(() => down, 10000);
+            WirelessDevices.ReceiverConnectionChange -= last;
         }
 
         public void Pump(int ms)

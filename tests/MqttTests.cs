@@ -53,7 +53,7 @@ namespace Tests
             var start = new ProcessStartInfo("bash", $"\"{MeterFolder}/play.sh\" {site} {id} {subject}") { UseShellExecute = false };
             start.EnvironmentVariables["PORT"] = Port.ToString();
             using (var play = Process.Start(start))
-                play.WaitForExit();
+                Assert.True(play.WaitForExit(30000), "play.sh " + subject);
         }
 
         /// <summary>
