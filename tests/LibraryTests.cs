@@ -50,7 +50,8 @@ namespace Tests
         /// The library page: a device is ticked, of its days with data two are picked (the day
         /// between them has none and cannot be picked), the hours 08:00 to 09:00 are set and
         /// "Show..." loads them from the database into the chart, which exports them as CSV; shown
-        /// as hours and as days, it exports each view as it shows it.
+        /// as hours (with the statistics of the hours) and as days, it exports each view as it
+        /// shows it.
         /// </summary>
         [Fact]
         public void LibraryLoadsTheChosenHoursOfTheChosenDaysIntoTheChartAndExportsThemToCsv()
@@ -120,7 +121,12 @@ namespace Tests
                 var showAs = Field<MenuDropDown>(chart, "mddShowAs");
                 var hours = Field<List<Library.DayData>>(data, "_hoursSummaries");
                 showAs.SelectMenuItem(RealTimeData.ViewType.Day);
+                // Its chart statistics take the LAeq,1h from the switch on, so they are computed
+                // from the values shown.
+                var peaks = Field<Peaks>(chart, "_peaks");
+                Assert.Equal("LAeq,1h,max", Field<Label>(peaks, "lblMax").Text);
                 PumpUntil(() => hours.Count == 2);
+                PumpUntil(() => Field<TextBox>(peaks, "txtMin").Text == 44.0.ToString("0.0") && Field<TextBox>(peaks, "txtMax").Text == 46.0.ToString("0.0"));
                 written.Reset();
                 data.SaveAllToCsv(csv);
                 Assert.True(written.Wait(30000));

@@ -258,7 +258,7 @@ namespace ElreTec.View
         }
 
         /// <summary>
-        /// Keeps the chart's measurement in step with the panel's own copy.
+        /// Keeps the chart's and the statistics' measurement in step with the panel's own copy.
         /// </summary>
         public Measurement CurrentMeasurement
         {
@@ -267,6 +267,7 @@ namespace ElreTec.View
             { 
                 _currMeasure = value;
                 realTimeData1.CurrentMeasurement = _currMeasure;
+                _peaks.SetActiveMeasurement(_currMeasure);
             }
         }
 
