@@ -1011,12 +1011,7 @@ namespace ElreTec
             try
             {
                 var folderPath = Common.DataDir;
-                // Mono's shell execute finds the desktop's opener, xdg-open, but does not start
-                // it: under Mono the folder goes to xdg-open itself.
-                if (Type.GetType("Mono.Runtime") != null)
-                    System.Diagnostics.Process.Start("xdg-open", "\"" + Path.GetFullPath(folderPath) + "\"");
-                else
-                    System.Diagnostics.Process.Start(folderPath);
+                Helpers.OpenInDefaultProgram(folderPath);
             }
             catch (Exception ex)
             {

@@ -124,19 +124,16 @@ namespace ElreTec.Controller
         }
 
         /// <summary>
-        /// Opens a file in the program the desktop has for its type. Mono (6.8) refuses to hand a
-        /// file that is not executable to the desktop's opener, so there xdg-open is started with it.
+        /// Opens a file or folder in the program the desktop has for it. Mono (6.8)'s shell execute
+        /// finds the desktop's opener, xdg-open, but does not start it: under Mono xdg-open is
+        /// started with the path itself.
         /// </summary>
         public static void OpenInDefaultProgram(string path)
         {
-            try
-            {
+            if (Type.GetType("Mono.Runtime") != null)
+                System.Diagnostics.Process.Start("xdg-open", "\"" + System.IO.Path.GetFullPath(path) + "\"");
+            else
                 System.Diagnostics.Process.Start(path);
-            }
-            catch (System.ComponentModel.Win32Exception) when (Environment.OSVersion.Platform == PlatformID.Unix)
-            {
-                System.Diagnostics.Process.Start("xdg-open", "\"" + path + "\"");
-            }
         }
 
         /// <summary>
