@@ -392,21 +392,8 @@ namespace Tests
             _process.ErrorDataReceived += (s, e) => { };
             _process.BeginOutputReadLine();
             _process.BeginErrorReadLine();
-            for (int i = 0; i < 50 && !Accepts(); i++)
+            for (int i = 0; i < 50 && !Mosquitto.Accepts(Port); i++)
                 Thread.Sleep(100);
-        }
-
-        private bool Accepts()
-        {
-            try
-            {
-                new TcpClient("127.0.0.1", Port).Close();
-                return true;
-            }
-            catch (SocketException)
-            {
-                return false;
-            }
         }
 
         /// <summary>Ends websockify and the process it forked for each connection.</summary>

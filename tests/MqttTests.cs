@@ -31,15 +31,16 @@ namespace Tests
             Port = ((IPEndPoint)listener.LocalEndpoint).Port;
             listener.Stop();
             _process = Process.Start(new ProcessStartInfo("/usr/sbin/mosquitto", "-p " + Port) { UseShellExecute = false, RedirectStandardError = true });
-            for (int i = 0; i < 50 && !Accepts(); i++)
+            for (int i = 0; i < 50 && !Accepts(Port); i++)
                 Thread.Sleep(100);
         }
 
-        private bool Accepts()
+        /// <summary>Whether a server listens on this port of this machine.</summary>
+        internal static bool Accepts(int port)
         {
             try
             {
-                new TcpClient("127.0.0.1", Port).Close();
+                new TcpClient("127.0.0.1", port).Close();
                 return true;
             }
             catch (SocketException)
