@@ -426,7 +426,7 @@ namespace ElreTec.View
         {
             if (this.InvokeRequired)
             {
-                this.Invoke(new LevelMeter.dLEQData(LevelMeter_OnLEQData), new object[] { laeq1min, laeq10min, laeq15min, laeq60min, lceq1min, lceq10min, lceq15min, lceq60min, peakCounters });
+                this.BeginInvoke(new LevelMeter.dLEQData(LevelMeter_OnLEQData), new object[] { laeq1min, laeq10min, laeq15min, laeq60min, lceq1min, lceq10min, lceq15min, lceq60min, peakCounters });
                 return;
             }
             // All LEQ values are stamped with the time of the latest fast batch, not their arrival
@@ -525,7 +525,7 @@ namespace ElreTec.View
         {
             if (InvokeRequired)
             {
-                Invoke(new LevelMeter.dRealTimeData(LevelMeter_OnRealTimeData),
+                BeginInvoke(new LevelMeter.dRealTimeData(LevelMeter_OnRealTimeData),
                     dt, dBAfast, laeq1s, dBAslow, dBLCpeak, dbCfast, dbCslow, lceq1s);
                 return;
             }
