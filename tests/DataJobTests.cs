@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using ElreTec;
@@ -148,7 +147,7 @@ namespace Tests
         /// </summary>
         public void Handle(Sidemenu.MenuItems item)
         {
-            typeof(Form1).GetMethod("sidemenu1_OnMenuClicked", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(_form, new object[] { item, null });
+            MainWindowJobs.Handle(_form, item);
             Wait(() => false, 200);
         }
 

@@ -23,6 +23,9 @@ namespace Tests
 
         public UsbWindowFixture()
         {
+            // A preset in the program folder, as the update server hands it out; the window lists them as it starts.
+            string preset = Directory.CreateDirectory(Common.CommonProgramDir + @"Presets\Restaurant").FullName;
+            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "cloud", "updates", "Presets", "Restaurant", "config.bin"), Path.Combine(preset, "config.bin"), true);
             // The update and cloud servers on a port of this machine where nothing answers.
             Main = new MainWindow(Usb.Dir, new[] { "UpdateServerUrl=http://127.0.0.1:9/", "CloudApiUrl=http://127.0.0.1:9/" });
             Main.Window.Page("LiveMeasurement");
@@ -164,6 +167,85 @@ namespace Tests
             UntilPrinted(from, written);
         }
 
+        /// <summary>Factory Setting, confirmed: the meter's drive is erased and it reboots, to be registered anew.</summary>
+        [Fact]
+        public void FactoryResetErasesTheMeterWhichComesBackUnknown()
+        {
+            int from = _fx.Usb.Count;
+            Window.Answering(f => MainWindowJobs.Handle(f, Sidemenu.MenuItems.FactoryConfig), "Yes");
+            UntilPrinted(from, "meter: unplugged");
+            UntilPrinted(from, "meter: plugged in");
+            Assert.DoesNotContain("file 1:/", _fx.Usb.HeldState());
+            Assert.True(Window.Until(f => MainWindowJobs.Popup() != null && MainWindowJobs.Popup().Visible, 30000));
+            Assert.True(Window.Until(f => MainWindowJobs.Status(f) == "OK", 30000));
+            Window.Do(f =>
+            {
+                MainWindowJobs.Field<Button>(MainWindowJobs.Popup(), "btnClose").PerformClick();
+                return true;
+            });
+            Rename("Meter 1|Meeting room");
+        }
+
+        /// <summary>The production test page (no menu item shows it): results folder, start, LEDs confirmed, the report saved there.</summary>
+        [Fact]
+        public void ProductionTestSavesItsReport()
+        {
+            string folder = Directory.CreateDirectory(Path.Combine(_fx.Usb.Dir, "reports")).FullName;
+            Window.Handle(Sidemenu.MenuItems.ProdTester);
+            Assert.Equal("Tester", Window.Page("Tester"));
+            Window.Answering(f => MainWindowJobs.Press(f, "Select Results Folder"), folder);
+            Window.Do(f => MainWindowJobs.Press(f, "Start Test"));
+            Assert.True(Window.Until(f => MainWindowJobs.All(MainWindowJobs.Page(f)).OfType<TextBox>().Single().Text.Contains("Check the LEDs")));
+            Window.Do(f => MainWindowJobs.Press(f, "Leds OK"));
+            UntilHeld("file 1:/result.txt = ");
+            Window.Do(f => MainWindowJobs.Press(f, "Get Test Report"));
+            Assert.True(Window.Until((f, dir) => Directory.GetFiles(dir).Length == 1, folder));
+            Assert.Contains("Test passed", File.ReadAllText(Directory.GetFiles(folder).Single()));
+        }
+
+        /// <summary>The meter's own copy to a USB stick, and its failure, as the window's status line shows them.</summary>
+        [Fact]
+        public void UsbStickCopyShowsItsProgressAndItsError()
+        {
+            _fx.Usb.Command("usbcopy");
+            Assert.True(Window.Until(f => MainWindowJobs.Status(f) == "Copying log to USB flash drive..."));
+            Assert.True(Window.Until(f => MainWindowJobs.Status(f) == "OK"));
+            _fx.Usb.Command("usberror");
+            Assert.True(Window.Until(f => MainWindowJobs.Status(f) == "Error using USB flash drive"));
+        }
+
+        /// <summary>Export settings to USB: config.bin in the folder chosen, with the meter's light limits.</summary>
+        [Fact]
+        public void SettingsAreExportedToConfigBin()
+        {
+            string folder = Directory.CreateDirectory(Path.Combine(_fx.Usb.Dir, "stick")).FullName;
+            Window.Click("Define Settings");
+            Assert.Equal("DefineSettings", Window.Page("DefineSettings"));
+            Window.Do(f => RadioJobs.Tab(f, "btnExport"));
+            Window.Answering(f => RadioJobs.Configure(f, "ExportToUsb"), folder);
+
+            var saved = new QuickPredefined.PredefinedData();
+            saved.InitFromBytes(File.ReadAllBytes(Path.Combine(folder, "config.bin")));
+            Assert.Contains(string.Format("led.day.red = {0} {1} ", saved.PreLedConfigRed.LowLevel, saved.PreLedConfigRed.HighLevel), _fx.Usb.HeldState());
+        }
+
+        /// <summary>The quick setup page lists the presets of the program folder; the one chosen is written to the meter.</summary>
+        [Fact]
+        public void PredefinedSettingsAreWrittenToTheMeter()
+        {
+            Window.Handle(Sidemenu.MenuItems.QuickPredefined);
+            Assert.Equal("QuickPredefined", Window.Page("QuickPredefined"));
+            Assert.True(Window.Until(f => MainWindowJobs.All(MainWindowJobs.Page(f)).OfType<RadioButton>().Any(r => r.Text == "Restaurant"), 30000));
+            Window.Do(f =>
+            {
+                MainWindowJobs.All(MainWindowJobs.Page(f)).OfType<RadioButton>().Single(r => r.Text == "Restaurant").Checked = true;
+                return RadioJobs.Configure(f);
+            });
+            // The preset's red light starts at 85 dB.
+            UntilHeld("led.day.red = 85 140 ");
+            Assert.True(Window.Until(f => MainWindowJobs.Status(f) == "OK"));
+        }
+
         [Fact]
         public void MeterPresentAtTheStartIsReadAndShownLive()
         {
@@ -240,6 +322,26 @@ namespace Tests
             if (window != null && close)
                 window.Close();
             return window == null || close ? "" : Field<Label>(window, "_status").Text;
+        }
+
+        /// <summary>The side-menu item run through the main window's menu handler, as the item does.</summary>
+        internal static bool Handle(Form1 f, Sidemenu.MenuItems item)
+        {
+            typeof(Form1).GetMethod("sidemenu1_OnMenuClicked", Any).Invoke(f, new object[] { item, null });
+            return true;
+        }
+
+        /// <summary>Presses the button of the page shown that has this title.</summary>
+        internal static bool Press(Form1 f, string title)
+        {
+            MeterPagesTests.Click(All(Page(f)).OfType<ConfigButton>().Single(b => b.Title == title));
+            return true;
+        }
+
+        /// <summary>The window's status line.</summary>
+        internal static string Status(Form1 f)
+        {
+            return Field<Label>(f, "lblCmdDesc").Text;
         }
 
         const BindingFlags Any = BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance;
@@ -342,6 +444,42 @@ namespace Tests
             T answer = action(_form, arg);
             Wait(() => false, 100);
             return answer;
+        }
+
+        /// <summary>
+        /// Runs an action on the window, answering the dialogs it opens in turn as a user does: a
+        /// message box gets the button of the next answer pressed, a folder dialog gets the next
+        /// answer as the folder chosen and OK pressed.
+        /// </summary>
+        public void Answering(Func<Form1, bool> action, params string[] answers)
+        {
+            var left = new Queue<string>(answers);
+            var timer = new System.Windows.Forms.Timer { Interval = 100 };
+            timer.Tick += (s, e) =>
+            {
+                var dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(d => d.Visible && d.Modal);
+                if (dialog == null || left.Count == 0)
+                    return;
+                string answer = left.Dequeue();
+                // Mono's folder dialog is a form whose owner is the FolderBrowserDialog.
+                var folders = dialog.GetType().GetField("owner", BindingFlags.NonPublic | BindingFlags.Instance)?.GetValue(dialog) as FolderBrowserDialog;
+                if (folders != null)
+                {
+                    folders.SelectedPath = answer;
+                    answer = "OK";
+                }
+                All(dialog).OfType<Button>().First(b => b.Text.Replace("&", "") == answer).PerformClick();
+            };
+            timer.Start();
+            try
+            {
+                action(_form);
+                Wait(() => left.Count == 0, 30000);
+            }
+            finally
+            {
+                timer.Dispose();
+            }
         }
 
         /// <summary>Whether the condition on the window came true within the time, the window running.</summary>
