@@ -97,7 +97,14 @@ namespace Tests
         {
             if (!_process.HasExited)
             {
-                Command("unplug");
+                try
+                {
+                    Command("unplug");
+                }
+                catch (IOException)
+                {
+                    // It was ending already: a test's own unplug ends it.
+                }
                 if (!_process.WaitForExit(5000))
                     _process.Kill();
             }
