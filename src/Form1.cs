@@ -1271,7 +1271,8 @@ namespace ElreTec
         {
             if (InvokeRequired)
             {
-                Invoke(new ProgressIndicator.ProgressCallback(CommandProgress_OnProgressCallback), new object[] { percent });
+                // Not waited for: a library load reports its end while the library holds its lock.
+                BeginInvoke(new ProgressIndicator.ProgressCallback(CommandProgress_OnProgressCallback), new object[] { percent });
                 return;
             }
 

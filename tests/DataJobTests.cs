@@ -72,28 +72,16 @@ namespace Tests
         [Fact]
         public void DataFolderIsHandedToTheDesktopsOpener()
         {
-            string bin = Path.Combine(Path.GetTempPath(), "opener-" + Guid.NewGuid().ToString("N"));
-            string given = Path.Combine(bin, "given");
-            Directory.CreateDirectory(bin);
-            File.WriteAllText(Path.Combine(bin, "xdg-open"), "#!/bin/sh\necho \"$1\" > '" + given + "'\n");
-            Process.Start("chmod", "+x " + Path.Combine(bin, "xdg-open")).WaitForExit();
-            string path = Environment.GetEnvironmentVariable("PATH");
-            Environment.SetEnvironmentVariable("PATH", bin + ":" + path);
-            try
+            using (var opener = new DesktopOpener())
             {
                 using (var main = new MainWindow())
                 {
                     main.Window.WirelessUp();
                     main.Window.Page("LiveMultiple");
                     Assert.Equal("", main.Window.ChooseAnswering(Sidemenu.MenuItems.ShowInFolder));
-                    Until(() => File.Exists(given));
+                    Until(() => opener.Opened != null);
                 }
-                Assert.Equal(Path.GetFullPath("data") + "/", File.ReadAllText(given).Trim());
-            }
-            finally
-            {
-                Environment.SetEnvironmentVariable("PATH", path);
-                Directory.Delete(bin, true);
+                Assert.Equal(Path.GetFullPath("data") + "/", opener.Opened);
             }
         }
 

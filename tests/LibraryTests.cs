@@ -5,6 +5,7 @@ using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
+using ElreTec;
 using ElreTec.Model;
 using ElreTec.View;
 using Xunit;
@@ -164,6 +165,61 @@ namespace Tests
         }
 
         /// <summary>
+        /// The library page of the main window with two devices' three days of minutes shown: the
+        /// "Show in chart" slider dragged from LAeq,1min to LAeq,1h (a value change every 50 ms)
+        /// ends with both devices' LAeq,1h in the chart. The window runs on a thread of its own,
+        /// so that a hung window fails this test and not the whole run.
+        /// </summary>
+        [Fact]
+        public void DraggingTheLaeqSliderEndsWithTheChartOfItsLastPosition()
+        {
+            var db = Common.MeasurementDatabase;
+            var stored = new List<Library.DeviceMeasurements>();
+            foreach (int id in new[] { 9103, 9104 })
+            {
+                db.AddDevice("Drag meter " + id, id);
+                var dm = new Library.DeviceMeasurements { Id = id.ToString(), Name = "Drag meter " + id };
+                for (DateTime t = new DateTime(2024, 4, 1); t < new DateTime(2024, 4, 4); t = t.AddMinutes(1))
+                {
+                    foreach (var type in new[] { Common.Measurement.leq1min, Common.Measurement.leq10min, Common.Measurement.leq15min, Common.Measurement.LCpeak })
+                        dm.MeasurementsFromType(type).Add(t.ToOADate(), 50);
+                    dm.MeasurementsFromType(Common.Measurement.leq60min).Add(t.ToOADate(), id - 9030);
+                }
+                stored.Add(dm);
+            }
+            db.AddSlowMeasurements(stored);
+            string shown = null;
+            Exception failed = null;
+            var window = new Thread(() =>
+            {
+                try
+                {
+                    using (var main = new MainWindow())
+                    {
+                        main.Window.Page("LiveMeasurement");
+                        shown = main.Window.Do(f => LibraryJobs.DragSlider(f));
+                    }
+                }
+                catch (Exception ex)
+                {
+                    failed = ex;
+                }
+            }) { IsBackground = true };
+            try
+            {
+                window.Start();
+                Assert.True(window.Join(TimeSpan.FromSeconds(120)), "the window hangs");
+                Assert.Null(failed);
+                Assert.Equal("_seriesDrag meter 9103 4320x73 _seriesDrag meter 9104 4320x74", shown);
+            }
+            finally
+            {
+                db.RemoveDevice("Drag meter 9103", 9103);
+                db.RemoveDevice("Drag meter 9104", 9104);
+            }
+        }
+
+        /// <summary>
         /// "Choose Destination folder": the library is read from and written to the database in
         /// the chosen folder from then on.
         /// </summary>
@@ -191,6 +247,51 @@ namespace Tests
             }
             Assert.Equal(original, Common.DataDir);
             Assert.DoesNotContain(Library.LibraryDevices, d => d.UniqueId == "9401");
+        }
+    }
+
+    /// <summary>What the library tests do in the main window's domain.</summary>
+    static class LibraryJobs
+    {
+        /// <summary>
+        /// The library page shown through the menu handler, the drag meters' days loaded, the
+        /// slider dragged to LAeq,1h; gives the chart's series as name, points and last level.
+        /// </summary>
+        internal static string DragSlider(Form1 f)
+        {
+            MainWindowJobs.Handle(f, Sidemenu.MenuItems.FileOpenLib);
+            var page = LibraryTests.Field<LibrarySelect>(f, "_lib");
+            var chart = LibraryTests.Field<LibraryChart>(page, "libraryChart1");
+            var dates = LibraryTests.Field<DateSelect>(page, "_selectStartDate");
+            var selected = LibraryTests.Field<System.Collections.IList>(page, "_selectedMeasurements");
+            // Ticked one after the other, as a user does: each tick looks its days up in a task.
+            foreach (var box in LibraryTests.Field<FlowLayoutPanel>(LibraryTests.Field<SelectDevices>(page, "_selectDevices"), "flowLayoutPanel1").Controls.OfType<CheckBox>()
+                .Where(c => ((Library.KnownLibraryDevice)c.Tag).Name.StartsWith("Drag meter")).ToList())
+            {
+                int before = selected.Count;
+                box.Checked = true;
+                WindowDriver.Wait(() => selected.Count > before, 20000);
+                WindowDriver.Wait(() => false, 500);
+            }
+            foreach (int day in new[] { 1, 2, 3 })
+                ViewControlTests.Raise(dates.Controls.OfType<Button>().Single(b => b.Tag is DateTime d && d == new DateTime(2024, 4, day)), "OnClick", EventArgs.Empty);
+            ViewControlTests.Raise(LibraryTests.Field<Button>(page, "btnLoad"), "OnClick", EventArgs.Empty);
+            var series = LibraryTests.Field<LiveCharts.WinForms.CartesianChart>(LibraryTests.Field<RealTimeData>(chart, "realTimeData1"), "chart").Series;
+            WindowDriver.Wait(() => series.Count == 2, 20000);
+
+            var slider = LibraryTests.Field<TrackBar>(LibraryTests.Field<LaeqSlider>(chart, "_laeqSlider"), "_slider");
+            // Across to the right end, then back to LAeq,1h: a value change every 20 ms.
+            foreach (int step in new[] { 1, -1 })
+                do
+                {
+                    slider.Value += step;
+                    WindowDriver.Wait(() => false, 20);
+                }
+                while (step > 0 ? slider.Value < slider.Maximum : chart.LeqSliderValue != 60);
+            Func<string> shown = () => string.Join(" ", series.Cast<LiveCharts.Wpf.Series>().OrderBy(s => (string)s.Tag)
+                .Select(s => s.Tag + " " + s.Values.Count + "x" + s.Values.Cast<LiveCharts.Defaults.DateTimePoint>().Last().Value));
+            WindowDriver.Wait(() => shown() == "_seriesDrag meter 9103 4320x73 _seriesDrag meter 9104 4320x74", 20000);
+            return shown();
         }
     }
 }

@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Concurrent;
 using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
@@ -159,80 +158,6 @@ namespace Tests
             {
                 Common.SaveCustomEmailConfig(new Common.EmailConfig { UseDefault = true });
                 Common.EmailAlarmSettingsWireless = alarm;
-            }
-        }
-
-        /// <summary>
-        /// Holds what the page's awaited receiver commands hand back to the window's thread. Mono
-        /// posts them to the thread that first made a window, which need not be this test's.
-        /// </summary>
-        sealed class ThisThread : SynchronizationContext
-        {
-            private readonly ConcurrentQueue<Tuple<SendOrPostCallback, object>> _posted = new ConcurrentQueue<Tuple<SendOrPostCallback, object>>();
-
-            public override void Post(SendOrPostCallback d, object state)
-            {
-                _posted.Enqueue(Tuple.Create(d, state));
-            }
-
-            /// <summary>
-            /// Runs what was handed back until the button is enabled again.
-            /// </summary>
-            public void RunUntilEnabled(Control button)
-            {
-                DateTime end = DateTime.Now.AddSeconds(15);
-                while (!button.Enabled && DateTime.Now < end)
-                {
-                    while (_posted.TryDequeue(out var p))
-                        p.Item1(p.Item2);
-                    Application.DoEvents();
-                    Thread.Sleep(20);
-                }
-                Assert.True(button.Enabled);
-            }
-        }
-
-        [Fact]
-        public void WirelessPageMovesTheReceiverToTheNetEnteredAndSearchesOnTheAdvertiseChannel()
-        {
-            var receiver = new KnownDevice { UniqueId = "A10KXB7Q", Name = "Receiver", Variant = LevelMeter.MountingVariant.WirelessReceiver, WirelessChannel = 120, WirelessNet = 5, WirelessId = 99, WirelessDeviceType = WirelessDevices.WirelessType.f868MHz };
-            using (var standIn = new ReceiverStandIn())
-            {
-                var socket = new WirelessSocket();
-                Common.KnownDevices.Add(receiver);
-                WirelessDevices.Receiver = socket.AmberProtocol.GetAmberDevices().Single();
-                socket.OpenDevice("A10KXB7Q").Wait();
-                var page = new DefineWireless { WirelessSocket = socket };
-                var previous = SynchronizationContext.Current;
-                var thread = new ThisThread();
-                try
-                {
-                    using (Host(page))
-                    {
-                        SynchronizationContext.SetSynchronizationContext(thread);
-                        Assert.Equal(120, Find<NumericUpDown>(page, "numChannel").Value);
-                        Find<NumericUpDown>(page, "numChannel").Value = 121;
-                        Find<NumericUpDown>(page, "numNet").Value = 6;
-                        Find<NumericUpDown>(page, "numAddress").Value = 98;
-                        Click(page, "Configure");
-                        thread.RunUntilEnabled(Find<ConfigButton>(page, "btnConfigure"));
-                        standIn.WaitFor("reset, channel 121 net 6 address 98");
-                        var stored = Common.KnownDevices.Single(d => d.UniqueId == "A10KXB7Q");
-                        Assert.Equal((121, 6, 98), (stored.WirelessChannel, stored.WirelessNet, stored.WirelessId));
-
-                        Click(page, "Search for devices");
-                        thread.RunUntilEnabled(Find<ConfigButton>(page, "btnSearch"));
-                        standIn.WaitFor("reset, channel 112 net 17 address 99");
-                    }
-                }
-                finally
-                {
-                    SynchronizationContext.SetSynchronizationContext(previous);
-                    socket.StopGettingMeasurements();
-                    socket.AmberProtocol.Close();
-                    WirelessDevices.Receiver = null;
-                    Common.RemoveKnownDevice("A10KXB7Q");
-                }
             }
         }
     }

@@ -198,10 +198,21 @@ namespace Tests
             Assert.Equal("DefineSettings", Window.Page("DefineSettings"));
             Window.Do((f, button) => RadioJobs.Tab(f, button), tab);
             int from = StandIn.Count;
-            Window.Do((f, part) => RadioJobs.Configure(f, part), page);
+            // The write ends with each meter stored again (but for the night page, which stores
+            // nothing), which the next job's list waits for.
+            Window.Do(f => RadioJobs.WatchStored(true));
+            try
+            {
+                Window.Do((f, part) => RadioJobs.Configure(f, part), page);
 
-            UntilPrinted(from, "36383133: " + written, 30);
-            UntilPrinted(from, "36383144: " + written, 30);
+                UntilPrinted(from, "36383133: " + written, 30);
+                UntilPrinted(from, "36383144: " + written, 30);
+                Assert.True(page == "NightSettings" || Window.Until(f => RadioJobs.Stored() == "Bar Stage left"));
+            }
+            finally
+            {
+                Window.Do(f => RadioJobs.WatchStored(false));
+            }
         }
 
         [Fact]
@@ -279,6 +290,59 @@ namespace Tests
             Assert.True(Window.Until(f => Common.KnownDevices.Exists(d => d.Name == "New meter" && d.WirelessId == 3), 10000));
             Assert.Equal("New meter", Window.Do(f => Common.MeasurementDatabase.GetDevices().Single(d => d.UniqueId == "1").Name));
         }
+        /// <summary>
+        /// The wireless page, opened through the menu (its first opening), shows the receiver
+        /// and its net; Configure moves the receiver to the net entered (and back to the meters').
+        /// </summary>
+        [Fact]
+        public void WirelessPageShowsTheReceiversNetAndMovesItToTheNetEntered()
+        {
+            Assert.True(Window.Until(f => RadioJobs.AllDevicesMenu(f)));
+            Window.Choose(Sidemenu.MenuItems.WirelessConfig);
+            Assert.Equal("DefineWireless", Window.Page("DefineWireless"));
+            Assert.Equal("Receiver: AlnoTor Receiver (A10KXB7Q) 120 5 99", Window.Do((f, net) => RadioJobs.Net(f, net), ""));
+            int from = StandIn.Count;
+            try
+            {
+                Window.Do((f, net) => RadioJobs.Net(f, net), "121 6 98");
+                Window.Do((f, title) => MainWindowJobs.Press(f, title), "Configure");
+                UntilPrinted(from, "reset, channel 121 net 6 address 98");
+                Assert.True(Window.Until(f => Common.KnownDevices.Exists(d => d.UniqueId == "A10KXB7Q" && d.WirelessChannel == 121 && d.WirelessNet == 6 && d.WirelessId == 98)));
+            }
+            finally
+            {
+                from = StandIn.Count;
+                Window.Do((f, net) => RadioJobs.Net(f, net), "120 5 99");
+                Window.Do((f, title) => MainWindowJobs.Press(f, title), "Configure");
+                UntilPrinted(from, "reset, channel 120 net 5 address 99");
+            }
+        }
+
+        /// <summary>About, chosen in the wireless menu: owned by the main window, so above it, with the receiver's line; OK closes it.</summary>
+        [Fact]
+        public void AboutShowsTheReceiverAboveTheMainWindow()
+        {
+            Assert.True(Window.Until(f => RadioJobs.AllDevicesMenu(f)));
+            Window.Choose(Sidemenu.MenuItems.FileAbout);
+            Assert.Equal("True True Wireless receiver: AMB8465-M, serial number A10KXB7Q", Window.Do(f => RadioJobs.About(f)));
+            // The side menu goes back to the item before after 500 ms.
+            Window.Until(f => false, 1000);
+        }
+
+        /// <summary>User manual, chosen in the wireless menu: its address reaches the desktop's opener.</summary>
+        [Fact]
+        public void UserManualHandsItsAddressToTheDesktopsOpener()
+        {
+            using (var opener = new DesktopOpener())
+            {
+                Assert.True(Window.Until(f => RadioJobs.AllDevicesMenu(f)));
+                Window.Choose(Sidemenu.MenuItems.UserManual);
+                _fx.Until(() => opener.Opened != null);
+                Assert.Equal("https://www.alnotor.example/wp-content/uploads/2017/08/AlnoTor3_manual.pdf", opener.Opened);
+                // The side menu goes back to the item before after 500 ms.
+                Window.Until(f => false, 1000);
+            }
+        }
     }
 
     /// <summary>What the radio tests do in the main window's domain.</summary>
@@ -314,6 +378,31 @@ namespace Tests
             }
             Common.MeasurementDatabase.DropAllTables(2);
             return true;
+        }
+
+        static readonly HashSet<string> StoredNames = new HashSet<string>();
+
+        /// <summary>Notes the names of the meters stored again from now on, or stops.</summary>
+        internal static bool WatchStored(bool on)
+        {
+            lock (StoredNames)
+                StoredNames.Clear();
+            Common.OnKnownDeviceUpdated -= NoteStored;
+            if (on)
+                Common.OnKnownDeviceUpdated += NoteStored;
+            return true;
+        }
+
+        static void NoteStored(KnownDevice d)
+        {
+            lock (StoredNames)
+                StoredNames.Add(d.Name);
+        }
+
+        internal static string Stored()
+        {
+            lock (StoredNames)
+                return string.Join(" ", StoredNames.OrderBy(n => n));
         }
 
         /// <summary>The receiver's registration popup, when it comes up, is answered with net 5 and OK.</summary>
@@ -468,6 +557,70 @@ namespace Tests
             if (choice != null)
                 choice.Checked = true;
             return choice != null;
+        }
+
+        /// <summary>The wireless page's receiver line, channel, net and address; "channel net address" given are entered first.</summary>
+        internal static string Net(Form1 f, string net)
+        {
+            var page = MainWindowJobs.Page(f);
+            var boxes = new[] { "numChannel", "numNet", "numAddress" }.Select(n => PageTests.Find<NumericUpDown>(page, n)).ToArray();
+            for (int i = 0; net != "" && i < 3; i++)
+                boxes[i].Value = int.Parse(net.Split(' ')[i]);
+            return Get<Label>(page, "_receiver").Text + " " + string.Join(" ", boxes.Select(b => b.Value));
+        }
+
+        /// <summary>
+        /// The About box: whether the main window owns it and the X server stacks it above the
+        /// main window, and its last line; then its OK.
+        /// </summary>
+        internal static string About(Form1 f)
+        {
+            var about = Application.OpenForms.OfType<About>().Single(a => a.Visible);
+            string shown = (about.Owner == f) + " " + Above(about, f) + " " + about.Message.Split('\n').Last();
+            ((Button)about.AcceptButton).PerformClick();
+            return shown;
+        }
+
+        [System.Runtime.InteropServices.DllImport("libX11.so.6")]
+        static extern IntPtr XOpenDisplay(IntPtr name);
+        [System.Runtime.InteropServices.DllImport("libX11.so.6")]
+        static extern int XCloseDisplay(IntPtr display);
+        [System.Runtime.InteropServices.DllImport("libX11.so.6")]
+        static extern int XQueryTree(IntPtr display, IntPtr window, out IntPtr root, out IntPtr parent, out IntPtr children, out int count);
+        [System.Runtime.InteropServices.DllImport("libX11.so.6")]
+        static extern int XFree(IntPtr data);
+
+        /// <summary>Whether the X server stacks the upper form's top-level window above the lower one's.</summary>
+        static bool Above(Form upper, Form lower)
+        {
+            IntPtr display = XOpenDisplay(IntPtr.Zero);
+            try
+            {
+                IntPtr root = IntPtr.Zero;
+                Func<IntPtr, IntPtr[]> children = w =>
+                {
+                    XQueryTree(display, w, out root, out IntPtr parent, out IntPtr list, out int count);
+                    var all = new IntPtr[count + 1];
+                    all[count] = parent;
+                    if (count > 0)
+                        System.Runtime.InteropServices.Marshal.Copy(list, all, 0, count);
+                    XFree(list);
+                    return all;
+                };
+                Func<IntPtr, IntPtr> topLevel = w =>
+                {
+                    for (IntPtr parent = children(w).Last(); parent != root; parent = children(w).Last())
+                        w = parent;
+                    return w;
+                };
+                IntPtr upperWindow = topLevel(upper.Handle), lowerWindow = topLevel(lower.Handle);
+                var stack = children(root).ToList();
+                return stack.IndexOf(upperWindow) > stack.IndexOf(lowerWindow);
+            }
+            finally
+            {
+                XCloseDisplay(display);
+            }
         }
 
         internal static bool Search(Form1 f)

@@ -98,14 +98,7 @@ namespace Tests
         {
             const int id = 913102;
             AddMeasuredDevice(id, "Library report meter");
-            // The desktop's opener, as xdg-open is called: it notes the file it is given.
-            string bin = Path.Combine(Path.GetTempPath(), "opener-" + Guid.NewGuid().ToString("N"));
-            string opened = Path.Combine(bin, "opened");
-            Directory.CreateDirectory(bin);
-            File.WriteAllText(Path.Combine(bin, "xdg-open"), "#!/bin/sh\necho \"$1\" > \"" + opened + "\"\n");
-            System.Diagnostics.Process.Start("chmod", "+x \"" + Path.Combine(bin, "xdg-open") + "\"").WaitForExit();
-            string path = Environment.GetEnvironmentVariable("PATH");
-            Environment.SetEnvironmentVariable("PATH", bin + ":" + path);
+            var opener = new DesktopOpener();
             var page = new LibrarySelect();
             var handle = page.Handle;
             page.IsActive = true;
@@ -124,16 +117,15 @@ namespace Tests
 
                 PageTests.WhenOpen<ReportGeneratorSimple>(d => ((Button)d.AcceptButton).PerformClick());
                 ViewControlTests.Raise(LibraryTests.Field<Button>(page, "btnReport"), "OnClick", EventArgs.Empty);
-                LibraryTests.PumpUntil(() => File.Exists(opened) && File.ReadAllText(opened).EndsWith("\n"));
+                LibraryTests.PumpUntil(() => opener.Opened != null);
 
-                pdf = File.ReadAllText(opened).Trim();
+                pdf = opener.Opened;
                 Assert.StartsWith("Alnotor report ", Path.GetFileName(pdf.Replace('\\', '/')));
                 Assert.Contains("(Library report meter)", ReportingTests.PdfText(File.ReadAllBytes(pdf)));
             }
             finally
             {
-                Environment.SetEnvironmentVariable("PATH", path);
-                Directory.Delete(bin, true);
+                opener.Dispose();
                 if (pdf != null)
                     File.Delete(pdf);
                 LibraryTests.Unsubscribe(page, typeof(Library));

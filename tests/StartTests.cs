@@ -68,6 +68,26 @@ namespace Tests
             }
         }
 
+        /// <summary>
+        /// A meter picked slides the wireless menu out to the left; with the receiver unplugged
+        /// (the basic menu) and back, the wireless menu shows again in its place.
+        /// </summary>
+        [Fact]
+        public void WirelessMenuShowsInPlaceWhenTheReceiverIsBackAfterAMeterWasPicked()
+        {
+            using (var main = new MainWindow())
+            {
+                main.Window.Page("LiveMeasurement");
+                main.Window.WirelessUp();
+                main.Window.PickDevice();
+                Assert.True(main.Window.Until(f => !MainWindowJobs.All(f).OfType<SidemenuMultiple>().Single().Visible));
+                main.Window.Do(f => WirelessDevices.F868MhzConnected = false);
+                Assert.True(main.Window.Until(f => MainWindowJobs.All(f).OfType<SidemenuBasic>().Single().Visible));
+                main.Window.WirelessUp();
+                Assert.Equal("0 True", main.Window.Do(f => MainWindowJobs.All(f).OfType<SidemenuMultiple>().Select(m => m.Left + " " + m.Visible).Single()));
+            }
+        }
+
         [Fact]
         public void TheHeadersCloseKeepsTheWindowsPlaceAndTheSettings()
         {

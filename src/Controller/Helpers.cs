@@ -124,14 +124,14 @@ namespace ElreTec.Controller
         }
 
         /// <summary>
-        /// Opens a file or folder in the program the desktop has for it. Mono (6.8)'s shell execute
-        /// finds the desktop's opener, xdg-open, but does not start it: under Mono xdg-open is
-        /// started with the path itself.
+        /// Opens a file, folder or web address in the program the desktop has for it. Mono (6.8)'s
+        /// shell execute finds the desktop's opener, xdg-open, but does not start it: under Mono
+        /// xdg-open is started with the path (or the address as it is) itself.
         /// </summary>
         public static void OpenInDefaultProgram(string path)
         {
             if (Type.GetType("Mono.Runtime") != null)
-                System.Diagnostics.Process.Start("xdg-open", "\"" + System.IO.Path.GetFullPath(path) + "\"");
+                System.Diagnostics.Process.Start("xdg-open", "\"" + (path.Contains("://") ? path : System.IO.Path.GetFullPath(path)) + "\"");
             else
                 System.Diagnostics.Process.Start(path);
         }

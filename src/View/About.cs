@@ -32,8 +32,10 @@ namespace ElreTec.View
 
                 this.Left = f.Left + (f.Width - this.Width) / 2;
                 this.Top = f.Top + (f.Height - this.Height) / 2;
+                // Owned by the main window, so it stays above it; raised once shown (its window,
+                // made at the start, is mapped where it was stacked).
+                this.Show(f);
                 this.BringToFront();
-                this.Show();
             }
         }
     }

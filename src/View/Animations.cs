@@ -6,9 +6,9 @@ namespace ElreTec.View
 {
     /// <summary>
     /// Horizontal slides of a control inside its parent (the side menus, the device name in
-    /// Peaks): out of sight to one side and hidden, or shown beyond one side and moved in until
-    /// its left edge is at the given x. The steps run on a UI timer; a new slide of a control
-    /// replaces the one it still has running.
+    /// Peaks): out of sight to one side and hidden (then back at the place it left), or shown
+    /// beyond one side and moved in until its left edge is at the given x. The steps run on a UI
+    /// timer; a new slide of a control replaces the one it still has running.
     /// </summary>
     public static class Animations
     {
@@ -50,6 +50,7 @@ namespace ElreTec.View
                 old.Dispose();
                 _running.Remove(c);
             }
+            int start = c.Left;
             int step = Math.Max(1, Math.Abs(targetLeft - c.Left) / Steps);
             var timer = new Timer { Interval = 15 };
             timer.Tick += (s, e) =>
@@ -61,7 +62,11 @@ namespace ElreTec.View
                 timer.Dispose();
                 _running.Remove(c);
                 if (hideAtEnd)
+                {
+                    // Hidden back at its place, so that Visible = true shows it there.
                     c.Hide();
+                    c.Left = start;
+                }
                 done?.Invoke();
             };
             _running[c] = timer;

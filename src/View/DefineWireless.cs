@@ -65,11 +65,15 @@ namespace ElreTec.View
                 WirelessSocket.StopGettingMeasurements();
                 await WirelessSocket.ListenForNewDevices();
             });
-            VisibleChanged += (s, e) =>
+            // Form1.ShowControl puts the page, already visible, into a new panel: its first
+            // opening raises ParentChanged only.
+            EventHandler refresh = (s, e) =>
             {
-                if (Visible)
+                if (Visible && Parent != null)
                     RefreshSettings();
             };
+            VisibleChanged += refresh;
+            ParentChanged += refresh;
         }
 
         public WirelessSocket WirelessSocket { get; set; }

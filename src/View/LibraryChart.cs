@@ -90,10 +90,10 @@ namespace ElreTec.View
         void Library_OnDeviceMeasurementsAdded(int requestId, DeviceMeasurements deviceMeasurements)
         {
             // Library events may arrive on a worker thread, so the call is re-run on the UI
-            // thread.
+            // thread, without waiting for it: the library holds its lock meanwhile.
             if (this.InvokeRequired)
             {
-                this.Invoke(new Model.Library.DeviceMeasurementsChanged(Library_OnDeviceMeasurementsAdded), requestId, deviceMeasurements);
+                this.BeginInvoke(new Model.Library.DeviceMeasurementsChanged(Library_OnDeviceMeasurementsAdded), requestId, deviceMeasurements);
                 return;
             }
 

@@ -64,9 +64,10 @@ namespace ElreTec.View
 
         private void Library_OnDeviceMeasurementsAdded(int requestId, DeviceMeasurements d)
         {
+            // Not waited for: the library holds its lock while it raises the event.
             if (this.InvokeRequired)
             {
-                this.Invoke(new Model.Library.DeviceMeasurementsChanged(Library_OnDeviceMeasurementsAdded), requestId, d);
+                this.BeginInvoke(new Model.Library.DeviceMeasurementsChanged(Library_OnDeviceMeasurementsAdded), requestId, d);
                 return;
             }
 

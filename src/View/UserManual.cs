@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics;
 using System.Windows.Forms;
 using ElreTec.Model;
 
@@ -14,7 +13,7 @@ namespace ElreTec.View
         {
             try
             {
-                Process.Start(url);
+                Controller.Helpers.OpenInDefaultProgram(url);
             }
             catch (Exception ex)
             {
