@@ -157,13 +157,19 @@ namespace Tests
             Assert.Equal("AlnoTor310 3.2.1|Bar|Foyer", Window.Do(f => RadioJobs.BoardInfo(f)));
 
             int from = StandIn.Count;
+            // Each rename ends with the meter stored again (removed and added) under its new name.
+            Window.Do(f => RadioJobs.WatchStored(true));
             Window.Do(f => RadioJobs.Rename(f, "Tap room"));
             UntilPrinted(from, "36383144: location Foyer");
             Assert.True(StandIn.Printed("36383144: name Tap room"));
+            Assert.True(Window.Until(f => RadioJobs.Stored() == "Tap room"));
             Assert.True(Window.Until((f, id) => Common.KnownDevices.Exists(d => d.UniqueId == id && d.Name == "Tap room"), Bar));
             from = StandIn.Count;
+            Window.Do(f => RadioJobs.WatchStored(true));
             Window.Do(f => RadioJobs.Rename(f, "Bar"));
             UntilPrinted(from, "36383144: location Foyer");
+            Assert.True(Window.Until(f => RadioJobs.Stored() == "Bar"));
+            Window.Do(f => RadioJobs.WatchStored(false));
 
             // A meter that does not answer: the page shows what is stored.
             StandIn.Command("silent Bar");
