@@ -72,6 +72,7 @@ namespace Tests
         {
             Connected(9202, main =>
             {
+                main.Window.UntilColumn("9202");
                 var last = DateTime.MinValue;
                 foreach (string subject in new[] { "highres", "highres_v2", "highres_v3", "highres_v4" })
                 {
@@ -197,11 +198,25 @@ namespace Tests
             typeof(Form1).Assembly.GetType("ElreTec.Model.Gui").GetMethod("RequestDeviceMenu").Invoke(null, new object[] { Common.DeviceFromUniqueId(uniqueId) });
         }
 
+        StackedColumn ColumnOf(string uniqueId)
+        {
+            var page = _form.Controls.OfType<NoFlickerTableLayout>().Single().GetControlFromPosition(1, 1);
+            return All(page).OfType<StackedColumn>().SingleOrDefault(c => !(c is AlarmColumn) && c.Device.UniqueId == uniqueId);
+        }
+
+        /// <summary>
+        /// Until the overview shows the meter's column (10 s at most): it adds a new meter's column
+        /// at its device list's next tick (2 s), and a record before that reaches no column.
+        /// </summary>
+        public void UntilColumn(string uniqueId)
+        {
+            Wait(() => ColumnOf(uniqueId) != null, 10000);
+        }
+
         /// <summary>The time and value of the meter's overview column, once its time is past after (10 s at most).</summary>
         public Tuple<DateTime, float> Column(string uniqueId, DateTime after)
         {
-            var page = _form.Controls.OfType<NoFlickerTableLayout>().Single().GetControlFromPosition(1, 1);
-            Func<StackedColumn> column = () => All(page).OfType<StackedColumn>().SingleOrDefault(c => !(c is AlarmColumn) && c.Device.UniqueId == uniqueId);
+            Func<StackedColumn> column = () => ColumnOf(uniqueId);
             Wait(() => column()?.LastMeasurementTime > after, 10000);
             return Tuple.Create(column().LastMeasurementTime, column().CurrentValue);
         }
