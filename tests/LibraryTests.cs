@@ -164,9 +164,12 @@ namespace Tests
             }
         }
 
+        /// <summary>Both drag meters' 4320 minutes, each with its last LAeq,1h.</summary>
+        internal const string DraggedChart = "_seriesDrag meter 9103 4320x73 _seriesDrag meter 9104 4320x74";
+
         /// <summary>
         /// The library page of the main window with two devices' three days of minutes shown: the
-        /// "Show in chart" slider dragged from LAeq,1min to LAeq,1h (a value change every 50 ms)
+        /// "Show in chart" slider dragged from LAeq,1min to LAeq,1h (a value change every 20 ms)
         /// ends with both devices' LAeq,1h in the chart. The window runs on a thread of its own,
         /// so that a hung window fails this test and not the whole run.
         /// </summary>
@@ -210,7 +213,7 @@ namespace Tests
                 window.Start();
                 Assert.True(window.Join(TimeSpan.FromSeconds(120)), "the window hangs");
                 Assert.Null(failed);
-                Assert.Equal("_seriesDrag meter 9103 4320x73 _seriesDrag meter 9104 4320x74", shown);
+                Assert.Equal(DraggedChart, shown);
             }
             finally
             {
@@ -290,7 +293,7 @@ namespace Tests
                 while (step > 0 ? slider.Value < slider.Maximum : chart.LeqSliderValue != 60);
             Func<string> shown = () => string.Join(" ", series.Cast<LiveCharts.Wpf.Series>().OrderBy(s => (string)s.Tag)
                 .Select(s => s.Tag + " " + s.Values.Count + "x" + s.Values.Cast<LiveCharts.Defaults.DateTimePoint>().Last().Value));
-            WindowDriver.Wait(() => shown() == "_seriesDrag meter 9103 4320x73 _seriesDrag meter 9104 4320x74", 20000);
+            WindowDriver.Wait(() => shown() == LibraryTests.DraggedChart, 20000);
             return shown();
         }
     }

@@ -216,9 +216,9 @@ namespace Tests
         /// <summary>The time and value of the meter's overview column, once its time is past after (10 s at most).</summary>
         public Tuple<DateTime, float> Column(string uniqueId, DateTime after)
         {
-            Func<StackedColumn> column = () => ColumnOf(uniqueId);
-            Wait(() => column()?.LastMeasurementTime > after, 10000);
-            return Tuple.Create(column().LastMeasurementTime, column().CurrentValue);
+            Wait(() => ColumnOf(uniqueId)?.LastMeasurementTime > after, 10000);
+            var column = ColumnOf(uniqueId);
+            return Tuple.Create(column.LastMeasurementTime, column.CurrentValue);
         }
 
         /// <summary>The points of the live chart's series, once it has count of them (10 s at most).</summary>
