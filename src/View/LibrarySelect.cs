@@ -77,6 +77,12 @@ namespace ElreTec.View
         int _laeqMinutes = 1;
         FileSystemWatcher _fileWatcher = new FileSystemWatcher();
         int deviceLoadingCount;
+        /// <summary>
+        /// The device loads run one at a time, and only those of the latest LoadAll start: a load
+        /// of an earlier LoadAll (a slider step before) would else end last and replace the chart.
+        /// </summary>
+        readonly object _loadLock = new object();
+        int _loadGeneration;
 
         public LibrarySelect()
         {
@@ -167,6 +173,7 @@ namespace ElreTec.View
                     dlg.Close();
                 }
             }
+            int generation = Interlocked.Increment(ref _loadGeneration);
             ProgressIndicator.DescribeAction("");
             ProgressIndicator.HandleProgress(1);
             // Clears earlier data for every library device so the chart shows only the new
@@ -197,7 +204,7 @@ namespace ElreTec.View
                 foreach (var sel in _selectedMeasurements)
                 {
                     // One task per device. Each iteration captures its own sel.
-                    Task.Run(() =>
+                    Action load = () =>
                     {
                         // LCpeak and the peak counts are always loaded along with the chosen
                         // measurement.
@@ -223,6 +230,12 @@ namespace ElreTec.View
                         {
                             MeasurementDatabase.LoadMeasurements(libraryRequestId, sel.Device, sel.Dates, sel.TimeStart, sel.TimeEnd, measurements);
                         }
+                    };
+                    Task.Run(() =>
+                    {
+                        lock (_loadLock)
+                            if (generation == _loadGeneration)
+                                load();
                     });
                 }
             }
