@@ -1512,7 +1512,6 @@ namespace ElreTec.View
                         currentProgressStep++;
                         if (currentProgressStep >= progressStep)
                         {
-                            ProgressIndicator.HandleProgress((currentIndex * 100) / l2.Count);
                             currentProgressStep = 0;
                             try
                             {
@@ -1523,6 +1522,8 @@ namespace ElreTec.View
                             {
                                 DebugLog.Log(e.Message);
                             }
+                            // Reported once the rows are written, so 100 means the file is whole.
+                            ProgressIndicator.HandleProgress((currentIndex * 100) / l2.Count);
                         }
                     }
 
@@ -1601,7 +1602,6 @@ namespace ElreTec.View
                             currentProgressStep++;
                             if (currentProgressStep >= progressStep)
                             {
-                                ProgressIndicator.HandleProgress((currentIndex * 100) / l2.Count);
                                 currentProgressStep = 0;
                                 try
                                 {
@@ -1612,6 +1612,8 @@ namespace ElreTec.View
                                 {
                                     DebugLog.Log(e.Message);
                                 }
+                                // Reported once the rows are written, so 100 means the file is whole.
+                                ProgressIndicator.HandleProgress((currentIndex * 100) / l2.Count);
                             }
                         }
 
@@ -1900,7 +1902,6 @@ namespace ElreTec.View
                         progressStep++;
                         if (progressStep >= progressStepCur)
                         {
-                            ProgressIndicator.HandleProgress((currentIndex * 100) / resultRecords.Count);
                             progressStep = 0;
                             try
                             {
@@ -1911,6 +1912,8 @@ namespace ElreTec.View
                             {
                                 DebugLog.Log(e.Message);
                             }
+                            // Reported once the rows are written, so 100 means the file is whole.
+                            ProgressIndicator.HandleProgress((currentIndex * 100) / resultRecords.Count);
                         }
                     }
                 }
