@@ -263,6 +263,29 @@ namespace ElreTec.Controller.CloudWebService
             return false;
         }
 
+        private sealed class MeasurementBinder : System.Runtime.Serialization.SerializationBinder
+        {
+            public override Type BindToType(string assemblyName, string typeName)
+            {
+                Type type = Type.GetType(typeName + ", " + assemblyName, false);
+                if (type == null || !IsAllowed(type))
+                    throw new System.Runtime.Serialization.SerializationException("Unexpected type in measurement data: " + typeName);
+                return type;
+            }
+
+            private static bool IsAllowed(Type type)
+            {
+                if (type.IsArray)
+                    return IsAllowed(type.GetElementType());
+                if (type.IsGenericType)
+                    return type.GetGenericTypeDefinition() == typeof(List<>) && type.GetGenericArguments().All(IsAllowed);
+                return type.Assembly == typeof(DeviceMeasurementsShared).Assembly
+                    || type.IsPrimitive || type.IsEnum
+                    || type == typeof(string) || type == typeof(DateTime)
+                    || type == typeof(TimeSpan) || type == typeof(decimal);
+            }
+        }
+
         private DeviceMeasurements GetMeasurementBin(KnownLibraryDevice device, List<DateTime> dates, TimeSpan start, TimeSpan end, List<Common.Measurement> types)
         {
             DeviceMeasurements dbi = new DeviceMeasurements
@@ -287,6 +310,7 @@ namespace ElreTec.Controller.CloudWebService
             var ms = new System.IO.MemoryStream(data);
             var zipStream = new System.IO.Compression.GZipStream(ms, System.IO.Compression.CompressionMode.Decompress);
             var formatter = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
+            formatter.Binder = new MeasurementBinder();
             var obj = formatter.Deserialize(zipStream);
 
             DeviceMeasurementsShared jsonDataM = (DeviceMeasurementsShared)obj;
