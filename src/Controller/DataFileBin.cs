@@ -150,7 +150,7 @@ namespace ElreTec.Controller
                                 // Automation dates, the shared key for all fourteen collections.
                                 double oadate = (new DateTime(lm.Time.Year, lm.Time.Month, lm.Time.Day, lm.Time.Hour, lm.Time.Minute, 0)).ToOADate();
                                 LAF.Add(oadate, lm.LAF);
-                                LAeq.Add(oadate, 21);
+                                LAeq.Add(oadate, lm.LAeq);
                                 LAS.Add(oadate, lm.LAS);
                                 LCpeak.Add(oadate, lm.LCpeak);
                                 LEQ1min.Add(oadate, lm.LAeq);

@@ -1182,7 +1182,7 @@ namespace ElreTec.Controller
                 {
                     double time = new DateTime(m.Time.Year, m.Time.Month, m.Time.Day, m.Time.Hour, m.Time.Minute, 0).ToOADate();
                     lafmax.Add(time, m.LAF);
-                    laeq1s.Add(time, 21);
+                    laeq1s.Add(time, m.LAeq);
                     lasmax.Add(time, m.LAS);
                     lcpeak.Add(time, m.LCpeak);
                     eq1min.Add(time, m.LAeq);
