@@ -68,9 +68,20 @@ namespace ElreTec.Controller.Database
                         break;
                     }
 
-                    ElreTec.Model.Common.MeasurementDatabase.AddDevice(d.Name, int.Parse(ElreTec.Model.Common.CompactId(d.UniqueId)));
+                    List<DateTime> dates;
 
-                    List<DateTime> dates = loader.GetAvailableDates(d);
+                    try
+                    {
+                        ElreTec.Model.Common.MeasurementDatabase.AddDevice(d.Name, int.Parse(ElreTec.Model.Common.CompactId(d.UniqueId)));
+
+                        dates = loader.GetAvailableDates(d);
+                    }
+                    catch (Exception ex)
+                    {
+                        // A device that cannot be added or listed is logged and skipped.
+                        DebugLog.Log(ex.Message);
+                        continue;
+                    }
 
                     int n1 = dates.Count;
                     int n2 = 0;
