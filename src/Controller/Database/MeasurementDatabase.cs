@@ -302,6 +302,8 @@ namespace ElreTec.Controller.Database
                     if (int.TryParse(Common.CompactId(LevelMeter.Id), out int intId))
                     {
                         AddToSlow(dt, dBAfast, laeq1s, dBAslow, _LCpeakMax, lceq1s);
+                        _slow.LCFmax = Math.Max(_slow.LCFmax, dbCfast);
+                        _slow.LCSmax = Math.Max(_slow.LCSmax, dbCslow);
                     }
 
 
