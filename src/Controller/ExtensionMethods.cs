@@ -285,11 +285,11 @@ namespace ElreTec.Controller
                 {
                     return 0;
                 }
-                // Returns i + 1 for the first pair where vals[i] is at least val and vals[i + 1]
-                // is below it, and -1 if no pair qualifies.
+                // Returns i + 1 for the first pair where vals[i] is at most val and vals[i + 1]
+                // is above it, and -1 if no pair qualifies.
                 for(int i = 0; i < vals.Length -1; i++)
                 {
-                    if (vals[i] >= val && vals[i + 1] < val)
+                    if (vals[i] <= val && vals[i + 1] > val)
                     {
                         return i + 1;
                     }
@@ -350,7 +350,7 @@ namespace ElreTec.Controller
                 leq += Math.Pow(10, sum / 10);
                 blocks++;
             }
-            leq = 10 * Math.Log10(leq / blocks);
+            leq = blocks > 0 ? 10 * Math.Log10(leq / blocks) : 0;
             return leq;
         }
 
