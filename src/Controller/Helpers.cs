@@ -218,9 +218,13 @@ namespace ElreTec.Controller
                 case Measurement.leq8min:
                 case Measurement.leq9min:
                 case Measurement.leq10min:
+                case Measurement.lceq1min:
+                case Measurement.lceq10min:
+                case Measurement.lceq15min:
                     res = "min";
                     break;
                 case Measurement.leq60min:
+                case Measurement.lceq60min:
                 case Measurement.leq8h:
                 case Measurement.leq24h:
                 case Measurement.leqall:
@@ -261,12 +265,14 @@ namespace ElreTec.Controller
                     ts = new TimeSpan(0, 0, 1);
                     break;
                 case Measurement.leq15min:
+                case Measurement.lceq15min:
                     ts = new TimeSpan(0, 15, 0);
                     break;
                 case Measurement.leq30min:
                     ts = new TimeSpan(0, 30, 0);
                     break;
                 case Measurement.leq1min:
+                case Measurement.lceq1min:
                     ts = new TimeSpan(0, 1, 0);
                     break;
                 case Measurement.leq2min:
@@ -294,9 +300,11 @@ namespace ElreTec.Controller
                     ts = new TimeSpan(0, 9, 0);
                     break;
                 case Measurement.leq10min:
+                case Measurement.lceq10min:
                     ts = new TimeSpan(0, 10, 0);
                     break;
                 case Measurement.leq60min:
+                case Measurement.lceq60min:
                     ts = new TimeSpan(1, 0, 0);
                     break;
                 case Measurement.leq8h:
@@ -630,16 +638,17 @@ namespace ElreTec.Controller
             List<double> ListX = new List<double>();
             List<double> ListY = new List<double>();
             int prevHour = 0;
+            DateTime prevDate = DateTime.MinValue;
             bool hourly = false;
             for (int i = 0; i < x.Length; i++)
             {
                
                 DateTime d = DateTime.FromOADate(x[i]);
-                if (d.Hour != prevHour)
+                if (d.Hour != prevHour || d.Date != prevDate)
                 {
                     hourly = false;
                 }
-                if (d.Minute == 0)
+                if (d.Minute == 0 && !hourly)
                 {
                     DateTime t = new DateTime(d.Year, d.Month, d.Day, d.Hour, 0, 0);
                     ListX.Add(t.ToOADate());
@@ -662,6 +671,7 @@ namespace ElreTec.Controller
                     }
                 }
                 prevHour = d.Hour;
+                prevDate = d.Date;
             }
 
             outX = ListX.ToArray();
