@@ -208,10 +208,14 @@ namespace ElreTec.Controller
                         result.Add(current);
                         current = new MeasurementCollection(100000);
                         state = CollectState.GetFirstDay;
+                        lastDate = dt.Date;
                     }
                 }
                 current.Add(dt.ToOADate(), y[i]);
             }
+            current.Truncate();
+            current.SortAscending();
+            result.Add(current);
             return result;
         }
         /// <summary>
@@ -257,7 +261,7 @@ namespace ElreTec.Controller
             {
                 DateTime dt = DateTime.FromOADate(x[i]);
 
-                if (lastDate.WeekOfYear() != dt.WeekOfYear())
+                if (current == null || lastDate.WeekOfYear() != dt.WeekOfYear())
                 {
                     current = new WeekData() { Week = dt.WeekOfYear() };
                     result.Add(current);

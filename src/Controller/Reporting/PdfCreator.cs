@@ -241,8 +241,9 @@ namespace ElreTec.Controller.Reporting
                     foreach (var day in days)
                     {
                         var linechart = new LineChart(800, 400, 0, 0);
-                        // An empty chunk produces no chart or section.
-                        if (day.Count > 0)
+                        // An empty chunk, or one from the extra day loaded past the report's end,
+                        // produces no chart or section.
+                        if (day.Count > 0 && DateTime.FromOADate(day.Xvalues[0]) < report.EndTime)
                         {
                             if (progressCallback != null)
                                 progressCallback("Daily chart for " + DateTime.FromOADate(day.Xvalues[0]).Date.ToString("yyyy-MM-dd"));
