@@ -35,7 +35,7 @@ namespace ElreTec.Controller
                 // Get the start datetime
                 DateTime startDate = DateTime.FromOADate(allSeries["_seriesLAeq,1s"].Points[startIndex].XValue);
                 //Get the end datetime
-                DateTime endDate = DateTime.FromOADate(allSeries["_seriesLAeq,1s"].Points[endIndex].XValue);
+                DateTime endDate = DateTime.FromOADate(allSeries["_seriesLAeq,1s"].Points[endIndex < allSeries["_seriesLAeq,1s"].Points.Count ? endIndex : endIndex - 1].XValue);
                 while (startDate.AddMinutes(15) < endDate)
                 {
                     //Increase startdate by 15 minutes
@@ -59,6 +59,7 @@ namespace ElreTec.Controller
             catch
             {
                 DebugLog.Log("Exception calculating LEQ mean");
+                leq = double.NaN;
             }
             return leq;
 
