@@ -87,12 +87,15 @@ namespace ElreTec.Controller.Reporting
                     // The column slot comes from the device's position in devices, not in
                     // measurements. First throws if a measurement name has no matching device.
                     ColumnSeries series = new ColumnSeries(chartarea.Width, chartarea.Height, devices.Count, devices.IndexOf(devices.First(x => x.Name == dev.Name)), start, end, leftPadding, rightPadding, showValues);
-                    Bitmap bmp = new Bitmap(series.Generate(dev.Name, m, Helpers.ExpectedMeasurementsCount(start, end, type)));
+                    var seriesImg = series.Generate(dev.Name, m, Helpers.ExpectedMeasurementsCount(start, end, type));
+                    Bitmap bmp = new Bitmap(seriesImg);
+                    seriesImg.Dispose();
                     // The white background is made transparent so the grid and earlier series show
                     // through.
                     bmp.MakeTransparent(Color.White);
 
                     g.DrawImage(bmp, chartarea.X, chartarea.Y);
+                    bmp.Dispose();
                 }
             }
             g.DrawRectangle(Pens.Gray, chartarea);
