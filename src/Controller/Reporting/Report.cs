@@ -154,9 +154,9 @@ namespace ElreTec.Controller.Reporting
 
 				var minDate = measurements.Min(x => x.Date);
 				var maxDate = measurements.Max(x => x.Date);
-				// Columns sit at 1..n, so the span plus 2 leaves a free slot on each side. Weeks
-				// 10 to 12 give a maximum of 4.
-				chart.AxisX.Maximum = maxDate.WeekOfYear() - minDate.WeekOfYear() + 2;
+				// Columns sit at 1..n, one per calendar week with data, so n + 1 keeps the last one
+				// inside the axis. Weeks 10 to 12 give a maximum of 4.
+				chart.AxisX.Maximum = measurements.Select(x => x.Date.StartOfWeek()).Distinct().Count() + 1;
 
 				List<DeviceMeasurementLevel> selected = new List<DeviceMeasurementLevel>();
 				switch (category)
@@ -174,8 +174,8 @@ namespace ElreTec.Controller.Reporting
 						break;
 				}
 
-				//Group by week of the year
-				var groupedSelected = selected.GroupBy(x => x.Time.WeekOfYear(), x => x).ToList();
+				//Group by calendar week (its first day), so weeks of different years stay apart
+				var groupedSelected = selected.GroupBy(x => x.Time.StartOfWeek(), x => x).ToList();
 
 				List<DeviceMeasurementLevel> mergedList = new List<DeviceMeasurementLevel>();
 				foreach (var group in groupedSelected)
@@ -413,7 +413,7 @@ namespace ElreTec.Controller.Reporting
 							lowestPoints = highestPoints;
 							highestPoints = points;
 						}
-						else if (sortedList.Count >= 2 && sortedList[1].Value < mean.Mean)
+						else if (sortedList.Count < 2 || sortedList[1].Value < mean.Mean)
 						{
 							lowestDevice = device;
 							lowestPoints = points;
@@ -470,6 +470,7 @@ namespace ElreTec.Controller.Reporting
 				image.Dispose();
 			}
 
+			success = true;
 			return success;
 		}
 
