@@ -160,7 +160,7 @@ namespace ElreTec.Controller.Reporting
                     DebugLog.Log("Dates starting from " + startDate.ToString() + " to " + endDate.ToString());
                 }
             }
-            else if (measurDif.TotalDays < 0)
+            else if (measurDif.TotalDays < 0 || generator.MeasurementsTo < generator.MeasurementsFrom)
             {
                 // An end before the start means an overnight period that begins the day before it
                 // ends. For 22:00 to 06:00, a run at 07:00 gives 22:00 yesterday to 06:00 today. A
