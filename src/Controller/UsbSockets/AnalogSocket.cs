@@ -91,6 +91,7 @@ namespace ElreTec.Controller.UsbSockets
                     dataLength = 0
                 };
 
+                _waitAck.Reset();
                 _lastOperation = LastOperation.pending;
                 _prot.SendFrame(cmdFrame);
 
@@ -117,6 +118,7 @@ namespace ElreTec.Controller.UsbSockets
                 cmd.dataLength = (byte)serialBytes.Length;
                 cmd.socket = (byte)Id;
                 cmd.property = (byte)(0x80 | (byte)Properties.config); //set command
+                _waitAck.Reset();
                 _lastOperation = LastOperation.pending;
 
                 _prot.SendFrame(cmd);
@@ -139,6 +141,7 @@ namespace ElreTec.Controller.UsbSockets
                 var valueBytes = BitConverter.GetBytes(value);
                 Array.Copy(valueBytes, cmd.data, 4);
                 cmd.data[4] = output;
+                _waitAck.Reset();
                 _lastOperation = LastOperation.pending;
 
                 _prot.SendFrame(cmd);
@@ -160,6 +163,7 @@ namespace ElreTec.Controller.UsbSockets
 
                 // GetBytes(bool) yields one byte: 1 for true, 0 for false.
                 cmd.data[0] = BitConverter.GetBytes(doEnable)[0];
+                _waitAck.Reset();
                 _lastOperation = LastOperation.pending;
 
                 _prot.SendFrame(cmd);
@@ -182,6 +186,7 @@ namespace ElreTec.Controller.UsbSockets
                 Array.Copy(BitConverter.GetBytes(a), cmd.data, 8);
                 Array.Copy(BitConverter.GetBytes(b), 0, cmd.data, 8, 8);
                 cmd.data[16] = channel;
+                _waitAck.Reset();
                 _lastOperation = LastOperation.pending;
 
                 _prot.SendFrame(cmd);
