@@ -627,12 +627,11 @@ namespace ElreTec.Controller.UsbSockets
 
         private void AwaitAnswer(int timeoutMs)
         {
-            // A timeout resets the protocol and returns without throwing, so the caller carries
-            // on. Only a refusal throws.
+            // A timeout resets the protocol and throws, as does a refusal.
             if (!_waitAck.WaitOne(timeoutMs))
             {
                 _prot.Reset();
-                return;
+                throw new ProtExceptions("No answer from device");
             }
 
             if (_lastOperation == LastOperation.fail)
