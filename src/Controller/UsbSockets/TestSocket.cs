@@ -37,7 +37,7 @@ namespace ElreTec.Controller.UsbSockets
         private DevIdCallback _devIdCallBack;
         /// <summary>
         /// Auto-reset, so each reply releases exactly one wait. A reply that arrives with no waiter
-        /// leaves the event signalled, and the next wait then returns at once.
+        /// leaves the event signalled until the next request resets it before sending.
         /// </summary>
         AutoResetEvent _waitAck = new AutoResetEvent(false);
         public int Id { get; set; }
@@ -139,6 +139,7 @@ namespace ElreTec.Controller.UsbSockets
                 // The command goes in bit 7 and the property in bits 0–6. The cast to byte keeps
                 // the low eight bits.
                 ushort commandValue = (ushort)(((ushort)Commands.set << 7) + ((ushort)Properties.start));
+                _waitAck.Reset();
                 CommandFrame cmdFrame = new CommandFrame();
                 cmdFrame.socket = Sockets.TestSocket;
                 cmdFrame.property = (byte)commandValue;
@@ -158,6 +159,7 @@ namespace ElreTec.Controller.UsbSockets
             lock (_prot.SyncTxLock)
             {
                 ushort commandValue = (ushort)(((ushort)Commands.set << 7) + ((ushort)Properties.ledsOk));
+                _waitAck.Reset();
                 CommandFrame cmdFrame = new CommandFrame();
                 cmdFrame.socket = Sockets.TestSocket;
                 cmdFrame.property = (byte)commandValue;
@@ -175,6 +177,7 @@ namespace ElreTec.Controller.UsbSockets
             lock (_prot.SyncTxLock)
             {
                 ushort commandValue = (ushort)(((ushort)Commands.get << 7) + ((ushort)Properties.getDeviceId));
+                _waitAck.Reset();
                 CommandFrame cmdFrame = new CommandFrame();
                 cmdFrame.socket = Sockets.TestSocket;
                 cmdFrame.property = (byte)commandValue;
@@ -191,6 +194,7 @@ namespace ElreTec.Controller.UsbSockets
             lock (_prot.SyncTxLock)
             {
                 ushort commandValue = (ushort)(((ushort)Commands.set << 7) + ((ushort)Properties.reboot));
+                _waitAck.Reset();
                 CommandFrame cmdFrame = new CommandFrame();
                 cmdFrame.socket = Sockets.TestSocket;
                 cmdFrame.property = (byte)commandValue;
