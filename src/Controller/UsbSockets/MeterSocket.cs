@@ -192,7 +192,6 @@ namespace ElreTec.Controller.UsbSockets
                             LevelMeter.SetMountingVariant(cmdFrame.data, cmdFrame.dataLength);
                             break;
                         case Properties.firmwareVersion:
-                            this._waitAck.Set();
                             FwVersion fw = new FwVersion(cmdFrame.data);
                             string version = fw.ToString();
                             // Example: Id words 0x1A, 0x2B and 0x3C give serialHex "1A-2B-3C". The
@@ -202,6 +201,7 @@ namespace ElreTec.Controller.UsbSockets
                             string serial = tmpSerial.ToString();
                             LevelMeter.SetFwVersion(version, serial, serialHex);
                             this._lastOperation = LastOperation.success;
+                            this._waitAck.Set();
                             break;
                         case Properties.config:
                             // data[0] selects the block: 0–2 is the first LED set, 3 is log, 4 is

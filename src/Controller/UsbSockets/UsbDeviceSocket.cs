@@ -43,17 +43,22 @@ namespace ElreTec.Controller.UsbSockets
                     switch (propertyType)
                     {
                         case Properties.firmwareVersion:
-                             // unlock waiting thread
-                            _waitAck.Set();
-                            // The waiter is already released, so it may continue before the model
-                            // holds the new version.
-                            FwVersion ver = new FwVersion(cmdFrame.data);
-                            string strVersion = ver.ToString();
-                            // Shows the first three id values in hex. For example, 0x1A, 0x2 and
-                            // 0xFF give "1A-2-FF".
-                            string strDevid = string.Format("{0:X}-{1:X}-{2:X}", ver.Id[0],ver.Id[1], ver.Id[2]);
-                            Model.UsbDevice.SetFwVersion(strVersion, strDevid);
-                            DebugLog.Log("Got " + strVersion);
+                            try
+                            {
+                                // The waiter is released only after the model holds the new version.
+                                FwVersion ver = new FwVersion(cmdFrame.data);
+                                string strVersion = ver.ToString();
+                                // Shows the first three id values in hex. For example, 0x1A, 0x2 and
+                                // 0xFF give "1A-2-FF".
+                                string strDevid = string.Format("{0:X}-{1:X}-{2:X}", ver.Id[0],ver.Id[1], ver.Id[2]);
+                                Model.UsbDevice.SetFwVersion(strVersion, strDevid);
+                                DebugLog.Log("Got " + strVersion);
+                            }
+                            finally
+                            {
+                                // unlock waiting thread
+                                _waitAck.Set();
+                            }
                             break;
                         case Properties.ok:
                             Console.Write(".");
@@ -89,6 +94,7 @@ namespace ElreTec.Controller.UsbSockets
                 cmdFrame.dataLength = 0x00;
 
                 // wait for ack
+                _waitAck.Reset();
                 _lastOperation = LastOperation.pending;
                 _prot.SendFrame(cmdFrame);
 
