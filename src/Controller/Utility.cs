@@ -132,7 +132,8 @@ namespace ElreTec.Controller
             }
             else
             {
-                retval = Math.Ceiling(value / 10.0f) * 10f;
+                double scale = Math.Pow(10, Math.Floor(Math.Log10(value)));
+                retval = Math.Ceiling(value / scale) * scale;
             }
 
             if(neg)
