@@ -323,9 +323,8 @@ namespace ElreTec.Controller.WirelessProtocol
 				// First throws when no attached device has this serial. The catch turns that into
 				// false.
 				AmberDevice ambDevice = devices.First(x => x.SerialNumber == serial);
-				await Start(ambDevice.ComPort);
-				// Set once Start returns, whatever Start reported.
-				opened = true;
+				// Takes whatever Start reported.
+				opened = await Start(ambDevice.ComPort);
 			}
 			catch
 			{
@@ -350,6 +349,7 @@ namespace ElreTec.Controller.WirelessProtocol
 		public async Task<uint> RequestSerialNumber()
 		{			
 			// Set before writing so that a fast reply is still matched by the parser.
+			_cmdResponse.Reset();
 			_commandInProgress = (byte)Commands.CMD_SERIALNO_REQ;
 			bool status = _ftdiInterface.Write(BuildTxMessage((byte)Commands.CMD_SERIALNO_REQ, null));
 			AmberRawRx rx = null;
@@ -363,6 +363,7 @@ namespace ElreTec.Controller.WirelessProtocol
 
 		public async Task<byte[]> ReadAllRegisters()
 		{
+			_cmdResponse.Reset();
 			_commandInProgress = (byte)Commands.CMD_GET_REQ;
 			// Returns the whole reply payload, or null on timeout.
 			bool status = _ftdiInterface.Write(BuildTxMessage((byte)Commands.CMD_GET_REQ, new byte[] { 0x00, 0x60 }));
@@ -492,6 +493,7 @@ namespace ElreTec.Controller.WirelessProtocol
 		{
 			bool success = false;
 			// Must be set before the write, as in RequestSerialNumber.
+			_cmdResponse.Reset();
 			_commandInProgress = command;
 			if (_ftdiInterface.Write(BuildTxMessage(command, data)))
 			{
