@@ -1531,7 +1531,7 @@ namespace ElreTec
                 var windowSize = this.Size;
                 // LParam packs the screen point with x in the low word and y in the high word,
                 // which is the layout this Point constructor expects.
-                var formNcPointer = new Point(m.LParam.ToInt32());
+                var formNcPointer = new Point(unchecked((int)m.LParam.ToInt64()));
                 var formPointer = this.PointToClient(formNcPointer);
                 var dic = new Dictionary<uint, Rectangle>
                 {
