@@ -94,6 +94,8 @@ namespace ElreTec.Interfaces
 
         public DropDownForm()
         {
+            SetupDropdown();
+            this.Resize += new System.EventHandler(this.DropDownForm_Resize);
         }
         private void btnClose_Click(object sender, System.EventArgs e)
         {
