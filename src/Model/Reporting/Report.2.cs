@@ -30,11 +30,24 @@ namespace ElreTec.Model.Reporting
             {
                 LoadPeriodicReports();
                 Model.Common.LoadReports();
+                bool converted = false;
                 foreach (ReportGenerator report in Model.Common.Reports)
                 {
                     if (!Reports.Exists(x => x.Id == report.Id))
                     {
                         Reports.Add(ConvertToNew(report));
+                        converted = true;
+                    }
+                }
+                if (converted)
+                {
+                    // Make sure path exists
+                    if (!Directory.Exists(Path.GetDirectoryName(_reportsFile)))
+                        Directory.CreateDirectory(Path.GetDirectoryName(_reportsFile));
+                    using (Stream stream = File.Open(_reportsFile, FileMode.Create))
+                    {
+                        var bformatter = new BinaryFormatter();
+                        bformatter.Serialize(stream, _periodicReports);
                     }
                 }
                 File.Delete(Model.Common.ReportsFile);
@@ -130,8 +143,19 @@ namespace ElreTec.Model.Reporting
                     _periodicReports = new List<PeriodicReport>();
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                DebugLog.Log(ex.Message);
+                // Keep a copy of the unreadable file so a later save does not lose its contents
+                try
+                {
+                    if (File.Exists(_reportsFile))
+                        File.Copy(_reportsFile, _reportsFile + ".bak", true);
+                }
+                catch (Exception copyEx)
+                {
+                    DebugLog.Log(copyEx.Message);
+                }
                 _periodicReports = new List<PeriodicReport>();
             }
         }
