@@ -28,6 +28,7 @@ namespace ElreTec.View
         private WirelessSocket _wirelessSocket;
         private AutoResetEvent _waitWrite = new AutoResetEvent(false);
         private bool _wirelessAvailable;
+        private bool _receiverAvailable;
         private bool _usbAvailable;
 
         private System.ComponentModel.IContainer components = null;
@@ -91,7 +92,7 @@ namespace ElreTec.View
             {
                 // Radio availability follows the selected device's type, so picking a non-868 MHz
                 // device turns off the radio path even while the receiver is connected.
-                _wirelessAvailable = _selectedDevice.WirelessDeviceType == WirelessDevices.WirelessType.f868MHz;
+                _wirelessAvailable = _receiverAvailable && _selectedDevice.WirelessDeviceType == WirelessDevices.WirelessType.f868MHz;
                 configButton1.Enabled = _usbAvailable || _wirelessAvailable;
                 // Indices 0 and 1 are read below, so at least two firmware entries are required;
                 // with fewer the version box keeps its old text.
@@ -135,7 +136,8 @@ namespace ElreTec.View
                 {
                     // Radio is usable only when the receiver is connected and reports the 868 MHz
                     // type.
-                    _wirelessAvailable = isConnected && type.Contains(WirelessDevices.WirelessType.f868MHz);
+                    _receiverAvailable = isConnected && type.Contains(WirelessDevices.WirelessType.f868MHz);
+                    _wirelessAvailable = _receiverAvailable;
                     configButton1.Enabled = _usbAvailable || _wirelessAvailable;
                 }
             }
@@ -378,6 +380,7 @@ namespace ElreTec.View
             // click does nothing.
             if (LevelMeter.IsConnected)
             {
+                var dev = _selectedDevice;
                 Thread configThread = new Thread(new ThreadStart(() =>
                 {
                     try
@@ -404,9 +407,9 @@ namespace ElreTec.View
                         {
                             // The stored device record changes only after the file write is
                             // confirmed.
-                            _selectedDevice.Name = name;
-                            _selectedDevice.MeasPointName = location;
-                            Common.UpdateKnownDevice(_selectedDevice);
+                            dev.Name = name;
+                            dev.MeasPointName = location;
+                            Common.UpdateKnownDevice(dev);
 
                             ProgressIndicator.HandleProgress(50);
                             System.Threading.Thread.Sleep(100);
@@ -428,6 +431,7 @@ namespace ElreTec.View
             {
                 if (_wirelessAvailable)
                 {
+                    var dev = _selectedDevice;
                     Thread configThread = new Thread(new ThreadStart(() =>
                     {
                         try
@@ -438,17 +442,17 @@ namespace ElreTec.View
                             ProgressIndicator.DescribeAction("Writing name to device");
                             // The byte casts keep only the low 8 bits, so the unassigned
                             // WirelessId of -1 goes out as 255 and a channel of 300 as 44.
-                            _wirelessSocket.SetName((byte)_selectedDevice.WirelessChannel, (byte)_selectedDevice.WirelessNet, (byte)_selectedDevice.WirelessId, name);
+                            _wirelessSocket.SetName((byte)dev.WirelessChannel, (byte)dev.WirelessNet, (byte)dev.WirelessId, name);
                             // Radio writes get no confirmation. The 2 s pause spaces the two
                             // sends, and the record below is updated once both calls return
                             // without throwing.
                             Thread.Sleep(2000);
                             ProgressIndicator.DescribeAction("Writing location to device");
-                            _wirelessSocket.SetLocation((byte)_selectedDevice.WirelessChannel, (byte)_selectedDevice.WirelessNet, (byte)_selectedDevice.WirelessId, location);
+                            _wirelessSocket.SetLocation((byte)dev.WirelessChannel, (byte)dev.WirelessNet, (byte)dev.WirelessId, location);
                             ProgressIndicator.HandleProgress(100);
-                            _selectedDevice.Name = name;
-                            _selectedDevice.MeasPointName = location;
-                            Common.UpdateKnownDevice(_selectedDevice);
+                            dev.Name = name;
+                            dev.MeasPointName = location;
+                            Common.UpdateKnownDevice(dev);
                         }
                         catch
                         {
