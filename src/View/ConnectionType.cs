@@ -53,7 +53,7 @@ namespace ElreTec.View
         private void ConnectionType_Paint(object sender, PaintEventArgs e)
         {
             // solid color fill
-            using (Graphics graphics = e.Graphics)
+            Graphics graphics = e.Graphics;
             {
                 SolidBrush b1 = new SolidBrush(Color.FromArgb(204,204,204));
                 // Draws a 3 px grey strip across the full width at the buttons' lower edge: 3 + 50
