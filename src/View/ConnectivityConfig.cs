@@ -63,7 +63,8 @@ namespace ElreTec.View
                 // unchanged.
                 if (textLocation.Text != "")
                 {
-                    ElreTec.Model.LevelMeter.UsbDevice.MeasPointName = textLocation.Text;
+                    if (ElreTec.Model.LevelMeter.UsbDevice != null)
+                        ElreTec.Model.LevelMeter.UsbDevice.MeasPointName = textLocation.Text;
                     _config.Location = textLocation.Text;
                 }
 
