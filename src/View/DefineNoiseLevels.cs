@@ -596,7 +596,7 @@ namespace ElreTec.View
 			}
 			else
 			{
-				if (!_wirelessAvailable)
+				if (!_wirelessAvailable || _selectedDevices == null)
 				{
 					return;
 				}

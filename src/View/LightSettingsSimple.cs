@@ -338,7 +338,7 @@ namespace ElreTec.View
                 });
                 t.Start();
             }
-            else if (_wirelessAvailable)
+            else if (_wirelessAvailable && _selectedDevices != null)
             {
                 Thread t = new Thread(delegate ()
                 {

@@ -325,7 +325,7 @@ namespace ElreTec.View
                 });
                 myThread.Start();
             }
-            else if (_wirelessAvailable)
+            else if (_wirelessAvailable && _selectedDevices != null)
             {
                 System.Threading.Thread myThread = new System.Threading.Thread(() =>
                 {
