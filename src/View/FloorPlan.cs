@@ -526,6 +526,7 @@ namespace ElreTec.View
                 PictureBox floorplanPoint = floorPlanItemList.ElementAt(idx);
                 ComboBox combo1 = comboList.ElementAt(idx);
                 Label levelLabel1 = labelList.ElementAt(idx);
+                int cfgIdx = floorPlanConfigList.FindIndex(c => c.KnownDeviceName == knownList[idx]);
 
                 combo1.Hide();
                 pictureBox1.Controls.Remove(floorplanPoint);
@@ -537,7 +538,7 @@ namespace ElreTec.View
                 if (labelList.Count() > 0) labelList.RemoveAt(idx);
                 // floorPlanConfigList gains an entry only when a device is picked, so it can be
                 // shorter than the control lists.
-                if (floorPlanConfigList.Count() > idx) floorPlanConfigList.RemoveAt(idx);
+                if (cfgIdx >= 0) floorPlanConfigList.RemoveAt(cfgIdx);
                 
             }
 
