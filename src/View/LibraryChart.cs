@@ -554,7 +554,7 @@ namespace ElreTec.View
                 document.Add(imgJpg);
                 document.Close();
             }
-            catch { }
+            catch { throw; }
         }
 
         private System.ComponentModel.IContainer components = null;
