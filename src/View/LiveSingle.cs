@@ -32,6 +32,7 @@ namespace ElreTec.View
         bool _zoomAll = true;
         private Thread _loadingHistory;
         private object _chartLock = new object();
+        private TableLayoutPanelCellPosition _chartCell;
 
         public LiveSingle()
         {
@@ -484,6 +485,10 @@ namespace ElreTec.View
             pnlSep2.Visible = true;
             btnChart.Image = Properties.Resources.fane_aktiv_154x34;
             btnChart.ForeColor = Color.Black;
+            if (!tableLayoutPanel1.Controls.Contains(realTimeData1))
+            {
+                tableLayoutPanel1.Controls.Add(realTimeData1, _chartCell.Column, _chartCell.Row);
+            }
         }
 
         private void btnSummary_Click(object sender, EventArgs e)
@@ -493,6 +498,7 @@ namespace ElreTec.View
             btnChart.ForeColor = Color.White;
             if (tableLayoutPanel1.Controls.Contains(realTimeData1))
             {
+                _chartCell = tableLayoutPanel1.GetPositionFromControl(realTimeData1);
                 tableLayoutPanel1.Controls.Remove(realTimeData1);
             }            
         }
