@@ -217,7 +217,7 @@ namespace ElreTec.View
                             {
                                 // ToList takes a copy, so RemoveKnownDevice can change
                                 // KnownDevices while this loop runs.
-                                List<KnownDevice> devs = Common.KnownDevices.Where(x => x.Name == name).ToList();
+                                List<KnownDevice> devs = Common.KnownDevices.Where(x => x.Name == name || x.MeasPointName == name).ToList();
                                 foreach(KnownDevice d in devs) {
                                     Common.RemoveKnownDevice(d.UniqueId);
 
@@ -252,7 +252,7 @@ namespace ElreTec.View
                                 // Measurements are removed only from the local database. When
                                 // logged in, a confirmed second dialog deletes nothing.
                                 if(!Common.NoiseWebService.IsLoggedIn()) {
-                                    List<Library.KnownLibraryDevice> libDevs = Library.LibraryDevices.Where(x => x.Name == name).ToList();
+                                    List<Library.KnownLibraryDevice> libDevs = Library.LibraryDevices.Where(x => x.Name == name || x.MeasPointName == name).ToList();
                                     foreach (Library.KnownLibraryDevice r in libDevs)
                                     {
                                         int id;
@@ -260,7 +260,7 @@ namespace ElreTec.View
                                         // skipped.
                                         if (Int32.TryParse(r.UniqueId, out id))
                                         {
-                                            Common.MeasurementDatabase.RemoveDevice(name, id);
+                                            Common.MeasurementDatabase.RemoveDevice(r.Name, id);
                                         }
                                     }
                                 }
@@ -392,7 +392,8 @@ namespace ElreTec.View
                 return;
             }
 
-            devicesFlow.Controls.RemoveByKey(newDev.Name);
+            ClearDevices();
+            PopulateDevicesList();
         }
 
         private void Common_OnKnownDeviceAdded(KnownDevice newDev)
