@@ -903,9 +903,10 @@ namespace ElreTec.View
         }
 
         /// <summary>
-        /// Loads a device's stored collections on a pool thread under _deviceStatLock. An existing
-        /// entry named d.Name is reset first, so a reload replaces the counts instead of adding to
-        /// them. Min/max samples are filed under d.MeasPointName and peaks under d.Name.
+        /// Loads a device's stored collections on a pool thread under _deviceStatLock. Existing
+        /// entries named d.Name or d.MeasPointName are reset first, so a reload replaces the counts
+        /// instead of adding to them. Min/max samples are filed under d.MeasPointName and peaks
+        /// under d.Name.
         /// </summary>
         public void AddDeviceMeasurements(DeviceMeasurements d)
         {
@@ -920,6 +921,8 @@ namespace ElreTec.View
                             DeviceStats ds = _deviceStats.First(x => x.DeviceName == d.Name);
                             ds.Reset();
                         }
+                        if (_deviceStats.Exists(x => x.DeviceName == d.MeasPointName))
+                            _deviceStats.First(x => x.DeviceName == d.MeasPointName).Reset();
                         this.AddMinMaxs(d.MeasPointName, col);
                         // use either LCpeak or peakcounters
                         if (!HasPeakCounters(d))
