@@ -259,7 +259,7 @@ namespace ElreTec.View
 
         private void MeasurementListChanged()
         {
-            if (_measurements.Count > 0)
+            if (_measurements.Any(x => x.Measurements.Count > 0))
             {
                 // All devices and days are pooled into one distribution. The interval shown runs
                 // from the earliest to the latest point, stored as OLE automation dates.
