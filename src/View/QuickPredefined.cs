@@ -210,8 +210,13 @@ namespace ElreTec.View
                                 // local preset is never overwritten by the server's version.
                                 if (!Directory.Exists(path))
                                 {
+                                    var configData = server.Download(f.Path, "config.bin");
+                                    // Download gives no bytes on any failure; no folder is made
+                                    // then, so the next load tries again.
+                                    if (configData.Length == 0)
+                                        continue;
                                     Directory.CreateDirectory(path);
-                                    File.WriteAllBytes(path + "//config.bin", server.Download(f.Path, "config.bin"));
+                                    File.WriteAllBytes(path + "//config.bin", configData);
 
                                 }
 
