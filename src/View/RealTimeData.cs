@@ -499,7 +499,7 @@ namespace ElreTec.View
             }
             #endregion
 
-            if (!_isZoomed && dt.ToOADate() >= GetMaxX())
+            if (!_isZoomed && dt.Ticks >= GetMaxX())
             {
                 double start = GetMinX();
                 double end = (dt + new TimeSpan(0, 5, 0)).Ticks;
@@ -510,10 +510,10 @@ namespace ElreTec.View
                     end = temp;
                 }
                 double width = end - start;
-                if (width > 1)
+                if (width > TimeSpan.TicksPerDay)
                 {
-                    width = 1.0;
-                    start = end - 1;
+                    width = TimeSpan.TicksPerDay;
+                    start = end - TimeSpan.TicksPerDay;
                 }
                 Zoom(start, yStart, width, yHeight);
             }
@@ -1471,6 +1471,8 @@ namespace ElreTec.View
                 Task.Run(() =>
                 {
                     ProgressIndicator.DescribeAction("Exporting current view to CSV file...");
+                    try
+                    {
                     ProgressIndicator.HandleProgress(1);
                     // Empties the file first, so the appends below build it from scratch.
                     File.WriteAllText(path, "");
@@ -1529,6 +1531,11 @@ namespace ElreTec.View
 
                     File.AppendAllText(path, newLogBody);
                     ProgressIndicator.HandleProgress(100);
+                    }
+                    catch (Exception ex)
+                    {
+                        ProgressIndicator.HandleError(ex.Message);
+                    }
                 });
             }
             catch (Exception e)
@@ -1544,6 +1551,8 @@ namespace ElreTec.View
                 Task.Run(() =>
                 {
                     ProgressIndicator.DescribeAction("Exporting current view to CSV file...");
+                    try
+                    {
                     ProgressIndicator.HandleProgress(1);
                     File.WriteAllText(path, "");
                     {
@@ -1619,6 +1628,11 @@ namespace ElreTec.View
 
                         File.AppendAllText(path, newLogBody);
                         ProgressIndicator.HandleProgress(100);
+                    }
+                    }
+                    catch (Exception ex)
+                    {
+                        ProgressIndicator.HandleError(ex.Message);
                     }
                 });
             }
@@ -1831,6 +1845,8 @@ namespace ElreTec.View
             {
                 var sw = Stopwatch.StartNew();
                 ProgressIndicator.DescribeAction("Assembling data for export...");
+                try
+                {
                 ProgressIndicator.HandleProgress(1);
 
                 // Fill an array with devices to get data from. Must be exported serially.
@@ -1921,6 +1937,11 @@ namespace ElreTec.View
                 File.AppendAllText(path, newLogBody.ToString());
                 DebugLog.Log("Elapsed: " + sw.Elapsed.TotalSeconds);
                 ProgressIndicator.HandleProgress(100);
+                }
+                catch (Exception ex)
+                {
+                    ProgressIndicator.HandleError(ex.Message);
+                }
             });
         }
         public void SaveToCsv(string path)
