@@ -26,6 +26,7 @@ namespace ElreTec.View
         private delegate void dUpdateDevice(ElreTec.Model.KnownDevice device);
 
         private object _imgLock = new object();
+        private Bitmap _overlayImage;
         /// <summary>
         /// Defaults stay in force until a non-null device supplies its LED low levels.
         /// </summary>
@@ -150,11 +151,17 @@ namespace ElreTec.View
                             Bitmap bt = new Bitmap(_chart.ChartImage);
                             bt.SetResolution(300f, 300f);
                             using (Graphics g = Graphics.FromImage(bt))
+                            using (Image overlay = _chart.GetAlarmOverlay(width, height, 0, _device != null ? _device.Name : ""))
                             {
-                                g.DrawImage(_chart.GetAlarmOverlay(width, height, 0, _device != null ? _device.Name : ""), 0, 0);
+                                g.DrawImage(overlay, 0, 0);
                             }
                             
                             this.BackgroundImage = bt;
+                            if (_overlayImage != null)
+                            {
+                                _overlayImage.Dispose();
+                            }
+                            _overlayImage = bt;
                         }
                 }
                 else
@@ -162,6 +169,11 @@ namespace ElreTec.View
                     if (_chart.ChartImage != null)
                     {
                         this.BackgroundImage = _chart.ChartImage;
+                        if (_overlayImage != null)
+                        {
+                            _overlayImage.Dispose();
+                            _overlayImage = null;
+                        }
                     }
                 }                
                 if ((DateTime.Now - dtAlarmStarted).TotalHours > 8)
