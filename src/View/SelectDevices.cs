@@ -40,6 +40,7 @@ namespace ElreTec.View
             SetupDropdown();
 
             Library.OnLibraryDevicesChanged += Library_OnLibraryDevicesChanged;
+            this.Disposed += (s, e) => Library.OnLibraryDevicesChanged -= Library_OnLibraryDevicesChanged;
 
             AddNewDevices();
         }
