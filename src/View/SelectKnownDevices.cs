@@ -28,6 +28,11 @@ namespace ElreTec.View
             AddNewDevices();
             Common.OnKnownDeviceAdded += Common_OnKnownDeviceAdded;
             Common.OnKnownDeviceRemoved += Common_OnKnownDeviceRemoved;
+            this.Disposed += (s, e) =>
+            {
+                Common.OnKnownDeviceAdded -= Common_OnKnownDeviceAdded;
+                Common.OnKnownDeviceRemoved -= Common_OnKnownDeviceRemoved;
+            };
         }
 
         private delegate void dSelectDevices(List<KnownDevice> devices);
@@ -63,8 +68,8 @@ namespace ElreTec.View
                 return;
             }
 
-            // The box leaves _devices but stays in the panel until AddNewDevices sees the count
-            // differ from lastCount.
+            // The box leaves _devices but stays in the panel until AddNewDevices rebuilds the
+            // panel.
             if (_devices.Exists(x => ((KnownDevice)x.Tag).UniqueId == newDev.UniqueId))
             {
                 var device = _devices.Find(x => ((KnownDevice)x.Tag).UniqueId == newDev.UniqueId);
@@ -133,7 +138,7 @@ namespace ElreTec.View
                 _devices.RemoveAll(x => !Common.KnownDevices.Exists(y => y.UniqueId == ((KnownDevice)x.Tag).UniqueId));
 
                 // While the popup has focus the panel is left as it is.
-                if (!this.Focused && lastCount != _devices.Count)
+                if (!this.Focused && (lastCount != _devices.Count || _devices.Exists(x => !flowLayoutPanel1.Controls.Contains(x))))
                 {
                     flowLayoutPanel1.Controls.Clear();
                     flowLayoutPanel1.Controls.AddRange(_devices.ToArray());
@@ -198,7 +203,7 @@ namespace ElreTec.View
             // Walks the panel, so only displayed boxes change.
             foreach (Control c in flowLayoutPanel1.Controls)
             {
-                if (c is CheckBox)
+                if (c is CheckBox && _devices.Contains((CheckBox)c))
                 {
                     ((CheckBox)c).Checked = check;
                 }
