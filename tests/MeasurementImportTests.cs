@@ -86,6 +86,12 @@ namespace Tests
             // minutes from 5 March 08:00.
             var leq = Load(12, "hall", new DateTime(2024, 3, 4), 2, Common.Measurement.leq1min);
             Assert.Equal(new double[] { 60, 61, 62, 63, 50, 51, 52 }, leq.Yvalues);
+            // A sector's LAeq also stands for its LAeq,1s, the third column of the database export.
+            Common.SelectedRange = new Common.SelectedDateRange { start = new DateTime(2024, 3, 4), end = new DateTime(2024, 3, 5), timeStart = TimeSpan.Zero, timeEnd = new TimeSpan(23, 59, 59) };
+            string csv = Path.GetTempFileName();
+            db.ExportTableToCSV("12", csv);
+            Assert.Equal(leq.Yvalues.Select(v => v.ToString("F1")), File.ReadAllLines(csv).Skip(1).Select(l => l.Split(';')[2]));
+            File.Delete(csv);
             Assert.Equal(new DateTime(2024, 3, 5, 8, 2, 0), DateTime.FromOADate(leq.Xvalues.Last()));
             Assert.Equal(new double[] { 70, 71, 72, 73, 0, 0, 0 }, Load(12, "hall", new DateTime(2024, 3, 4), 2, Common.Measurement.fastdBC).Yvalues);
             Assert.Equal(new double[] { 0, 1, 2, 0, 0, 0, 0 }, Load(12, "hall", new DateTime(2024, 3, 4), 2, Common.Measurement.peaksAbove105).Yvalues);

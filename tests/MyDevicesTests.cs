@@ -28,9 +28,9 @@ namespace Tests
             }
         }
 
-        static void AddDeviceWithMeasurements(string name, int id)
+        static void AddDeviceWithMeasurements(string name, int id, string point = "")
         {
-            Common.AddKnownDevice(new KnownDevice { Name = name, UniqueId = id.ToString() });
+            Common.AddKnownDevice(new KnownDevice { Name = name, MeasPointName = point, UniqueId = id.ToString() });
             Common.MeasurementDatabase.RemoveDevice(name, id);
             Common.MeasurementDatabase.AddDevice(name, id);
             var stored = new Library.DeviceMeasurements { Id = id.ToString(), Name = name };
@@ -97,6 +97,7 @@ namespace Tests
         {
             AddDeviceWithMeasurements("Removable A", 9201);
             AddDeviceWithMeasurements("Removable B", 9202);
+            AddDeviceWithMeasurements("Removable C", 9203, "Hall C");
             var page = new MyDevices();
             var handle = page.Handle;
             try
@@ -116,6 +117,11 @@ namespace Tests
                 Assert.DoesNotContain(Library.LibraryDevices, d => d.UniqueId == "9202");
                 // Its table went with it.
                 Assert.Empty(Common.MeasurementDatabase.GetAvailableDates("9202"));
+
+                // The row of a device with a measuring point shows the point's name.
+                Delete(page, "Hall C", DialogResult.OK);
+                Assert.DoesNotContain(Common.KnownDevices, d => d.UniqueId == "9203");
+                Assert.Empty(Common.MeasurementDatabase.GetAvailableDates("9203"));
             }
             finally
             {
@@ -124,8 +130,10 @@ namespace Tests
                 page.Dispose();
                 Common.RemoveKnownDevice("9201");
                 Common.RemoveKnownDevice("9202");
+                Common.RemoveKnownDevice("9203");
                 Common.MeasurementDatabase.RemoveDevice("Removable A", 9201);
                 Common.MeasurementDatabase.RemoveDevice("Removable B", 9202);
+                Common.MeasurementDatabase.RemoveDevice("Removable C", 9203);
             }
         }
 

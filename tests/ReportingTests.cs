@@ -129,6 +129,21 @@ namespace Tests
         }
 
         [Fact]
+        public void ReportUpToNowChartsItsLastDayFromTheDayStart()
+        {
+            var report = NewReport("Up to now", SectionType.DailyLineChart);
+            report.StartTime = DateTime.Today.AddDays(-1);
+            report.EndTime = DateTime.Now;
+            report.Filename = "up-to-now.pdf";
+
+            new PdfCreator().GenerateReport(report, null, false);
+
+            // The last day runs from its 07:00 day start to now.
+            DateTime lastDay = DateTime.Now.Hour >= 7 ? DateTime.Today : DateTime.Today.AddDays(-1);
+            Assert.Contains("(Daily noise: Report meter, " + lastDay.ToString("dddd, dd MMMM yyyy"), PdfText(File.ReadAllBytes(report.FullPath)));
+        }
+
+        [Fact]
         public void MonitorMailsTheDailyAndWeeklyReportsDueThisMinute()
         {
             if (DateTime.Now.Second > 50)
@@ -188,8 +203,12 @@ namespace Tests
             empty.StartTime = DateTime.Today.Add(empty.MeasurementsFrom);
             empty.EndTime = DateTime.Today.Add(empty.MeasurementsTo);
             new ReportMonitor().SendReport(empty);
+            // Sent again a second later (the file name holds the second), from the period the
+            // first send stored.
+            Thread.Sleep(1000);
+            new ReportMonitor().SendReport(empty);
 
-            Assert.Single(WaitForMails(1));
+            Assert.Equal(2, WaitForMails(2).Length);
             Assert.True(File.Exists(empty.FullPath));
             Assert.Equal(TimeSpan.FromHours(8), empty.EndTime - empty.StartTime);
             Assert.Equal(new TimeSpan(6, 0, 0), empty.EndTime.TimeOfDay);
@@ -199,7 +218,7 @@ namespace Tests
             unreachable.Emails = new List<string> { "nobody at example.org" };
             Assert.ThrowsAny<Exception>(() => new ReportMonitor().SendReport(unreachable));
             Thread.Sleep(1000);
-            Assert.Single(_mail.Mails);
+            Assert.Equal(2, _mail.Mails.Length);
         }
 
         [Fact]

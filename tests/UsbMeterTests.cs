@@ -237,6 +237,11 @@ namespace Tests
 
             var e = Assert.Throws<ProtExceptions>(() => _usb.Sockets.SocketMeter.RequestRms());
             Assert.Equal("No answer from device", e.Message);
+            // A file written to the removed meter is not reported as written.
+            bool? wrote = null;
+            _usb.Sockets.SocketFile.WriteAsync("1:/name.txt", new byte[60], p => { }, ok => wrote = ok);
+            Assert.True(SpinWait.SpinUntil(() => wrote.HasValue, 20000));
+            Assert.False(wrote);
 
             _usb.Command("plug");
             UsbMeterFixture.Until(() => LevelMeter.IsConnected);
