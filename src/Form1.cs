@@ -1403,7 +1403,7 @@ namespace ElreTec
                 // Releasing capture and sending a non-client left-button-down with HT_CAPTION lets
                 // Windows drag the borderless form as if its title bar were grabbed.
                 ReleaseCapture();
-                SendMessage(Handle, WM_NCLBUTTONDOWN, 2, 0);
+                SendMessage(Handle, WM_NCLBUTTONDOWN, HT_CAPTION, 0);
             }
 
             // A double click toggles maximize, as a title bar would.

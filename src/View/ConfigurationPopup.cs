@@ -176,11 +176,11 @@ namespace ElreTec.View
                 {
                     if (selected.MeasPointName == "" && selected.Variant != LevelMeter.MountingVariant.WirelessReceiver && selected.WirelessDeviceType == WirelessDevices.WirelessType.f868MHz)
                     {
-                        // The same leading 112, 17, 1 triple is passed to these requests, to
+                        // The same advertising channel, net and id are passed to these requests, to
                         // Identify and to the first SetWirelessConfig.
-                        this._wlSocket.RequestLocation(112, 17, 1, selected.LongIdFromString());
-                        this._wlSocket.RequestLedConfig(112, 17, 1, Common.LED.Yellow, selected.LongIdFromString());
-                        this._wlSocket.RequestLedConfig(112, 17, 1, Common.LED.Red, selected.LongIdFromString());
+                        this._wlSocket.RequestLocation(WirelessSocket.AdvertiseChannel, WirelessSocket.AdvertiseNet, WirelessSocket.AdvertiseId, selected.LongIdFromString());
+                        this._wlSocket.RequestLedConfig(WirelessSocket.AdvertiseChannel, WirelessSocket.AdvertiseNet, WirelessSocket.AdvertiseId, Common.LED.Yellow, selected.LongIdFromString());
+                        this._wlSocket.RequestLedConfig(WirelessSocket.AdvertiseChannel, WirelessSocket.AdvertiseNet, WirelessSocket.AdvertiseId, Common.LED.Red, selected.LongIdFromString());
                     }
                 }
                 catch
@@ -932,7 +932,7 @@ namespace ElreTec.View
                     // A failed SetWirelessConfig is ignored and setup continues with the net.
                     try
                     {
-                        this._wlSocket.SetWirelessConfig(112, 17, 1,
+                        this._wlSocket.SetWirelessConfig(WirelessSocket.AdvertiseChannel, WirelessSocket.AdvertiseNet, WirelessSocket.AdvertiseId,
                             Common.SimpleFwVersion.IdFromString(this._selected.UniqueId),
                             (byte)this._selected.WirelessChannel,
                             (byte)this._selected.WirelessNet,
@@ -1180,7 +1180,7 @@ namespace ElreTec.View
             {
                 if(_selected != null)
                 {
-                    _wlSocket.Identify(112, 17, 1, _selected.LongIdFromString());
+                    _wlSocket.Identify(WirelessSocket.AdvertiseChannel, WirelessSocket.AdvertiseNet, WirelessSocket.AdvertiseId, _selected.LongIdFromString());
                 }
             }
             catch

@@ -493,7 +493,7 @@ namespace ElreTec.Controller.UsbSockets
                         while (numBytes > 0)
                         {
                             //Write single frame
-                            int numWriteBytes = Math.Min(60, setup.data.Length - pDataCnt);
+                            int numWriteBytes = Math.Min(CommandFrame.maxDataLength, setup.data.Length - pDataCnt);
                             byte[] writeData = new byte[numWriteBytes];
                             Array.Copy(setup.data, pDataCnt, writeData, 0, numWriteBytes);
 
@@ -601,7 +601,7 @@ namespace ElreTec.Controller.UsbSockets
                             _lastOperation = LastOperation.success;
                             // Only a full 60-byte frame means more may follow. Any shorter frame
                             // ends the read loop.
-                            isReadComplete = !(cmdFrame.dataLength == 60);
+                            isReadComplete = !(cmdFrame.dataLength == CommandFrame.maxDataLength);
 
                             _waitAck.Set();
                             break;

@@ -126,7 +126,7 @@ namespace ElreTec.Controller.UsbSockets
                     DebugLog.Log("Refreshing device model...");
 
                     ProgressIndicator.HandleError("Getting device information");
-                    ProgressIndicator.HandleProgress(Sockets.TestSocket);
+                    ProgressIndicator.HandleProgress(10);
                     // The pauses between groups give the device time to answer before the next
                     // requests are queued.
                     Thread.Sleep(50);

@@ -1047,25 +1047,25 @@ namespace ElreTec.Controller.WirelessProtocol
         {
             lock (_txLock)
             {
-                // Any OpenMode not listed below keeps the read mode 0x01.
-                byte mode = 0x01; //read
+                // Any OpenMode not listed below keeps the read mode.
+                byte mode = FA_READ;
 
                 switch (openMode)
                 {
                     case OpenMode.CreateAlways:
-                        mode = (byte)(0x02 | 0x08); // CREATE_ALLWAYS
+                        mode = (byte)(FA_WRITE | FA_CREATE_ALWAYS);
                         break;
                     case OpenMode.CreateNew:
-                        mode = (byte)(0x02 | 0x04); // CREATE_NEW
+                        mode = (byte)(FA_WRITE | FA_CREATE_NEW);
                         break;
                     case OpenMode.OpenAlways:
-                        mode = (byte)(0x02 | 0x10); // OPEN_ALLWAYS
+                        mode = (byte)(FA_WRITE | FA_OPEN_ALWAYS);
                         break;
                     case OpenMode.Rd_OpenExisting:
-                        mode = 0x01; // OPEN_EXISITING read
+                        mode = (byte)(FA_READ | FA_OPEN_EXISTING);
                         break;
                     case OpenMode.Wr_OpenExisting:
-                        mode = 0x02; // OPEN_EXISITING write
+                        mode = (byte)(FA_WRITE | FA_OPEN_EXISTING);
                         break;
                     default:
                         break;
