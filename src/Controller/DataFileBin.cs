@@ -336,7 +336,7 @@ namespace ElreTec.Controller
                 int logtype = (bitfield >> 12) & 0x0f;
 
                 // An impossible date throws, is caught below, and yields an empty list.
-                DateTime time = new DateTime(2000 + (int)sector[0], (int)sector[1], (int)sector[2], (int)sector[3], (int)sector[4], (int)0);
+                DateTime time = new DateTime(2000 + (int)sector[0], (int)sector[1], (int)sector[2], (int)sector[3], (int)sector[4], 0);
 
                 // An entry is decoded only if it starts before offset 0xFF8 (4088).
                 int sectorEnd = 0xFF8;

@@ -648,8 +648,8 @@ namespace ElreTec.View
             this._selected.AlarmMeasurement = Common.Measurement.laeq1s;
             // The delay field is in seconds and AlarmDelay is in milliseconds. For example, 5
             // becomes 5000.
-            this._selected.AlarmDelay = (float)(float)this.numAlarmDelay.Value * 1000;
-            this._selected.AlarmThreshold = (float)(float)this.numAlarmValue.Value;
+            this._selected.AlarmDelay = (float)this.numAlarmDelay.Value * 1000;
+            this._selected.AlarmThreshold = (float)this.numAlarmValue.Value;
             this._selected.ShowEmailSendOnChart = true;
             this._selected.WirelessChannel = (int)this.wirelessConfig1.Channel.Value;
             this._selected.WirelessNet = (int)this.wirelessConfig1.Net.Value;
