@@ -653,14 +653,14 @@ namespace ElreTec
             splash.FormClosed += (sender, e) => MaximizeAfterSplash();
         }
 
-        private delegate void dMaximiazeAfterSplash();
+        private delegate void dMaximizeAfterSplash();
 
         private void MaximizeAfterSplash()
         {
 
             if (this.InvokeRequired)
             {
-                this.Invoke((dMaximiazeAfterSplash)(() => MaximizeAfterSplash()));
+                this.Invoke((dMaximizeAfterSplash)(() => MaximizeAfterSplash()));
                 return;
             }
 

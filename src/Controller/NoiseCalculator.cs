@@ -41,9 +41,9 @@ namespace ElreTec.Controller
                     //Increase startdate by 15 minutes
                     startDate = startDate.AddMinutes(15);
                     //Get the LEQ from the nearest startdate
-                    double ldummy = allSeries["_seriesLAeq,1/4h"].FindNearest(startDate).YValues[0];
+                    double laeq15min = allSeries["_seriesLAeq,1/4h"].FindNearest(startDate).YValues[0];
 
-                    leq += (15.0 * 60) * Math.Pow(10, (ldummy / 10));
+                    leq += (15.0 * 60) * Math.Pow(10, (laeq15min / 10));
                     divider += (15.0 * 60);
                 }
                 //Increase the start index to fit the values that are missing

@@ -69,7 +69,7 @@ namespace ElreTec.View
             }
         }
 
-        string _llvlMeterLcation = "";
+        string _levelMeterLocation = "";
 
         public WirelessSocket WirelessSocket
         {
@@ -412,15 +412,15 @@ namespace ElreTec.View
 
             // The header reads "name" or "name, location". For example, name "Meter 1" with
             // location "Hall 2" gives "Meter 1, Hall 2". An empty location gives just "Meter 1".
-            _llvlMeterLcation = description;
+            _levelMeterLocation = description;
 
-            if (_llvlMeterLcation == "")
+            if (_levelMeterLocation == "")
             {
                 lblName.Text = _name;
             }
             else
             {
-                lblName.Text = _name + ", " + _llvlMeterLcation;
+                lblName.Text = _name + ", " + _levelMeterLocation;
             }
         }
         void LevelMeter_OnNameOnlyConfiguration(string description)
@@ -435,13 +435,13 @@ namespace ElreTec.View
 
             // Only the name is replaced, and the last reported location stays in the header.
             _name = description;
-            if (_llvlMeterLcation == "")
+            if (_levelMeterLocation == "")
             {
                 lblName.Text = _name;
             }
             else
             {
-                lblName.Text = _name + ", " + _llvlMeterLcation;
+                lblName.Text = _name + ", " + _levelMeterLocation;
             }
         }
 

@@ -412,12 +412,12 @@ namespace ElreTec.View
             _red.DelayBeforeActivation = (uint)((new decimal(1000)) * numDelayBefore.Value);
             _red.uiDelayAfterActivation = (uint)((new decimal(1000)) * numDelayAfter.Value);
             var greenData = Helpers.SerializeMessage<LedConfig>(_green);
-            var yellownData = Helpers.SerializeMessage<LedConfig>(_yellow);
-            var reddData = Helpers.SerializeMessage<LedConfig>(_red);
-            var retVal = new byte[greenData.Length + yellownData.Length + reddData.Length];
+            var yellowData = Helpers.SerializeMessage<LedConfig>(_yellow);
+            var redData = Helpers.SerializeMessage<LedConfig>(_red);
+            var retVal = new byte[greenData.Length + yellowData.Length + redData.Length];
             Array.Copy(greenData, retVal, greenData.Length);
-            Array.Copy(yellownData, 0, retVal, greenData.Length, yellownData.Length);
-            Array.Copy(reddData, 0, retVal, greenData.Length + yellownData.Length, reddData.Length);
+            Array.Copy(yellowData, 0, retVal, greenData.Length, yellowData.Length);
+            Array.Copy(redData, 0, retVal, greenData.Length + yellowData.Length, redData.Length);
             return retVal;
         }
 

@@ -192,7 +192,7 @@ namespace ElreTec.View
             public DateTime SelectedEndDate { get; set; }
         }
 
-        class Statisics {
+        class Statistics {
             public float Max { get; set; }
             public float Min { get; set; }
             public float Avg { get; set; }
@@ -599,10 +599,10 @@ namespace ElreTec.View
             this.lblFrom.Visible = false;
         }
         
-        private Statisics GetStatistics(string devicename)
+        private Statistics GetStatistics(string devicename)
         {
             List<DeviceMeasurement> peaks = _lcpeaks, minmax = _minMax;
-            Statisics ret = new Statisics();
+            Statistics ret = new Statistics();
             try
             {
                 lock (_listLock)
@@ -1291,7 +1291,7 @@ namespace ElreTec.View
             }
         }
 
-        private void ShowDeviceTab(string devicename, Statisics stats) {
+        private void ShowDeviceTab(string devicename, Statistics stats) {
             try {
                 this.lblDevice.Text = devicename;
                 this.lblDevice2.Text = devicename;
@@ -1440,7 +1440,7 @@ namespace ElreTec.View
             }
         }
         
-        private void ShowTabAll(Statisics stats) {
+        private void ShowTabAll(Statistics stats) {
             
             this.lblDevice.Text = "All";
             this.lblDevice2.Text = "All";

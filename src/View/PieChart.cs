@@ -407,7 +407,7 @@ namespace ElreTec.View
         {
             // The export runs on a background thread. Progress and errors are reported through
             // ProgressIndicator rather than returned.
-            Thread csvForger = new Thread(() =>
+            Thread exportThread = new Thread(() =>
                 {
                     try
                     {
@@ -495,7 +495,7 @@ namespace ElreTec.View
                     }
                 });
 
-            csvForger.Start();
+            exportThread.Start();
         }
 
         private void lblTimeInterval_Click(object sender, EventArgs e)

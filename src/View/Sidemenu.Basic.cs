@@ -103,7 +103,7 @@ namespace ElreTec.View
             mddMeasurement.SelectMenuItem(0);
         }
 
-        public void SelectConfiguator()
+        public void SelectConfigurator()
         {
             mddAdvanced.CloseMenu();
             mddSetup.CloseMenu();

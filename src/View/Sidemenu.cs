@@ -191,7 +191,7 @@ namespace ElreTec.View
                 _menuBasic.Visible = true;
 
                 Common.UserSelectedDevice(null);
-                _menuBasic.SelectConfiguator();
+                _menuBasic.SelectConfigurator();
 
             }
 

@@ -22,7 +22,7 @@ namespace ElreTec.View
         private TestSocket _socket;
         private FileSocket _filesocket;
         private string _folderPath;
-        enum buttenState_e
+        enum ButtonState
         {
             SelectFolder,
             StartTest,
@@ -31,7 +31,7 @@ namespace ElreTec.View
             Reboot
         }
 
-        private buttenState_e _buttonState;
+        private ButtonState _buttonState;
         private UInt32 _devId;
 
         private KnownDevice _selectedDevice;
@@ -78,7 +78,7 @@ namespace ElreTec.View
             ElreTec.Model.LevelMeter.OnConnectionChange += LevelMeter_OnConnectionChange;
             Common.OnUserSelectedDevice += new Common.KnownDeviceEvent(Common_OnUserSelectedDevice);
             textBox1.Clear();
-            SetButtonState(buttenState_e.SelectFolder);
+            SetButtonState(ButtonState.SelectFolder);
         }
 
         private void StatusCallback( String str)
@@ -162,13 +162,13 @@ namespace ElreTec.View
             Thread.Sleep(50);
             _socket.RequestStart();
             // Advances without waiting for any reply from the device.
-            SetButtonState(buttenState_e.ConfirmLeds);
+            SetButtonState(ButtonState.ConfirmLeds);
         }
 
         private void buttonLedsOk_Click(object sender, EventArgs e)
         {
             _socket.RequestLedsOk();
-            SetButtonState(buttenState_e.GetResults);
+            SetButtonState(ButtonState.GetResults);
         }
         private void buttonGetResults_Click(object sender, EventArgs e)
         {
@@ -197,7 +197,7 @@ namespace ElreTec.View
         {
             _socket.RequestReboot();
             // Returning to StartTest keeps the chosen folder for the next device.
-            SetButtonState(buttenState_e.StartTest);
+            SetButtonState(ButtonState.StartTest);
         }
 
         private void buttonSetResultsPath_Click(object sender, EventArgs e)
@@ -208,7 +208,7 @@ namespace ElreTec.View
             {
                 _folderPath = folderDig.SelectedPath;
                 DebugLog.Log(_folderPath);
-                SetButtonState(buttenState_e.StartTest);
+                SetButtonState(ButtonState.StartTest);
             }
         }
 
@@ -227,7 +227,7 @@ namespace ElreTec.View
                     ProgressIndicator.HandleProgress(100);
                     // The state advances before the file write, so a failed write still leaves the
                     // Reboot step enabled.
-                    SetButtonState(buttenState_e.Reboot);
+                    SetButtonState(ButtonState.Reboot);
                     DateTime rawTime = DateTime.UtcNow;
                     string timestamp = rawTime.ToString("yyyy-MM-dd_HH-mm-ss");
                     // For a device id of 42 the file is "42_" followed by the UTC time in
@@ -282,7 +282,7 @@ namespace ElreTec.View
                 if (isSuccess)
                 {
                     ProgressIndicator.HandleProgress(100);
-                    SetButtonState(buttenState_e.StartTest);
+                    SetButtonState(ButtonState.StartTest);
                     ProgressIndicator.HandleError("Device Already Passed the production Test");
                 }
                 else
@@ -305,40 +305,40 @@ namespace ElreTec.View
         /// Exactly one step button is enabled per state, and the folder button stays enabled in
         /// every state, so the folder can be changed mid-test.
         /// </summary>
-        private void SetButtonState(buttenState_e state)
+        private void SetButtonState(ButtonState state)
         {
             _buttonState = state;
             switch (_buttonState)
             {
-                case buttenState_e.SelectFolder:
+                case ButtonState.SelectFolder:
                     btnStartTest.Enabled = false;
                     btnLedsOk.Enabled = false;
                     btnGetResults.Enabled = false;
                     btnFinish.Enabled = false;
                     btnSelectFolder.Enabled = true;
                     break;
-                case buttenState_e.StartTest:
+                case ButtonState.StartTest:
                     btnStartTest.Enabled = true;
                     btnLedsOk.Enabled = false;
                     btnGetResults.Enabled = false;
                     btnFinish.Enabled = false;
                     btnSelectFolder.Enabled = true;
                     break;
-                case buttenState_e.ConfirmLeds:
+                case ButtonState.ConfirmLeds:
                     btnStartTest.Enabled = false;
                     btnLedsOk.Enabled = true;
                     btnGetResults.Enabled = false;
                     btnFinish.Enabled = false;
                     btnSelectFolder.Enabled = true;
                     break;
-                case buttenState_e.GetResults:
+                case ButtonState.GetResults:
                     btnStartTest.Enabled = false;
                     btnLedsOk.Enabled = false;
                     btnGetResults.Enabled = true;
                     btnFinish.Enabled = false;
                     btnSelectFolder.Enabled = true;
                     break;
-                case buttenState_e.Reboot:
+                case ButtonState.Reboot:
                     btnStartTest.Enabled = false;
                     btnLedsOk.Enabled = false;
                     btnGetResults.Enabled = false;

@@ -175,10 +175,10 @@ namespace ElreTec.Controller.Reporting
         public static Image CreateDeviceColumnChart(Size size, string title, string yTitle, string xTitle, Dictionary<KnownLibraryDevice, double> devicesMeasurements)
         {
             Chart chart = new Chart();
-            double lv2 = 58;
-            double lv1 = 63;
-            double lv0 = 68;
-            double lvm = 73;
+            double greenMax = 58;
+            double yellowMax = 63;
+            double orangeMax = 68;
+            double redMax = 73;
             try
             {
                 chart.AxisX.AxisType = Chart.Axis.AxisTypes.Xtext;
@@ -200,19 +200,19 @@ namespace ElreTec.Controller.Reporting
 
                     double value = pair.Value;
                     // Band bounds are inclusive, so exactly 58 is still green.
-                    if (value <= lv2)
+                    if (value <= greenMax)
                     {
                         g = Gradients.GradientFromName("LdenGreen");
                     }
-                    else if (value <= lv1)
+                    else if (value <= yellowMax)
                     {
                         g = Gradients.GradientFromName("LdenYellow");
                     }
-                    else if (value <= lv0)
+                    else if (value <= orangeMax)
                     {
                         g = Gradients.GradientFromName("LdenOrange");
                     }
-                    else if (value <= lvm)
+                    else if (value <= redMax)
                     {
                         g = Gradients.GradientFromName("LdenRed");
                     }
@@ -251,10 +251,10 @@ namespace ElreTec.Controller.Reporting
         {
             Chart chart = new Chart();
 
-            double lv2 = 58;
-            double lv1 = 63;
-            double lv0 = 68;
-            double lvm = 73;
+            double greenMax = 58;
+            double yellowMax = 63;
+            double orangeMax = 68;
+            double redMax = 73;
             try
             {
                 chart.AxisX.AxisType = Chart.Axis.AxisTypes.Xtext;
@@ -275,19 +275,19 @@ namespace ElreTec.Controller.Reporting
                     Gradients.Gradient g = Gradients.GradientFromName("Green");
 
                     double value = pair.Value;
-                    if (value <= lv2)
+                    if (value <= greenMax)
                     {
                         g = Gradients.GradientFromName("LdenGreen");
                     }
-                    else if (value <= lv1)
+                    else if (value <= yellowMax)
                     {
                         g = Gradients.GradientFromName("LdenYellow");
                     }
-                    else if (value <= lv0)
+                    else if (value <= orangeMax)
                     {
                         g = Gradients.GradientFromName("LdenOrange");
                     }
-                    else if (value <= lvm)
+                    else if (value <= redMax)
                     {
                         g = Gradients.GradientFromName("LdenRed");
                     }

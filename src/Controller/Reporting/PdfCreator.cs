@@ -736,7 +736,7 @@ namespace ElreTec.Controller.Reporting
             Color ngreen = Color.FromArgb(114, 172, 72);
             Color nyellow = Color.FromArgb(254, 217, 102);
             Color nred = Color.FromArgb(182, 5, 5);
-            Color nnone = Color.FromArgb(186, 221, 225);
+            Color noDataColor = Color.FromArgb(186, 221, 225);
 
             Bitmap icon = new Bitmap(width, height);
             icon.SetResolution(600, 600);
@@ -768,7 +768,7 @@ namespace ElreTec.Controller.Reporting
             xpos += boxwidth;
             xpos = xpos + space + ReportingHelpers.AddText(gfx, new Point(xpos, boxheight), string.Format("above {0:0}", upper), smallfont, Color.Black);
 
-            ReportingHelpers.ClearRectangle(gfx, new RectangleF(xpos, boxypos, boxwidth, boxwidth), nnone);
+            ReportingHelpers.ClearRectangle(gfx, new RectangleF(xpos, boxypos, boxwidth, boxwidth), noDataColor);
             xpos += boxwidth;
             xpos = xpos + space + ReportingHelpers.AddText(gfx, new Point(xpos, boxheight), "no measurements", smallfont, Color.Black);
 
