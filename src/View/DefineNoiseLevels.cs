@@ -261,30 +261,30 @@ namespace ElreTec.View
 			}
 			// Stored delays below one second are shown as 1.0 s. For example, 500 ms would display
 			// as 1.0, and writing it back sends 1000 ms.
-			float num = (float)dev.LedConfigRed.DelayBeforeActivation / 1000f;
-			if (num < 1f)
+			float delaySeconds = (float)dev.LedConfigRed.DelayBeforeActivation / 1000f;
+			if (delaySeconds < 1f)
 			{
-				num = 1f;
+				delaySeconds = 1f;
 			}
-			numDelayBefore.Value = (decimal)num;
-			num = (float)dev.LedConfigRedNight.DelayBeforeActivation / 1000f;
-			if (num < 1f)
+			numDelayBefore.Value = (decimal)delaySeconds;
+			delaySeconds = (float)dev.LedConfigRedNight.DelayBeforeActivation / 1000f;
+			if (delaySeconds < 1f)
 			{
-				num = 1f;
+				delaySeconds = 1f;
 			}
-			numDelayBefore2.Value = (decimal)num;
-			num = (float)dev.LedConfigRed.uiDelayAfterActivation / 1000f;
-			if (num < 1f)
+			numDelayBefore2.Value = (decimal)delaySeconds;
+			delaySeconds = (float)dev.LedConfigRed.uiDelayAfterActivation / 1000f;
+			if (delaySeconds < 1f)
 			{
-				num = 1f;
+				delaySeconds = 1f;
 			}
-			numDelayAfter.Value = (decimal)num;
-			num = (float)dev.LedConfigRedNight.uiDelayAfterActivation / 1000f;
-			if (num < 1f)
+			numDelayAfter.Value = (decimal)delaySeconds;
+			delaySeconds = (float)dev.LedConfigRedNight.uiDelayAfterActivation / 1000f;
+			if (delaySeconds < 1f)
 			{
-				num = 1f;
+				delaySeconds = 1f;
 			}
-			numDelayAfter2.Value = (decimal)num;
+			numDelayAfter2.Value = (decimal)delaySeconds;
 			dtpStart.Value = dev.NightConfig.Start;
 			dtpEnd.Value = dev.NightConfig.End;
 			limitSlider1.SetLimits(dev.LedConfigGreen.LowLevel, dev.LedConfigYellow.LowLevel, dev.LedConfigRed.LowLevel);
@@ -600,20 +600,20 @@ namespace ElreTec.View
 				{
 					return;
 				}
-				Thread thread2 = new Thread(delegate ()
+				Thread writeThread = new Thread(delegate ()
 				{
 					// Each device has its own try, so a failure moves on to the next device. The
-					// flag is reset per device, so only the last device's outcome decides whether
-					// 100% is reported.
-					int num = 1;
-					bool flag = false;
+					// failed flag is reset per device, so only the last device's outcome decides
+					// whether 100% is reported.
+					int deviceNumber = 1;
+					bool failed = false;
 					foreach (KnownDevice selectedDevice in _selectedDevices)
 					{
 						try
 						{
-							flag = false;
-							ProgressIndicator.DescribeAction("(" + num + " of " + _selectedDevices.Count + ") Writing settings to " + selectedDevice.Name);
-							num++;
+							failed = false;
+							ProgressIndicator.DescribeAction("(" + deviceNumber + " of " + _selectedDevices.Count + ") Writing settings to " + selectedDevice.Name);
+							deviceNumber++;
 							ProgressIndicator.HandleProgress(10);
 							// Channel, net and id are cast to byte, so values above 255 wrap.
 							_wirelessSocket.SetLedConfig((byte)selectedDevice.WirelessChannel, (byte)selectedDevice.WirelessNet, (byte)selectedDevice.WirelessId, Common.LED.Green, _green);
@@ -642,15 +642,15 @@ namespace ElreTec.View
 						{
 							ProgressIndicator.HandleError("Error setting light configuration on " + selectedDevice.Name);
 							Thread.Sleep(1000);
-							flag = true;
+							failed = true;
 						}
 					}
-					if (!flag)
+					if (!failed)
 					{
 						ProgressIndicator.HandleProgress(100);
 					}
 				});
-				thread2.Start();
+				writeThread.Start();
 			}
 		}
 
@@ -725,14 +725,14 @@ namespace ElreTec.View
 			}
 			_red.DelayBeforeActivation = (uint)(new decimal(1000) * numDelayBefore.Value);
 			_red.uiDelayAfterActivation = (uint)(new decimal(1000) * numDelayAfter.Value);
-			byte[] array = Helpers.SerializeMessage(_green);
-			byte[] array2 = Helpers.SerializeMessage(_yellow);
-			byte[] array3 = Helpers.SerializeMessage(_red);
-			byte[] array4 = new byte[array.Length + array2.Length + array3.Length];
-			Array.Copy(array, array4, array.Length);
-			Array.Copy(array2, 0, array4, array.Length, array2.Length);
-			Array.Copy(array3, 0, array4, array.Length + array2.Length, array3.Length);
-			return array4;
+			byte[] greenData = Helpers.SerializeMessage(_green);
+			byte[] yellowData = Helpers.SerializeMessage(_yellow);
+			byte[] redData = Helpers.SerializeMessage(_red);
+			byte[] config = new byte[greenData.Length + yellowData.Length + redData.Length];
+			Array.Copy(greenData, config, greenData.Length);
+			Array.Copy(yellowData, 0, config, greenData.Length, yellowData.Length);
+			Array.Copy(redData, 0, config, greenData.Length + yellowData.Length, redData.Length);
+			return config;
 		}
 
 		/// <summary>
@@ -759,14 +759,14 @@ namespace ElreTec.View
 			}
 			_redNight.DelayBeforeActivation = (uint)(new decimal(1000) * numDelayBefore2.Value);
 			_redNight.uiDelayAfterActivation = (uint)(new decimal(1000) * numDelayAfter2.Value);
-			byte[] array = Helpers.SerializeMessage(_greenNight);
-			byte[] array2 = Helpers.SerializeMessage(_yellowNight);
-			byte[] array3 = Helpers.SerializeMessage(_redNight);
-			byte[] array4 = new byte[array.Length + array2.Length + array3.Length];
-			Array.Copy(array, array4, array.Length);
-			Array.Copy(array2, 0, array4, array.Length, array2.Length);
-			Array.Copy(array3, 0, array4, array.Length + array2.Length, array3.Length);
-			return array4;
+			byte[] greenData = Helpers.SerializeMessage(_greenNight);
+			byte[] yellowData = Helpers.SerializeMessage(_yellowNight);
+			byte[] redData = Helpers.SerializeMessage(_redNight);
+			byte[] config = new byte[greenData.Length + yellowData.Length + redData.Length];
+			Array.Copy(greenData, config, greenData.Length);
+			Array.Copy(yellowData, 0, config, greenData.Length, yellowData.Length);
+			Array.Copy(redData, 0, config, greenData.Length + yellowData.Length, redData.Length);
+			return config;
 		}
 
 		/// <summary>
@@ -777,21 +777,21 @@ namespace ElreTec.View
 		/// </summary>
 		public byte[] GetNightInterval()
 		{
-			byte[] array = new byte[6];
+			byte[] interval = new byte[6];
 			if (chkNight.Checked)
 			{
-				array[0] = (byte)(128 | dtpStart.Value.Hour);
+				interval[0] = (byte)(128 | dtpStart.Value.Hour);
 			}
 			else
 			{
-				array[0] = (byte)dtpStart.Value.Hour;
+				interval[0] = (byte)dtpStart.Value.Hour;
 			}
-			array[1] = (byte)dtpStart.Value.Minute;
-			array[2] = (byte)dtpStart.Value.Second;
-			array[3] = (byte)dtpEnd.Value.Hour;
-			array[4] = (byte)dtpEnd.Value.Minute;
-			array[5] = (byte)dtpEnd.Value.Second;
-			return array;
+			interval[1] = (byte)dtpStart.Value.Minute;
+			interval[2] = (byte)dtpStart.Value.Second;
+			interval[3] = (byte)dtpEnd.Value.Hour;
+			interval[4] = (byte)dtpEnd.Value.Minute;
+			interval[5] = (byte)dtpEnd.Value.Second;
+			return interval;
 		}
 
 		protected override void Dispose(bool disposing)
