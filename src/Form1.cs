@@ -331,28 +331,28 @@ namespace ElreTec
         /// </summary>
         void CreateOnGuiThread()
         {
-            var wait1 = _liveMeasurement.Handle;
-            var wait2 = _quickPredefined.Handle;
-            var wait3 = _cfgPopup.Handle;
-            var wait4 = _boardInfo.Handle;
-            var wait5 = _logSettings.Handle;
-            var wait6 = _analogOutput.Handle;
-            var wait7 = _microphone.Handle;
-            var wait8 = _liveMeasurement.Handle;
-            var wait9 = _liveMultiple.Handle;
-            var wait10 = _liveSingle.Handle;
-            var wait11 = _lightSettingsFenlario.Handle;
-            var wait12 = _defineWireless.Handle;
-            var wait13 = _defineSettings.Handle;
-            var wait14 = _defineReport.Handle;
-            var wait15 = _about.Handle;
-            var wait16 = _lib.Handle;
-            var wait17 = _busyPopup.Handle;
-            var wait18 = _fenlarioQuickSetup.Handle;
-            var wait19 = _fenlarioQuickGuide.Handle;
-            var wait20 = _userManual.Handle;
-            var wait21 = _emailConfig.Handle;
-            var wait22 = _tester.Handle;
+            _ = _liveMeasurement.Handle;
+            _ = _quickPredefined.Handle;
+            _ = _cfgPopup.Handle;
+            _ = _boardInfo.Handle;
+            _ = _logSettings.Handle;
+            _ = _analogOutput.Handle;
+            _ = _microphone.Handle;
+            _ = _liveMeasurement.Handle;
+            _ = _liveMultiple.Handle;
+            _ = _liveSingle.Handle;
+            _ = _lightSettingsFenlario.Handle;
+            _ = _defineWireless.Handle;
+            _ = _defineSettings.Handle;
+            _ = _defineReport.Handle;
+            _ = _about.Handle;
+            _ = _lib.Handle;
+            _ = _busyPopup.Handle;
+            _ = _fenlarioQuickSetup.Handle;
+            _ = _fenlarioQuickGuide.Handle;
+            _ = _userManual.Handle;
+            _ = _emailConfig.Handle;
+            _ = _tester.Handle;
         }
 
         private void Gui_OnRequestMaximize(bool maximize)
@@ -1097,18 +1097,17 @@ namespace ElreTec
                 {
                     var path = dlg.FileName;
 
-                    List<string> earFiles = new List<string>();
-                    List<string> csvFiles = new List<string>();
+                    List<string> earDestinations = new List<string>();
+                    List<string> csvDestinations = new List<string>();
                     List<string> earSources = new List<string>();
                     List<string> csvSources = new List<string>();
 
-                    //Read in reverse order
-                    var tmp = dlg.FileNames.ToList();
+                    var selectedFiles = dlg.FileNames.ToList();
                     // Sorting descending and then reversing leaves the selected files in ascending
                     // name order.
-                    tmp = tmp.OrderByDescending(x => x).ToList();
-                    tmp.Reverse();
-                    foreach (var path2 in tmp)
+                    selectedFiles = selectedFiles.OrderByDescending(x => x).ToList();
+                    selectedFiles.Reverse();
+                    foreach (var path2 in selectedFiles)
                     {
                         // CSV files already under DataDir map to the Compact subfolder beside
                         // them. .ear files become Internal CSVs and other CSVs become USB CSVs
@@ -1118,37 +1117,37 @@ namespace ElreTec
                         {
                             //File in compact list already has path
                             var fileName = Path.GetFileNameWithoutExtension(path2);
-                            csvFiles.Add(Path.GetDirectoryName(path2) + "\\Compact\\" + Path.GetFileName(path2));
+                            csvDestinations.Add(Path.GetDirectoryName(path2) + "\\Compact\\" + Path.GetFileName(path2));
                             csvSources.Add(path2);
                         }
                         else if (Path.GetExtension(path2).ToLower().Contains("ear"))
                         {
                             //internal
                             var name = Path.GetFileName(path2);
-                            earFiles.Add(Common.DataDir + Helpers.GetFileAndSubDir(name, "Internal") + ".csv");
+                            earDestinations.Add(Common.DataDir + Helpers.GetFileAndSubDir(name, "Internal") + ".csv");
                             earSources.Add(path2);
                         }
                         else if (Path.GetExtension(path2).ToLower().Contains("csv"))
                         {
                             //external
                             var name = Path.GetFileNameWithoutExtension(path2);
-                            csvFiles.Add(Common.DataDir + Helpers.GetFileAndSubDir(name, "USB") + ".csv");
+                            csvDestinations.Add(Common.DataDir + Helpers.GetFileAndSubDir(name, "USB") + ".csv");
                             csvSources.Add(path2);
                         }
                     }
 
                     // Each copier gets its own files, paired by position with their destinations.
-                    if (earFiles.Count > 0)
+                    if (earDestinations.Count > 0)
                     {
                         DataFileBin file = new DataFileBin();
-                        file.CopyWithLEQ(earSources, earFiles);
+                        file.CopyWithLEQ(earSources, earDestinations);
 
                     }
 
-                    if (csvFiles.Count > 0)
+                    if (csvDestinations.Count > 0)
                     {
                         DataFileCsv fileCsv = new DataFileCsv();
-                        fileCsv.CopyWithLEQ(csvSources, csvFiles);
+                        fileCsv.CopyWithLEQ(csvSources, csvDestinations);
                     }
                     dlg.Dispose();
 

@@ -465,20 +465,20 @@ namespace ElreTec.View
                 return;
             }
 
-            var xa = FindSeriesByName("_series" + Measurement.slowdBA.TypeDescription());
-            xa.Values.Add(new DateTimePoint(dt, dbAslow));
+            var lasSeries = FindSeriesByName("_series" + Measurement.slowdBA.TypeDescription());
+            lasSeries.Values.Add(new DateTimePoint(dt, dbAslow));
 
             var cs = FindSeriesByName("_series" + Measurement.slowdBC.TypeDescription());
             cs.Values.Add(new DateTimePoint(dt, dbCslow));
 
-            var xb = FindSeriesByName("_series" + Measurement.LCpeak.TypeDescription());
-            xb.Values.Add(new DateTimePoint(dt, dbLCpeak));
+            var lcpeakSeries = FindSeriesByName("_series" + Measurement.LCpeak.TypeDescription());
+            lcpeakSeries.Values.Add(new DateTimePoint(dt, dbLCpeak));
 
-            var xc = FindSeriesByName("_series" + Measurement.laeq1s.TypeDescription());
-            xc.Values.Add(new DateTimePoint(dt, laeq1s));
+            var laeq1sSeries = FindSeriesByName("_series" + Measurement.laeq1s.TypeDescription());
+            laeq1sSeries.Values.Add(new DateTimePoint(dt, laeq1s));
 
-            var xd = FindSeriesByName("_series" + Measurement.lceq1s.TypeDescription());
-            xd.Values.Add(new DateTimePoint(dt, lceq1s));
+            var lceq1sSeries = FindSeriesByName("_series" + Measurement.lceq1s.TypeDescription());
+            lceq1sSeries.Values.Add(new DateTimePoint(dt, lceq1s));
 
             // The LEQ accumulator is fed once per batch, and OnLeqChanged is raised after every
             // plotted batch.
@@ -486,10 +486,10 @@ namespace ElreTec.View
             _leq.NewLCpeak(dbLCpeak);
 
 #region Fast
-            var xf = FindSeriesByName("_series" + Measurement.fastdBA.TypeDescription());
+            var lafSeries = FindSeriesByName("_series" + Measurement.fastdBA.TypeDescription());
             foreach (var p in dbAfast)
             {
-                xf.Values.Add(new DateTimePoint(p.DateTime, p.Value));
+                lafSeries.Values.Add(new DateTimePoint(p.DateTime, p.Value));
             }
 
             var cf = FindSeriesByName("_series" + Measurement.fastdBC.TypeDescription());
