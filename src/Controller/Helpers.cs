@@ -727,7 +727,7 @@ namespace ElreTec.Controller
             return true;
         }
 
-        public int GetHashCode(NightConfig codeh)
+        public int GetHashCode(NightConfig config)
         {
             return 0;
         }

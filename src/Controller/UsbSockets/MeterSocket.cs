@@ -51,7 +51,7 @@ namespace ElreTec.Controller.UsbSockets
         private bool _endTestSignal = false;
         private float _amplitude = 1f;
         private float _frequency = 1000f;
-        private int x = 0;
+        private int _sampleIndex = 0;
         private double fs = 48000;
         private double vmax = 2.1;
         private double resolution = 16777216;
@@ -116,7 +116,7 @@ namespace ElreTec.Controller.UsbSockets
                 byte[] testDataBytes;
                 for (int k = 0; k < i24.Length; k++)
                 {
-                    float tmpVal = (float)(_amplitude * Math.Sin(2 * Math.PI * _frequency / fs * x));
+                    float tmpVal = (float)(_amplitude * Math.Sin(2 * Math.PI * _frequency / fs * _sampleIndex));
                     // Scales the ±amplitude sine to 24-bit counts against a full scale of vmax. At
                     // amplitude 1 the peak is 16777216 / 2.1 ≈ 7989150.
                     tmpVal = (float)(tmpVal * resolution / vmax);
@@ -124,9 +124,9 @@ namespace ElreTec.Controller.UsbSockets
                     // 32-bit word. At amplitude 1 the peak is near 2.045e9, so amplitudes above
                     // about 1.05 leave the int range.
                     tmpVal = tmpVal * 256;
-                    // x is never reset, so the phase 2π·f·x/fs carries on across frames. It jumps
-                    // only when the frequency is changed while the tone is running.
-                    x++;
+                    // _sampleIndex is never reset, so the phase 2π·f·n/fs carries on across frames.
+                    // It jumps only when the frequency is changed while the tone is running.
+                    _sampleIndex++;
                     i24[k] = (int)tmpVal;
                 }
                 // Each frame holds 15 samples × 4 bytes = 60 bytes, in the machine's byte order
