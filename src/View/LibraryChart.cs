@@ -536,25 +536,21 @@ namespace ElreTec.View
 
         void SaveToPdf(string path)
         {
-            try
-            {
-                Document document = new Document();
-                PdfWriter.GetInstance(document,
-                            new FileStream(path, FileMode.Create));
-                document.SetPageSize(PageSize.A4.Rotate());
-                document.Open();
-                // The chart bitmap is embedded as BMP data and scaled afterwards, so its pixel
-                // size does not set the page size.
-                iTextSharp.text.Image imgJpg = Controller.Reporting.ReportingHelpers.PdfImage(realTimeData1.GetImage(), System.Drawing.Imaging.ImageFormat.Bmp);
-                
-                // The image is fitted into 90% of an A4 landscape page. For example, 842 × 595
-                // points gives a box of 757.8 × 535.5 points, leaving a margin.
-                iTextSharp.text.Rectangle sz = new iTextSharp.text.Rectangle(document.PageSize.Width * 0.9f, document.PageSize.Height * 0.9f);
-                imgJpg.ScaleToFit(sz.Width, sz.Height);
-                document.Add(imgJpg);
-                document.Close();
-            }
-            catch { throw; }
+            Document document = new Document();
+            PdfWriter.GetInstance(document,
+                        new FileStream(path, FileMode.Create));
+            document.SetPageSize(PageSize.A4.Rotate());
+            document.Open();
+            // The chart bitmap is embedded as BMP data and scaled afterwards, so its pixel
+            // size does not set the page size.
+            iTextSharp.text.Image imgJpg = Controller.Reporting.ReportingHelpers.PdfImage(realTimeData1.GetImage(), System.Drawing.Imaging.ImageFormat.Bmp);
+            
+            // The image is fitted into 90% of an A4 landscape page. For example, 842 × 595
+            // points gives a box of 757.8 × 535.5 points, leaving a margin.
+            iTextSharp.text.Rectangle sz = new iTextSharp.text.Rectangle(document.PageSize.Width * 0.9f, document.PageSize.Height * 0.9f);
+            imgJpg.ScaleToFit(sz.Width, sz.Height);
+            document.Add(imgJpg);
+            document.Close();
         }
 
         private System.ComponentModel.IContainer components = null;
