@@ -442,8 +442,7 @@ namespace ElreTec.Controller
             {
                 CultureInfo fileCi = GetCultureInfoFromFile(path);
 
-                List<LoggedMeasurement> available = AvailableMeasurements(path, fileCi);
-                return available;
+                return AvailableMeasurements(path, fileCi);
             }
             catch (Exception ex)
             {

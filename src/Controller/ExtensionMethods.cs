@@ -161,8 +161,7 @@ namespace ElreTec.Controller
             // throws.
             var xVal = s.Points.Aggregate((x, y) => Math.Abs(x.XValue - targetOadate) < Math.Abs(y.XValue - targetOadate) ? x : y).XValue;
 
-            var point = s.Points.FindByValue(xVal, "X");
-            return point;
+            return s.Points.FindByValue(xVal, "X");
         }
 
         public static double YValueFromNearest(this System.Windows.Forms.DataVisualization.Charting.Series s, DateTime dt)

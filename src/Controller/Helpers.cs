@@ -343,8 +343,7 @@ namespace ElreTec.Controller
         /// <returns></returns>
         public static DateTime ToTimeSecondsResolution(double value, TimeSpan ts)
         {
-            DateTime result = Utility.DateTimeFloor(DateTime.FromOADate(value), new TimeSpan(0, 0, 1));
-            return result; 
+            return Utility.DateTimeFloor(DateTime.FromOADate(value), new TimeSpan(0, 0, 1));
         }
 
         /// <summary>
@@ -355,8 +354,7 @@ namespace ElreTec.Controller
         /// <returns></returns>
         public static DateTime ToTimeMinutesResolution(double value, TimeSpan ts)
         {
-            DateTime result = Utility.DateTimeFloor(DateTime.FromOADate(value), new TimeSpan(0, 1, 0));
-            return result; 
+            return Utility.DateTimeFloor(DateTime.FromOADate(value), new TimeSpan(0, 1, 0));
         }
 
         /// <summary>
@@ -367,8 +365,7 @@ namespace ElreTec.Controller
         /// <returns></returns>
         public static DateTime ToTimeHoursResolution(double value, TimeSpan ts)
         {
-            var result = Utility.DateTimeFloor(DateTime.FromOADate(value), new TimeSpan(1, 0, 0));
-            return result; 
+            return Utility.DateTimeFloor(DateTime.FromOADate(value), new TimeSpan(1, 0, 0));
         }
 
         /// <summary>
@@ -420,16 +417,14 @@ namespace ElreTec.Controller
         {
             int interval = GetIntervalInSeconds(m);
             TimeSpan span = endDate - startDate;
-            int count = (int)Math.Round(span.TotalSeconds / interval) + 1;
-            return count;
+            return (int)Math.Round(span.TotalSeconds / interval) + 1;
         }
 
         public static int ExpectedMeasurementsCount(DateTime startDate, DateTime endDate, Measurement type)
         {
             TimeSpan interval = TimeSpanFromMeasurement(type);
             TimeSpan span = endDate - startDate;
-            int count = (int)Math.Round(span.TotalSeconds / interval.TotalSeconds) + 1;
-            return count;
+            return (int)Math.Round(span.TotalSeconds / interval.TotalSeconds) + 1;
         }
 
         #region Serialization

@@ -446,9 +446,7 @@ namespace ElreTec.Model
 
             public override int GetHashCode()
             {
-                int hashEmployeeName = Time.Ticks.GetHashCode();
-
-                return hashEmployeeName;
+                return Time.Ticks.GetHashCode();
             }
         }
 
@@ -537,8 +535,7 @@ namespace ElreTec.Model
 
             public string UniqueId()
             {
-                string uniqueId = string.Format("{0:X}-{1:X}-{2:X}", Id[0], Id[1], Id[2]);
-                return uniqueId;
+                return string.Format("{0:X}-{1:X}-{2:X}", Id[0], Id[1], Id[2]);
             }
 
             public static uint[] IdFromString(string id)

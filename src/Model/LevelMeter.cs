@@ -232,8 +232,7 @@ namespace ElreTec.Model
 
         public static Common.LedConfig LedConfigInitFromBytes(byte[] rawSocketData)
         {
-            Common.LedConfig ledConfig = Helpers.DeserializeMsg<Common.LedConfig>(rawSocketData);
-            return ledConfig;
+            return Helpers.DeserializeMsg<Common.LedConfig>(rawSocketData);
         }
 
         /// <summary>
@@ -275,8 +274,7 @@ namespace ElreTec.Model
 
         public static Common.LogConfig LogConfigInitFromBytes(byte[] rawSocketData)
         {
-            Common.LogConfig logConfig = Helpers.DeserializeMsg<Common.LogConfig>(rawSocketData);
-            return logConfig;
+            return Helpers.DeserializeMsg<Common.LogConfig>(rawSocketData);
         }
 
         /// <summary>

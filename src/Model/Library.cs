@@ -57,8 +57,7 @@ namespace ElreTec.Model
 
             public override int GetHashCode()
             {
-                int hashPartDay = Date.Date.Ticks.GetHashCode();
-                return hashPartDay;
+                return Date.Date.Ticks.GetHashCode();
             }
         }
 

@@ -279,10 +279,7 @@ namespace ElreTec.View
                 outputType = (OutputType)cmbOut.SelectedIndex
             };
 
-            byte[] data = Helpers.SerializeMessage(cfg);
-
-
-            return data;
+            return Helpers.SerializeMessage(cfg);
 
         }
 

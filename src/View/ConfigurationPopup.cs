@@ -744,8 +744,7 @@ namespace ElreTec.View
             {
                 config = this._connectConfig.Config;
             }));
-            Common.ConnectivityConfigTarget data = new Common.ConnectivityConfigTarget(config);
-            return data;
+            return new Common.ConnectivityConfigTarget(config);
         }
 
         private void SaveBrokerConfiguration()

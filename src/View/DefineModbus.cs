@@ -108,9 +108,7 @@ namespace ElreTec.View
         private ConnectivityConfigTarget GetConnectivityConfig()
         {
             ElreTec.Model.Common.ConnectivityConfig cfg = _modbusConfig.Config;
-            ConnectivityConfigTarget target = new ConnectivityConfigTarget(cfg);
-             
-            return target;
+            return new ConnectivityConfigTarget(cfg);
         }
 
         private void configButton1_Click(object sender, EventArgs e)

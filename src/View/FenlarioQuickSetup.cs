@@ -542,8 +542,7 @@ namespace ElreTec.View
             config.minimumDB = 0.0f;
             config.maximumDB = 100.0f;
 
-            byte[] buffer = Helpers.SerializeMessage<Model.AnalogOutput.Config>(config);
-            return buffer;
+            return Helpers.SerializeMessage<Model.AnalogOutput.Config>(config);
         }
 
 
@@ -562,8 +561,7 @@ namespace ElreTec.View
 
         private byte[] DefaultLogConfig()
         {
-            byte[] buffer = Helpers.SerializeMessage<LogConfig>(Common.FenlarioDefaultLog);
-            return buffer;
+            return Helpers.SerializeMessage<LogConfig>(Common.FenlarioDefaultLog);
         }
         #endregion
     }

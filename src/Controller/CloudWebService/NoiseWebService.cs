@@ -597,9 +597,7 @@ namespace ElreTec.Controller.CloudWebService
             IRestResponse response = await ExecuteRequestAsync("api/v1/AlnoTorData/GetSites", Method.GET, null);
             var deserializer = new RestSharp.Serialization.Json.JsonDeserializer();
 
-            List<UserSites> responseobj = deserializer.Deserialize<List<UserSites>>(response);
-
-            return responseobj;
+            return deserializer.Deserialize<List<UserSites>>(response);
         }
 
         public List<UserSites> GetSites()
@@ -608,9 +606,7 @@ namespace ElreTec.Controller.CloudWebService
             IRestResponse response = ExecuteRequest("api/v1/AlnoTorData/GetSites", Method.GET, null);
             var deserializer = new RestSharp.Serialization.Json.JsonDeserializer();
 
-            List<UserSites> responseobj = deserializer.Deserialize<List<UserSites>>(response);
-
-            return responseobj;
+            return deserializer.Deserialize<List<UserSites>>(response);
         }
 
         public int CreateNewSite(string siteName)
@@ -625,8 +621,7 @@ namespace ElreTec.Controller.CloudWebService
                 return -1;
             }
 
-            int newid = deserializer.Deserialize<int>(response);
-            return newid;
+            return deserializer.Deserialize<int>(response);
         }
 
 
@@ -657,9 +652,7 @@ namespace ElreTec.Controller.CloudWebService
             IRestResponse response = ExecuteRequest("api/v1/AlnoTorData/DeleteDevice/" + siteId + "/" + deviceId, Method.GET, null);
 
             var deserializer = new RestSharp.Serialization.Json.JsonDeserializer();
-            bool isDeleted = deserializer.Deserialize<bool>(response);
-
-            return isDeleted;
+            return deserializer.Deserialize<bool>(response);
         }
 
         public bool DeleteMeasLocationName(string siteId, string MeasLocationName)
@@ -667,9 +660,7 @@ namespace ElreTec.Controller.CloudWebService
 
             IRestResponse response = ExecuteRequest("api/v1/AlnoTorData/DeleteLocationByName/" + siteId + "/" + MeasLocationName, Method.GET, null);
             var deserializer = new RestSharp.Serialization.Json.JsonDeserializer();
-            bool isDeleted = deserializer.Deserialize<bool>(response);
-
-            return isDeleted;
+            return deserializer.Deserialize<bool>(response);
         }
     }
 }

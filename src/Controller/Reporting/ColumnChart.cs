@@ -32,8 +32,7 @@ namespace ElreTec.Controller.Reporting
             TimeSpan interval = Helpers.TimeSpanFromMeasurement(type);
             // The count is truncated to whole intervals. For example, 90 minutes at a 60-minute
             // interval gives 1.
-            int result = (int)((end - start).TotalMinutes / interval.TotalMinutes);
-            return result;
+            return (int)((end - start).TotalMinutes / interval.TotalMinutes);
         }
         public Bitmap Create(List<KnownLibraryDevice> devices, List<DeviceMeasurements> measurements, Measurement type, DateTime start, DateTime end, bool showValues = false)
         {

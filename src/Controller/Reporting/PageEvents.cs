@@ -55,14 +55,12 @@ namespace ElreTec.Controller.Reporting
         private Phrase Footer(Document doc)
         {
             Font bfR12 = new Font(this._baseFont, 12);
-            Phrase p = new Phrase("Page " + doc.PageNumber.ToString(), bfR12);
-            return p;
+            return new Phrase("Page " + doc.PageNumber.ToString(), bfR12);
         }
         private Phrase Header(Document doc)
         {
             Font bfR12 = new Font(this._baseFont, 12);
-            Phrase p = new Phrase("Page " + doc.PageNumber.ToString(), bfR12);
-            return p;
+            return new Phrase("Page " + doc.PageNumber.ToString(), bfR12);
         }
     }
 }

@@ -565,8 +565,7 @@ namespace ElreTec.Controller.Reporting
         {
             var maxwidth = doc.PageSize.Width - doc.RightMargin - doc.LeftMargin;
             var maxheight = doc.PageSize.Height - doc.TopMargin - doc.BottomMargin;
-            Rectangle contentRect = new Rectangle(maxwidth, maxheight);
-            return contentRect;
+            return new Rectangle(maxwidth, maxheight);
         }
 
         /// <summary>

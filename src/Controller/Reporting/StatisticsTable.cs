@@ -143,8 +143,7 @@ namespace ElreTec.Controller.Reporting
         /// </summary>
         private PdfPCell EmptyCell(int size)
         {
-            PdfPCell result = new PdfPCell(new Phrase(size)) { BorderWidth = 0 };
-            return result;
+            return new PdfPCell(new Phrase(size)) { BorderWidth = 0 };
         }
 
         private PdfPTable CellPeaks(MeasurementCollection lcPeak)
