@@ -241,12 +241,6 @@ namespace ElreTec.View
         }
         
         /// <summary>
-        /// Adds one level sample for a device. It updates the live min, max and average for the
-        /// current window, then, if preserve is set, appends to the series that UpdateMinMax reads.
-        /// Xvals always holds DateTime ticks; time here is ticks or an OLE Automation date
-        /// depending on isTimeTicks.
-        /// </summary>
-        /// <summary>
         /// Live sample whose time is DateTime ticks or an OLE Automation date; no OA date reaches
         /// DateTime.MaxValue's, so a larger time is ticks. alwaysAdd also stores it in the series.
         /// </summary>
@@ -260,6 +254,12 @@ namespace ElreTec.View
             AddLcPeakMeasurement(device, time, value, false, time > DateTime.MaxValue.ToOADate());
         }
 
+        /// <summary>
+        /// Adds one level sample for a device. It updates the live min, max and average for the
+        /// current window, then, if preserve is set, appends to the series that UpdateMinMax reads.
+        /// Xvals always holds DateTime ticks; time here is ticks or an OLE Automation date
+        /// depending on isTimeTicks.
+        /// </summary>
         public void AddMinMaxMeasurement(string device, double time, double value, bool preserve, bool isTimeTicks, bool keepHighDef = false)
         {
             // Values below 10 are dropped before the device is registered, so a device that only
