@@ -160,6 +160,12 @@ namespace Tests
                     Common.AddKnownDevice(d);
                 Assert.Equal(4, Common.LoadKnownDevices(Common.KnownDeviceFile).Single(d => d.UniqueId == "9301").WirelessId);
 
+                // A list that could not be read at load is read again before the next add saves it.
+                using (File.Open(Common.KnownDeviceFile, FileMode.Open, FileAccess.Read, FileShare.None))
+                    Common.LoadLocalKnownDevices();
+                Common.AddKnownDevice(new KnownDevice { Name = "Next meter", UniqueId = "9302" });
+                Assert.Contains(Common.LoadKnownDevices(Common.KnownDeviceFile), d => d.UniqueId == "9301");
+
                 // The example list of two meters.
                 import.LoadDeviceList(MeasurementImportTests.Input("devices.se3"));
                 Assert.Equal(new[] { "Hall (12)", "Yard (7)" }, import.GetSelectedDevices().Select(d => d.Name + " (" + d.UniqueId + ")"));
@@ -167,6 +173,7 @@ namespace Tests
             finally
             {
                 Common.RemoveKnownDevice("9301");
+                Common.RemoveKnownDevice("9302");
                 File.Delete(se3);
             }
         }

@@ -906,6 +906,8 @@ namespace ElreTec.Model
         private static string _knownDeviceFile = $"{CommonProgramDir}knowndevices.bin";
 
         private static List<KnownDevice> _knownDevices;
+        // Set while the stored file could not be read: the next add reads it again before saving.
+        private static bool _knownDevicesUnread;
         public static List<KnownDevice> KnownDevices
         {
             get
@@ -935,6 +937,7 @@ namespace ElreTec.Model
 
         public static void LoadLocalKnownDevices()
         {
+            _knownDevicesUnread = false;
             try
             {
                 if (File.Exists(_knownDeviceFile))
@@ -970,6 +973,7 @@ namespace ElreTec.Model
             }
             catch
             {
+                _knownDevicesUnread = true;
                 _knownDevices = new List<KnownDevice>();
             }
         }
@@ -1022,7 +1026,7 @@ namespace ElreTec.Model
             {
                 DebugLog.Log("Adding " + k.Name + " with id " + k.UniqueId);
 
-                if (_knownDevices == null)
+                if (_knownDevices == null || _knownDevicesUnread)
                 {
                     LoadKnownDevices();
                 }
@@ -3317,11 +3321,24 @@ namespace ElreTec.Model
             using (Stream stream = File.Open(_floorplanConfigFileName, FileMode.Open))
             {
                 BinaryFormatter bformatter = new BinaryFormatter();
+                // The file may come from an imported floor plan: only the config types are read.
+                bformatter.Binder = new FloorPlanConfigBinder();
                 floorPlanConf = (List<FloorplanConfig>)bformatter.Deserialize(stream);
                 stream.Close();
             }
 
             return floorPlanConf;
+        }
+
+        private sealed class FloorPlanConfigBinder : System.Runtime.Serialization.SerializationBinder
+        {
+            public override Type BindToType(string assemblyName, string typeName)
+            {
+                Type type = Type.GetType(typeName + ", " + assemblyName, false);
+                if (type != typeof(List<FloorplanConfig>) && type != typeof(FloorplanConfig))
+                    throw new System.Runtime.Serialization.SerializationException("Unexpected type in floor plan config: " + typeName);
+                return type;
+            }
         }
 
         public static void SaveFloorPlanConfigList(List<FloorplanConfig> floorPlanConf)

@@ -457,152 +457,159 @@ namespace ElreTec.Controller.Mqtt
         }
 
         /// <summary>
-        /// Fire-and-forget. Exceptions outside the per-record try escape the async void. A null
-        /// payload does nothing.
+        /// Fire-and-forget. Exceptions outside the per-record try are logged. A null payload does
+        /// nothing.
         /// </summary>
         public async void  HandleCachedTopic(string topic, byte[] data)
         {
-            await Task.Run(() =>
+            try
             {
-
-
-                if (data != null)
+                await Task.Run(() =>
                 {
-                    // The device id comes from the outer cache topic. The inner topics only give
-                    // the subject.
-                    int id = GetIdFromTopic(topic);
-                    var cache = Mqtt.Cache.DecodeCachePayload(data);
-                    // All records of one cache payload are written in a single transaction, under
-                    // transactionLock so that batches do not interleave. A record that throws is
-                    // logged and skipped, and the rest are still committed.
-                    lock (transactionLock)
+
+
+                    if (data != null)
                     {
-                        // Tables must exist for this id before the transaction opens.
-                        Common.MeasurementDatabase.CreateTables(id);
-                        Common.MeasurementDatabase.StartTransaction();
-
-                        foreach (var topicPayload in cache)
+                        // The device id comes from the outer cache topic. The inner topics only give
+                        // the subject.
+                        int id = GetIdFromTopic(topic);
+                        var cache = Mqtt.Cache.DecodeCachePayload(data);
+                        // All records of one cache payload are written in a single transaction, under
+                        // transactionLock so that batches do not interleave. A record that throws is
+                        // logged and skipped, and the rest are still committed.
+                        lock (transactionLock)
                         {
-                            try
+                            // Tables must exist for this id before the transaction opens.
+                            Common.MeasurementDatabase.CreateTables(id);
+                            Common.MeasurementDatabase.StartTransaction();
+
+                            foreach (var topicPayload in cache)
                             {
-                                string subject = GetSubjectFromTopic(topicPayload.Topic);
-
-                                if (Common.IsDeviceKnown(id.ToString()))
+                                try
                                 {
-                                    if (subject == "device")
+                                    string subject = GetSubjectFromTopic(topicPayload.Topic);
+
+                                    if (Common.IsDeviceKnown(id.ToString()))
                                     {
-                                        KnownDevice dev = Common.DeviceFromUniqueId(id.ToString());
-                                        dev.ConnectedOnUsb = false;
-                                        dev.WirelessId = id;
-                                        dev.WirelessDeviceType = WirelessType.Mqtt;
-                                        // Unlike the live "device" message, this does not change
-                                        // the measuring point name or push the interval.
-                                        GatewayDevice gwDev = new GatewayDevice(topicPayload.Payload);
-
-
-                                        dev.FwVersions.Clear();
-                                        dev.FwVersions.Add(gwDev.DeviceVersion);
-                                        dev.FwVersions.Add(gwDev.GatewayVersion);
-
-
-                                        Common.UpdateKnownDevice(dev);
-                                    }
-                                    else if (subject == "ns")
-                                    {
-
-                                        KnownDevice dev = Common.DeviceFromUniqueId(id.ToString());
-
-                                        if (dev.ConnectedOnUsb || dev.WirelessDeviceType != WirelessType.Mqtt)
+                                        if (subject == "device")
                                         {
-                                            // capture the connection type just in case we switched the device from wireless to usb or vice versa
+                                            KnownDevice dev = Common.DeviceFromUniqueId(id.ToString());
                                             dev.ConnectedOnUsb = false;
                                             dev.WirelessId = id;
                                             dev.WirelessDeviceType = WirelessType.Mqtt;
+                                            // Unlike the live "device" message, this does not change
+                                            // the measuring point name or push the interval.
+                                            GatewayDevice gwDev = new GatewayDevice(topicPayload.Payload);
+
+
+                                            dev.FwVersions.Clear();
+                                            dev.FwVersions.Add(gwDev.DeviceVersion);
+                                            dev.FwVersions.Add(gwDev.GatewayVersion);
+
+
                                             Common.UpdateKnownDevice(dev);
                                         }
-                                        WirelessDevices.CachedMeasurement(id, topicPayload.Payload, 0);
-                                    }
-                                    else if (subject == "highres")
-                                    {
-                                        Common.CachedHighResRecord(id, topicPayload.Payload);
-                                    }
-                                    else if (subject == "ns_v2")
-                                    {
-
-                                        KnownDevice dev = Common.DeviceFromUniqueId(id.ToString());
-
-                                        if (dev.ConnectedOnUsb || dev.WirelessDeviceType != WirelessType.Mqtt)
+                                        else if (subject == "ns")
                                         {
-                                            // capture the connection type just in case we switched the device from wireless to usb or vice versa
-                                            dev.ConnectedOnUsb = false;
-                                            dev.WirelessId = id;
-                                            dev.WirelessDeviceType = WirelessType.Mqtt;
-                                            Common.UpdateKnownDevice(dev);
+
+                                            KnownDevice dev = Common.DeviceFromUniqueId(id.ToString());
+
+                                            if (dev.ConnectedOnUsb || dev.WirelessDeviceType != WirelessType.Mqtt)
+                                            {
+                                                // capture the connection type just in case we switched the device from wireless to usb or vice versa
+                                                dev.ConnectedOnUsb = false;
+                                                dev.WirelessId = id;
+                                                dev.WirelessDeviceType = WirelessType.Mqtt;
+                                                Common.UpdateKnownDevice(dev);
+                                            }
+                                            WirelessDevices.CachedMeasurement(id, topicPayload.Payload, 0);
                                         }
-                                        WirelessDevices.CachedMeasurementV2(id, topicPayload.Payload, 0);
-                                    }
-                                    else if (subject == "ns_v3")
-                                    {
-
-                                        KnownDevice dev = Common.DeviceFromUniqueId(id.ToString());
-
-                                        if (dev.ConnectedOnUsb || dev.WirelessDeviceType != WirelessType.Mqtt)
+                                        else if (subject == "highres")
                                         {
-                                            // capture the connection type just in case we switched the device from wireless to usb or vice versa
-                                            dev.ConnectedOnUsb = false;
-                                            dev.WirelessId = id;
-                                            dev.WirelessDeviceType = WirelessType.Mqtt;
-                                            Common.UpdateKnownDevice(dev);
+                                            Common.CachedHighResRecord(id, topicPayload.Payload);
                                         }
-                                        WirelessDevices.CachedMeasurementV3(id, topicPayload.Payload, 0);
-                                    }
-                                    else if (subject == "ns_v4")
-                                    {
-
-                                        KnownDevice dev = Common.DeviceFromUniqueId(id.ToString());
-
-                                        if (dev.ConnectedOnUsb || dev.WirelessDeviceType != WirelessType.Mqtt)
+                                        else if (subject == "ns_v2")
                                         {
-                                            // capture the connection type just in case we switched the device from wireless to usb or vice versa
-                                            dev.ConnectedOnUsb = false;
-                                            dev.WirelessId = id;
-                                            dev.WirelessDeviceType = WirelessType.Mqtt;
-                                            Common.UpdateKnownDevice(dev);
-                                        }
-                                        WirelessDevices.CachedMeasurementV4(id, topicPayload.Payload, 0);
-                                    }
-                                    else if (subject == "highres_v2")
-                                    {
-                                        Common.CachedHighResRecordV2(id, topicPayload.Payload);
-                                    }
-                                    else if (subject == "highres_v3")
-                                    {
-                                        Common.CachedHighResRecordV3(id, topicPayload.Payload);
-                                    }
-                                    else if (subject == "highres_v4")
-                                    {
-                                        Common.CachedHighResRecordV4(id, topicPayload.Payload);
-                                    }
 
+                                            KnownDevice dev = Common.DeviceFromUniqueId(id.ToString());
+
+                                            if (dev.ConnectedOnUsb || dev.WirelessDeviceType != WirelessType.Mqtt)
+                                            {
+                                                // capture the connection type just in case we switched the device from wireless to usb or vice versa
+                                                dev.ConnectedOnUsb = false;
+                                                dev.WirelessId = id;
+                                                dev.WirelessDeviceType = WirelessType.Mqtt;
+                                                Common.UpdateKnownDevice(dev);
+                                            }
+                                            WirelessDevices.CachedMeasurementV2(id, topicPayload.Payload, 0);
+                                        }
+                                        else if (subject == "ns_v3")
+                                        {
+
+                                            KnownDevice dev = Common.DeviceFromUniqueId(id.ToString());
+
+                                            if (dev.ConnectedOnUsb || dev.WirelessDeviceType != WirelessType.Mqtt)
+                                            {
+                                                // capture the connection type just in case we switched the device from wireless to usb or vice versa
+                                                dev.ConnectedOnUsb = false;
+                                                dev.WirelessId = id;
+                                                dev.WirelessDeviceType = WirelessType.Mqtt;
+                                                Common.UpdateKnownDevice(dev);
+                                            }
+                                            WirelessDevices.CachedMeasurementV3(id, topicPayload.Payload, 0);
+                                        }
+                                        else if (subject == "ns_v4")
+                                        {
+
+                                            KnownDevice dev = Common.DeviceFromUniqueId(id.ToString());
+
+                                            if (dev.ConnectedOnUsb || dev.WirelessDeviceType != WirelessType.Mqtt)
+                                            {
+                                                // capture the connection type just in case we switched the device from wireless to usb or vice versa
+                                                dev.ConnectedOnUsb = false;
+                                                dev.WirelessId = id;
+                                                dev.WirelessDeviceType = WirelessType.Mqtt;
+                                                Common.UpdateKnownDevice(dev);
+                                            }
+                                            WirelessDevices.CachedMeasurementV4(id, topicPayload.Payload, 0);
+                                        }
+                                        else if (subject == "highres_v2")
+                                        {
+                                            Common.CachedHighResRecordV2(id, topicPayload.Payload);
+                                        }
+                                        else if (subject == "highres_v3")
+                                        {
+                                            Common.CachedHighResRecordV3(id, topicPayload.Payload);
+                                        }
+                                        else if (subject == "highres_v4")
+                                        {
+                                            Common.CachedHighResRecordV4(id, topicPayload.Payload);
+                                        }
+
+                                    }
+                                    else
+                                    {
+                                        // Logged once per record, and the empty transaction is still
+                                        // committed.
+                                        DebugLog.Log("Unknown device ID");
+                                    }
                                 }
-                                else
+                                catch (Exception ex)
                                 {
-                                    // Logged once per record, and the empty transaction is still
-                                    // committed.
-                                    DebugLog.Log("Unknown device ID");
+                                    DebugLog.Log(ex.Message);
                                 }
                             }
-                            catch (Exception ex)
-                            {
-                                DebugLog.Log(ex.Message);
-                            }
+
+                            DebugLog.Log("Added cache..");
+                            Common.MeasurementDatabase.CommitTransaction();
                         }
-
-                        DebugLog.Log("Added cache..");
-                        Common.MeasurementDatabase.CommitTransaction();
                     }
-                }
-            });
+                });
+            }
+            catch (Exception ex)
+            {
+                DebugLog.Log(ex.Message);
+            }
         }
 
 
