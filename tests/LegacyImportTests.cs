@@ -1,8 +1,10 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.IO;
 using System.Linq;
 using System.Threading;
+using System.Windows.Forms.DataVisualization.Charting;
 using ElreTec.Controller.Database;
 using ElreTec.Model;
 using Xunit;
@@ -55,6 +57,29 @@ namespace Tests
             Assert.Equal(new double[] { 53, 53, 53, 63, 63, 63 }, loaded.MeasurementsFromType(Common.Measurement.leq60min).Yvalues);
             Assert.Equal(new double[] { 0, 1, 2, 0, 1, 2 }, loaded.MeasurementsFromType(Common.Measurement.peaksAbove105).Yvalues);
             Common.MeasurementDatabase.RemoveDevice("yard", id);
+        }
+
+        /// <summary>
+        /// The old library folders read straight from their files: a day's load of every column
+        /// keeps the columns after an empty cell in place, and a day without a file adds nothing
+        /// to a series of several days.
+        /// </summary>
+        [Fact]
+        public void LegacyFilesAreReadStraightFromTheDeviceFolder()
+        {
+            Type type = typeof(Common).Assembly.GetType("ElreTec.Controller.DataFileCsv");
+            object csv = Activator.CreateInstance(type);
+            var all = new Library.DeviceMeasurements();
+            Assert.True((bool)type.GetMethod("LoadAllMeasurements").Invoke(csv, new object[] { MeasurementImportTests.Input("Legacy/Wireless/yard/yard-2024-03-08.csv"), all, new DateTime(2024, 3, 8), TimeSpan.Zero, new TimeSpan(23, 59, 59) }));
+            Assert.Equal(new double[] { 63, 63, 63 }, all.MeasurementsFromType(Common.Measurement.leq60min).Yvalues);
+
+            string sep = ElreTec.Controller.Helpers.GetCulture().TextInfo.ListSeparator;
+            Directory.CreateDirectory(Common.DataDir + "Wireless\\porch");
+            File.WriteAllLines(Common.DataDir + "Wireless\\porch\\porch-2024-03-12.csv", new[] { "Date;Time;Ms;LAeq1min", "2024-03-12;12:00:00;0;55", "2024-03-12;12:01:00;0;56" }.Select(l => l.Replace(";", sep)));
+            var dates = new List<DateTime> { new DateTime(2024, 3, 11), new DateTime(2024, 3, 12) };
+            var points = (Collection<DataPoint>)type.GetMethod("LoadFromDevice").Invoke(csv, new object[] { new KnownDevice { Name = "porch", ConnectedOnUsb = false }, dates, TimeSpan.Zero, new TimeSpan(23, 59, 59), Common.Measurement.leq1min });
+            Assert.Equal(new double[] { 55, 56 }, points.Select(p => p.YValues[0]));
+            Directory.Delete(Common.DataDir + "Wireless\\porch", true);
         }
     }
 }

@@ -719,8 +719,9 @@ namespace ElreTec.Controller
         }
 
         /// <summary>
-        /// Concatenates one day's series per date, in the order of dates. fileLock keeps these
-        /// reads from overlapping with other locked loads on this instance.
+        /// Concatenates one day's series per date, in the order of dates; a date without a log that
+        /// LoadMeasurement can read adds nothing. fileLock keeps these reads from overlapping with
+        /// other locked loads on this instance.
         /// </summary>
         public Collection<DataPoint> LoadFromDevice(KnownDevice device, List<DateTime> dates, TimeSpan measStart, TimeSpan measEnd, Measurement measurement)
         {
@@ -732,6 +733,10 @@ namespace ElreTec.Controller
                 lock (fileLock)
                 {
                     retPoints = LoadMeasurement(path, measurement, measStart, measEnd, false);
+                }
+                if (retPoints == null)
+                {
+                    continue;
                 }
 
                 foreach (var p in retPoints)
@@ -1531,8 +1536,10 @@ namespace ElreTec.Controller
                         {
                             if (items.Length > fit.Index)
                             {
+                                // An empty cell adds nothing, but its column still counts.
                                 if (items[fit.Index] == "")
                                 {
+                                    measCount++;
                                     continue;
                                 }
                                 if (!float.TryParse(items[fit.Index], NumberStyles.Float, fileCi, out thisMeasurment))
