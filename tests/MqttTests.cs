@@ -147,6 +147,9 @@ namespace Tests
             {
                 WithSite("live", mqtt =>
                 {
+                    // The 868 MHz link going down leaves the MQTT link up.
+                    WirelessDevices.F868MhzConnected = false;
+                    Assert.True(WirelessDevices.MqttConnected && WirelessDevices.AnyWirelessConnected);
                     _broker.Play("live", Unknown, "ns_v4");
                     _broker.Play("live", Known, "device");
                     _broker.Play("live", Known, "ns_v4");

@@ -172,6 +172,14 @@ namespace Tests
             Assert.Equal((byte)0, display);
             Assert.Equal(-26f, calibration);
             Assert.Equal(120f, analog.Value.maximumDB);
+
+            // A request returns only once its answer has reached the model.
+            LevelMeter.dStringCallback slow = l => { Thread.Sleep(300); location = l; };
+            location = null;
+            LevelMeter.OnLocationOnlyConfiguration += slow;
+            try { _usb.Sockets.SocketMeter.RequestLocation(); }
+            finally { LevelMeter.OnLocationOnlyConfiguration -= slow; }
+            Assert.Equal("Meeting room", location);
         }
 
         [Fact]

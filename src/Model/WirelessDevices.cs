@@ -190,6 +190,7 @@ namespace ElreTec.Model
         static AmberDevice _receiver = null;
         static List<int> _onlineDevices = new List<int>();
         static object _wlTypesLock = new object();
+        static object _onlineLock = new object();
 
         static List<WirelessType> _types = new List<WirelessType>();
 
@@ -208,10 +209,9 @@ namespace ElreTec.Model
             get { return _receiverConnected && _types.Contains(WirelessType.f868MHz); }
             set 
             {
-                _receiverConnected = value;
                 lock (_wlTypesLock)
                 {
-                    if (_receiverConnected)
+                    if (value)
                     {
                         if (!_types.Contains(WirelessType.f868MHz))
                             _types.Add(WirelessType.f868MHz);
@@ -220,6 +220,7 @@ namespace ElreTec.Model
                     {
                         _types.RemoveAll(x => x == WirelessType.f868MHz);
                     }
+                    _receiverConnected = _types.Count > 0;
 
                     if (ReceiverConnectionChange != null)
                         ReceiverConnectionChange(value, _types);
@@ -232,10 +233,9 @@ namespace ElreTec.Model
             get { return _receiverConnected && _types.Contains(WirelessType.Mqtt); }
             set
             {
-                _receiverConnected = value;
                 lock (_wlTypesLock)
                 {
-                    if (_receiverConnected)
+                    if (value)
                     {
                         if (!_types.Contains(WirelessType.Mqtt))
                             _types.Add(WirelessType.Mqtt);
@@ -244,6 +244,7 @@ namespace ElreTec.Model
                     {
                         _types.RemoveAll(x => x == WirelessType.Mqtt);
                     }
+                    _receiverConnected = _types.Count > 0;
 
                     if (ReceiverConnectionChange != null)
                         ReceiverConnectionChange(value, _types);
@@ -287,11 +288,14 @@ namespace ElreTec.Model
 
         public static void DeviceConnected(int id)
         {
-            if (!_onlineDevices.Contains(id))
+            lock (_onlineLock)
             {
-                _onlineDevices.Add(id);
-                if (OnDeviceConnectionChange != null)
-                    OnDeviceConnectionChange(id, true);
+                if (!_onlineDevices.Contains(id))
+                {
+                    _onlineDevices.Add(id);
+                    if (OnDeviceConnectionChange != null)
+                        OnDeviceConnectionChange(id, true);
+                }
             }
         }
 
@@ -302,11 +306,14 @@ namespace ElreTec.Model
                 Common.MeasurementFromWirelessV2 meas = new Common.MeasurementFromWirelessV2();
                 meas.InitFromBytesV1(raw);
 
-                if (!_onlineDevices.Contains(id))
+                lock (_onlineLock)
                 {
-                    _onlineDevices.Add(id);
-                    if (OnDeviceConnectionChange != null)
-                        OnDeviceConnectionChange(id, true);
+                    if (!_onlineDevices.Contains(id))
+                    {
+                        _onlineDevices.Add(id);
+                        if (OnDeviceConnectionChange != null)
+                            OnDeviceConnectionChange(id, true);
+                    }
                 }
                 if (OnMeasurementReceived != null)
                     OnMeasurementReceived(id, meas, rssi);
@@ -322,11 +329,14 @@ namespace ElreTec.Model
                 Common.MeasurementFromWirelessV2 meas = new Common.MeasurementFromWirelessV2();
                 meas.InitFromBytes(raw);
 
-                if (!_onlineDevices.Contains(id))
+                lock (_onlineLock)
                 {
-                    _onlineDevices.Add(id);
-                    if (OnDeviceConnectionChange != null)
-                        OnDeviceConnectionChange(id, true);
+                    if (!_onlineDevices.Contains(id))
+                    {
+                        _onlineDevices.Add(id);
+                        if (OnDeviceConnectionChange != null)
+                            OnDeviceConnectionChange(id, true);
+                    }
                 }
                 if (OnMeasurementReceived != null)
                     OnMeasurementReceived(id, meas, rssi);
@@ -345,11 +355,14 @@ namespace ElreTec.Model
                 Common.MeasurementFromWirelessV2 meas = new Common.MeasurementFromWirelessV2();
                 meas.InitFromBytesV3(raw);
 
-                if (!_onlineDevices.Contains(id))
+                lock (_onlineLock)
                 {
-                    _onlineDevices.Add(id);
-                    if (OnDeviceConnectionChange != null)
-                        OnDeviceConnectionChange(id, true);
+                    if (!_onlineDevices.Contains(id))
+                    {
+                        _onlineDevices.Add(id);
+                        if (OnDeviceConnectionChange != null)
+                            OnDeviceConnectionChange(id, true);
+                    }
                 }
                 if (OnMeasurementReceived != null)
                     OnMeasurementReceived(id, meas, rssi);
@@ -367,11 +380,14 @@ namespace ElreTec.Model
                 Common.MeasurementFromWirelessV2 meas = new Common.MeasurementFromWirelessV2();
                 meas.InitFromBytesV4(raw);
 
-                if (!_onlineDevices.Contains(id))
+                lock (_onlineLock)
                 {
-                    _onlineDevices.Add(id);
-                    if (OnDeviceConnectionChange != null)
-                        OnDeviceConnectionChange(id, true);
+                    if (!_onlineDevices.Contains(id))
+                    {
+                        _onlineDevices.Add(id);
+                        if (OnDeviceConnectionChange != null)
+                            OnDeviceConnectionChange(id, true);
+                    }
                 }
                 if (OnMeasurementReceived != null)
                     OnMeasurementReceived(id, meas, rssi);
@@ -387,11 +403,14 @@ namespace ElreTec.Model
                 Common.MeasurementFromWirelessV2 meas = new Common.MeasurementFromWirelessV2();
                 meas.InitFromBytesV1(raw);
 
-                if (!_onlineDevices.Contains(id))
+                lock (_onlineLock)
                 {
-                    _onlineDevices.Add(id);
-                    if (OnDeviceConnectionChange != null)
-                        OnDeviceConnectionChange(id, true);
+                    if (!_onlineDevices.Contains(id))
+                    {
+                        _onlineDevices.Add(id);
+                        if (OnDeviceConnectionChange != null)
+                            OnDeviceConnectionChange(id, true);
+                    }
                 }
                 if (OnCachedMeasurementReceived != null)
                     OnCachedMeasurementReceived(id, meas, rssi);
@@ -412,11 +431,14 @@ namespace ElreTec.Model
                 Common.MeasurementFromWirelessV2 meas = new Common.MeasurementFromWirelessV2();
                 meas.InitFromBytes(raw);
 
-                if (!_onlineDevices.Contains(id))
+                lock (_onlineLock)
                 {
-                    _onlineDevices.Add(id);
-                    if (OnDeviceConnectionChange != null)
-                        OnDeviceConnectionChange(id, true);
+                    if (!_onlineDevices.Contains(id))
+                    {
+                        _onlineDevices.Add(id);
+                        if (OnDeviceConnectionChange != null)
+                            OnDeviceConnectionChange(id, true);
+                    }
                 }
                 if (OnCachedMeasurementReceived != null)
                     OnCachedMeasurementReceived(id, meas, rssi);
@@ -436,11 +458,14 @@ namespace ElreTec.Model
                 Common.MeasurementFromWirelessV2 meas = new Common.MeasurementFromWirelessV2();
                 meas.InitFromBytesV3(raw);
 
-                if (!_onlineDevices.Contains(id))
+                lock (_onlineLock)
                 {
-                    _onlineDevices.Add(id);
-                    if (OnDeviceConnectionChange != null)
-                        OnDeviceConnectionChange(id, true);
+                    if (!_onlineDevices.Contains(id))
+                    {
+                        _onlineDevices.Add(id);
+                        if (OnDeviceConnectionChange != null)
+                            OnDeviceConnectionChange(id, true);
+                    }
                 }
                 if (OnCachedMeasurementReceived != null)
                     OnCachedMeasurementReceived(id, meas, rssi);
@@ -460,11 +485,14 @@ namespace ElreTec.Model
                 Common.MeasurementFromWirelessV2 meas = new Common.MeasurementFromWirelessV2();
                 meas.InitFromBytesV4(raw);
 
-                if (!_onlineDevices.Contains(id))
+                lock (_onlineLock)
                 {
-                    _onlineDevices.Add(id);
-                    if (OnDeviceConnectionChange != null)
-                        OnDeviceConnectionChange(id, true);
+                    if (!_onlineDevices.Contains(id))
+                    {
+                        _onlineDevices.Add(id);
+                        if (OnDeviceConnectionChange != null)
+                            OnDeviceConnectionChange(id, true);
+                    }
                 }
                 if (OnCachedMeasurementReceived != null)
                     OnCachedMeasurementReceived(id, meas, rssi);

@@ -187,9 +187,9 @@ namespace ElreTec.Controller.UsbSockets
                             this._waitAck.Set();
                             break;
                         case Properties.hardwareVariant:
+                            LevelMeter.SetMountingVariant(cmdFrame.data, cmdFrame.dataLength);
                             this._lastOperation = LastOperation.success;
                             this._waitAck.Set();
-                            LevelMeter.SetMountingVariant(cmdFrame.data, cmdFrame.dataLength);
                             break;
                         case Properties.firmwareVersion:
                             FwVersion fw = new FwVersion(cmdFrame.data);
@@ -304,15 +304,15 @@ namespace ElreTec.Controller.UsbSockets
                             break;
                         case Properties.name:
                             ElreTec.DebugTools.DebugLog.Log("name rx");
+                            LevelMeter.SetNameOnlyConfiguration(cmdFrame.data, cmdFrame.dataLength);
                             this._lastOperation = LastOperation.success;
                             this._waitAck.Set();
-                            LevelMeter.SetNameOnlyConfiguration(cmdFrame.data, cmdFrame.dataLength);
 
                             break;
                         case Properties.location:
-                            this._waitAck.Set();
                             LevelMeter.SetLocationOnlyConfiguration(cmdFrame.data, cmdFrame.dataLength);
                             this._lastOperation = LastOperation.success;
+                            this._waitAck.Set();
                             break;
                         case Properties.usbActive:
                             LevelMeter.SetUsbState(cmdFrame.data, cmdFrame.dataLength);

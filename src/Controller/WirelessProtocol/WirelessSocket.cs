@@ -972,27 +972,30 @@ namespace ElreTec.Controller.WirelessProtocol
 
         public void RequestMeasurement(byte channel, byte net, byte id)
         {
-            // Sent without _txLock and without waiting for an answer; replies arrive as
-            // measurement frames.
-            WLmessage msg2Tx = new WLmessage();
-            msg2Tx.Socket = 0x10;
-            msg2Tx.Property = (byte)WLcommands.measurements; // send measurement
-            msg2Tx.length = 7;
-            msg2Tx.data = new byte[7];
+            // Sent without waiting for an answer; replies arrive as measurement frames. _txLock
+            // keeps the txId from moving while a locked exchange waits for its ack.
+            lock (_txLock)
+            {
+                WLmessage msg2Tx = new WLmessage();
+                msg2Tx.Socket = 0x10;
+                msg2Tx.Property = (byte)WLcommands.measurements; // send measurement
+                msg2Tx.length = 7;
+                msg2Tx.data = new byte[7];
 
-            DateTime now = DateTime.Now;
-            // The payload is local time: the year as an offset from 2000 so it fits one byte (2000
-            // to 2255), then month, day, hour, minute and second, then the txId.
-            msg2Tx.data[0] = (byte)(now.Year - 2000);
-            msg2Tx.data[1] = (byte)(now.Month);
-            msg2Tx.data[2] = (byte)(now.Day);
-            msg2Tx.data[3] = (byte)(now.Hour);
-            msg2Tx.data[4] = (byte)(now.Minute);
-            msg2Tx.data[5] = (byte)(now.Second);
-            DebugLog.Log("req id: " + _txId.ToString());
-            msg2Tx.data[msg2Tx.length - 1] = _txId++;
+                DateTime now = DateTime.Now;
+                // The payload is local time: the year as an offset from 2000 so it fits one byte (2000
+                // to 2255), then month, day, hour, minute and second, then the txId.
+                msg2Tx.data[0] = (byte)(now.Year - 2000);
+                msg2Tx.data[1] = (byte)(now.Month);
+                msg2Tx.data[2] = (byte)(now.Day);
+                msg2Tx.data[3] = (byte)(now.Hour);
+                msg2Tx.data[4] = (byte)(now.Minute);
+                msg2Tx.data[5] = (byte)(now.Second);
+                DebugLog.Log("req id: " + _txId.ToString());
+                msg2Tx.data[msg2Tx.length - 1] = _txId++;
 
-            _amber.SendMode2Data(channel, net, id, msg2Tx.GetBytes());
+                _amber.SendMode2Data(channel, net, id, msg2Tx.GetBytes());
+            }
         }
         public void RequestRepeatMeasurement(byte channel, byte net, byte id)
         {
