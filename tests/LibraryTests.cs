@@ -67,6 +67,11 @@ namespace Tests
                 {
                     stored.MeasurementsFromType(Common.Measurement.leq1min).Add(day.AddMinutes(m).ToOADate(), 40 + m / 60);
                     stored.MeasurementsFromType(Common.Measurement.leq60min).Add(day.AddMinutes(m).ToOADate(), 40 + day.Day);
+                    // One minute of 4 March 08:30 with two peaks above 105 dB, one of them above 110 dB.
+                    bool loud = day.Day == 4 && m == 510;
+                    stored.MeasurementsFromType(Common.Measurement.LCpeak).Add(day.AddMinutes(m).ToOADate(), loud ? 112 : 90);
+                    stored.MeasurementsFromType(Common.Measurement.peaksAbove105).Add(day.AddMinutes(m).ToOADate(), loud ? 2 : 0);
+                    stored.MeasurementsFromType(Common.Measurement.peaksAbove110).Add(day.AddMinutes(m).ToOADate(), loud ? 1 : 0);
                 }
             }
             db.AddSlowMeasurements(new List<Library.DeviceMeasurements> { stored });
@@ -105,6 +110,8 @@ namespace Tests
                 var loaded = Library.DevicesMeasurements.Single(d => d.Id == "9102").MeasurementsFromType(Common.Measurement.leq1min).Xvalues.Select(DateTime.FromOADate).ToList();
                 Assert.Equal(14, loaded.Count);
                 Assert.All(loaded, t => Assert.InRange(t.TimeOfDay, new TimeSpan(8, 0, 0), new TimeSpan(9, 0, 0)));
+                // The statistics count the peaks of the counters.
+                PumpUntil(() => Field<TextBox>(Field<Peaks>(chart, "_peaks"), "txtP1").Text == "2" && Field<TextBox>(Field<Peaks>(chart, "_peaks"), "txtP2").Text == "1");
 
                 ProgressIndicator.OnDescriptionCallback += onAction;
                 ProgressIndicator.OnProgressCallback += onProgress;

@@ -193,11 +193,21 @@ namespace Tests
             string folder = Directory.CreateDirectory(Path.Combine(_fx.Usb.Dir, "reports")).FullName;
             Window.Handle(Sidemenu.MenuItems.ProdTester);
             Assert.Equal("Tester", Window.Page("Tester"));
+            // The meter is plugged in, yet Start waits for the folder.
+            Assert.False(Window.Do(f => MainWindowJobs.All(MainWindowJobs.Page(f)).OfType<ConfigButton>().Single(b => b.Title == "Start Test").Enabled));
             Window.Answering(f => MainWindowJobs.Press(f, "Select Results Folder"), folder);
             Window.Do(f => MainWindowJobs.Press(f, "Start Test"));
+            // The meter has not passed before (no test_passed file): no error.
+            Assert.True(Window.Until(f => MainWindowJobs.Status(f) == "OK"));
             Assert.True(Window.Until(f => MainWindowJobs.All(MainWindowJobs.Page(f)).OfType<TextBox>().Single().Text.Contains("Check the LEDs")));
             Window.Do(f => MainWindowJobs.Press(f, "Leds OK"));
             UntilHeld("file 1:/result.txt = ");
+            // A folder gone meanwhile: the report is not saved, which the window says, and it can be got again.
+            Directory.Delete(folder);
+            Window.Do(f => MainWindowJobs.Press(f, "Get Test Report"));
+            Assert.True(Window.Until(f => MainWindowJobs.Status(f) == "Error saving test report"));
+            Assert.True(Window.Do(f => MainWindowJobs.All(MainWindowJobs.Page(f)).OfType<ConfigButton>().Single(b => b.Title == "Get Test Report").Enabled));
+            Directory.CreateDirectory(folder);
             Window.Do(f => MainWindowJobs.Press(f, "Get Test Report"));
             Assert.True(Window.Until((f, dir) => Directory.GetFiles(dir).Length == 1, folder));
             Assert.Contains("Test passed", File.ReadAllText(Directory.GetFiles(folder).Single()));
@@ -263,11 +273,25 @@ namespace Tests
         {
             // Forgotten, then plugged in again: the popup comes up with the meter's name and location.
             Window.Do(f => MainWindowJobs.Forget());
+            string id = Window.Do(f => LevelMeter.Id);
             _fx.Usb.Command("unplug");
             Assert.True(Window.Until(f => !LevelMeter.IsConnected));
+            // Unplugged unknown, it leaves the popup's pending list.
+            Assert.True(Window.Until((f, i) => !MainWindowJobs.Field<List<KnownDevice>>(MainWindowJobs.Popup(), "_devices").Exists(d => d.UniqueId == i), id));
             _fx.Usb.Command("plug");
             Assert.True(Window.Until(f => MainWindowJobs.Popup() != null && MainWindowJobs.Popup().Visible
                 && MainWindowJobs.Field<TextBox>(MainWindowJobs.Popup(), "txtLocation").Text == "Meeting room", 30000));
+            // Dongle, then Cloud: the connectivity settings are shown; PC for the registration.
+            Assert.True(Window.Do(f =>
+            {
+                var type = MainWindowJobs.Field<ConnectionType>(MainWindowJobs.Popup(), "connectionType1");
+                ViewControlTests.Raise(MainWindowJobs.Field<Button>(type, "btnDongle"), "OnClick", EventArgs.Empty);
+                ViewControlTests.Raise(MainWindowJobs.Field<Button>(type, "btnCloud"), "OnClick", EventArgs.Empty);
+                var broker = MainWindowJobs.Field<ConnectivityConfig>(MainWindowJobs.Popup(), "_connectConfig");
+                bool shown = broker.Parent == MainWindowJobs.Field<Control>(MainWindowJobs.Popup(), "noFlickerTableLayout1") && broker.Visible;
+                ViewControlTests.Raise(MainWindowJobs.Field<Button>(type, "btnPC"), "OnClick", EventArgs.Empty);
+                return shown;
+            }));
 
             Window.Do(f =>
             {

@@ -417,7 +417,7 @@ namespace ElreTec.View
             }
             if (!isConnected)
             {
-                if (Common.IsDeviceKnown(this._currUsbId) && this._devices.Count > 0)
+                if (this._devices.Exists(x => x.UniqueId == this._currUsbId))
                 {
                     KnownDevice dev = this._devices.First(x => x.UniqueId == this._currUsbId);
                     this._devices.Remove(dev);
@@ -1146,6 +1146,8 @@ namespace ElreTec.View
                     {
                         this._connectConfig.Visible = true;
                         this.noFlickerTableLayout1.Controls.Remove(this.wirelessConfig1);
+                        this.noFlickerTableLayout1.Controls.Add(this._connectConfig, 0, 6);
+                        this.noFlickerTableLayout1.SetColumnSpan(this._connectConfig, 2);
                         this.btnDontAdd.Visible = false;
                     }
                     break;

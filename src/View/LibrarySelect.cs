@@ -83,6 +83,12 @@ namespace ElreTec.View
         /// </summary>
         readonly object _loadLock = new object();
         int _loadGeneration;
+        /// <summary>
+        /// A device (de)selection replaces _selectedMeasurements instead of changing it, so a load
+        /// or handler walking the list meanwhile keeps the list it started with. The lock keeps two
+        /// replacements from losing one.
+        /// </summary>
+        readonly object _selectionLock = new object();
 
         public LibrarySelect()
         {
@@ -309,7 +315,7 @@ namespace ElreTec.View
                         var m = _selectedMeasurements.Find(x => x.Device == dev);
                         if (NoiseWebService.IsLoggedIn())
                         {
-                            m.AvailableDates = NoiseWebService.GetAvailableDates(m.Device.UniqueId).Result;
+                            m.AvailableDates = NoiseWebService.GetAvailableDates(m.Device.MeasPointId).Result;
                         }
                         else
                         {
@@ -336,7 +342,8 @@ namespace ElreTec.View
                         {
                             m.AvailableDates = MeasurementDatabase.GetAvailableDates(m.Device.UniqueId);
                         }
-                        _selectedMeasurements.Add(m);
+                        lock (_selectionLock)
+                            _selectedMeasurements = new List<SelectedMeasurements>(_selectedMeasurements) { m };
                         m.Measurement = _currentMeasurement;
                         m.TimeStart = _selectTime.StartTime;
                         m.TimeEnd = _selectTime.EndTime;
@@ -356,7 +363,8 @@ namespace ElreTec.View
                         if (_selectedMeasurements.Exists(x => x.Device == dev))
                         {
                             var m = _selectedMeasurements.Find(x => x.Device == dev);
-                            _selectedMeasurements.Remove(m);
+                            lock (_selectionLock)
+                                _selectedMeasurements = _selectedMeasurements.Where(x => x != m).ToList();
                         }
                     }
                     _unselectedDevices.Add(dev);

@@ -938,10 +938,24 @@ namespace ElreTec.View
             });
         }
 
+        /// <summary>
+        /// Peaks made from the counters, with LCpeak giving only the highest peak. The counters are
+        /// copied, as AddFakePeaks lowers those it reads.
+        /// </summary>
         private void AddLcPeaksAbove(string name, DeviceMeasurements d)
         {
             MeasurementCollection col = d.MeasurementsFromType(Measurement.LCpeak);
-            this.AddLCpeaks(name, col);
+            MeasurementCollection[] counts = new[] { Measurement.peaksAbove105, Measurement.peaksAbove110, Measurement.peaksAbove115, Measurement.peaksAbove120 }.Select(type =>
+            {
+                MeasurementCollection copy = new MeasurementCollection(0);
+                copy.AddRange(d.MeasurementsFromType(type));
+                return copy;
+            }).ToArray();
+            MeasurementCollection fakePeaks = new MeasurementCollection((int)counts.Sum(x => x.Yvalues.Sum()));
+            this.AddFakePeaks(fakePeaks, counts[0], counts[1], counts[2], counts[3], col.Yvalues.DefaultIfEmpty(0).Max());
+            fakePeaks.Truncate();
+            fakePeaks.SortAscending();
+            this.AddLCpeaks(name, fakePeaks);
         }
 
         private void DecreaseYValue(MeasurementCollection col, double XValue)

@@ -126,8 +126,8 @@ namespace ElreTec.View
                 return;
             }
             _usbAvailable = isConnected;
-            // Enables Start whenever either link is up, whatever step the buttons are on.
-            btnStartTest.Enabled = _usbAvailable | _wirelessAvailable;
+            // Enables Start when either link is up, on the Start step only.
+            btnStartTest.Enabled = (_usbAvailable | _wirelessAvailable) && _buttonState == ButtonState.StartTest;
             
         }
 
@@ -225,8 +225,8 @@ namespace ElreTec.View
                 if (isSuccess)
                 {
                     ProgressIndicator.HandleProgress(100);
-                    // The state advances before the file write, so a failed write still leaves the
-                    // Reboot step enabled.
+                    // The state advances before the file write; a failed write goes back to the
+                    // Get Results step.
                     SetButtonState(ButtonState.Reboot);
                     DateTime rawTime = DateTime.UtcNow;
                     string timestamp = rawTime.ToString("yyyy-MM-dd_HH-mm-ss");
@@ -252,9 +252,10 @@ namespace ElreTec.View
                     }
                     catch (Exception ex)
                     {
-                        // A write failure only goes to the console and nothing is shown to the
-                        // user.
+                        // Get Test Report can be pressed again once the folder can be written.
                         Console.WriteLine(ex.ToString());
+                        SetButtonState(ButtonState.GetResults);
+                        ProgressIndicator.HandleError("Error saving test report");
                     }
                 }
                 else
@@ -287,7 +288,8 @@ namespace ElreTec.View
                 }
                 else
                 {
-                    ProgressIndicator.HandleError("No connectivity settings on the device");
+                    // No test_passed file: the device has not passed yet, and the test goes on.
+                    ProgressIndicator.HandleProgress(100);
                 }
             }
             catch (Exception e)
