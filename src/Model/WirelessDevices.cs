@@ -306,15 +306,7 @@ namespace ElreTec.Model
                 Common.MeasurementFromWirelessV2 meas = new Common.MeasurementFromWirelessV2();
                 meas.InitFromBytesV1(raw);
 
-                lock (_onlineLock)
-                {
-                    if (!_onlineDevices.Contains(id))
-                    {
-                        _onlineDevices.Add(id);
-                        if (OnDeviceConnectionChange != null)
-                            OnDeviceConnectionChange(id, true);
-                    }
-                }
+                DeviceConnected(id);
                 if (OnMeasurementReceived != null)
                     OnMeasurementReceived(id, meas, rssi);
             });
@@ -329,15 +321,7 @@ namespace ElreTec.Model
                 Common.MeasurementFromWirelessV2 meas = new Common.MeasurementFromWirelessV2();
                 meas.InitFromBytes(raw);
 
-                lock (_onlineLock)
-                {
-                    if (!_onlineDevices.Contains(id))
-                    {
-                        _onlineDevices.Add(id);
-                        if (OnDeviceConnectionChange != null)
-                            OnDeviceConnectionChange(id, true);
-                    }
-                }
+                DeviceConnected(id);
                 if (OnMeasurementReceived != null)
                     OnMeasurementReceived(id, meas, rssi);
             });
@@ -355,15 +339,7 @@ namespace ElreTec.Model
                 Common.MeasurementFromWirelessV2 meas = new Common.MeasurementFromWirelessV2();
                 meas.InitFromBytesV3(raw);
 
-                lock (_onlineLock)
-                {
-                    if (!_onlineDevices.Contains(id))
-                    {
-                        _onlineDevices.Add(id);
-                        if (OnDeviceConnectionChange != null)
-                            OnDeviceConnectionChange(id, true);
-                    }
-                }
+                DeviceConnected(id);
                 if (OnMeasurementReceived != null)
                     OnMeasurementReceived(id, meas, rssi);
             });
@@ -380,15 +356,7 @@ namespace ElreTec.Model
                 Common.MeasurementFromWirelessV2 meas = new Common.MeasurementFromWirelessV2();
                 meas.InitFromBytesV4(raw);
 
-                lock (_onlineLock)
-                {
-                    if (!_onlineDevices.Contains(id))
-                    {
-                        _onlineDevices.Add(id);
-                        if (OnDeviceConnectionChange != null)
-                            OnDeviceConnectionChange(id, true);
-                    }
-                }
+                DeviceConnected(id);
                 if (OnMeasurementReceived != null)
                     OnMeasurementReceived(id, meas, rssi);
             });
@@ -403,15 +371,7 @@ namespace ElreTec.Model
                 Common.MeasurementFromWirelessV2 meas = new Common.MeasurementFromWirelessV2();
                 meas.InitFromBytesV1(raw);
 
-                lock (_onlineLock)
-                {
-                    if (!_onlineDevices.Contains(id))
-                    {
-                        _onlineDevices.Add(id);
-                        if (OnDeviceConnectionChange != null)
-                            OnDeviceConnectionChange(id, true);
-                    }
-                }
+                DeviceConnected(id);
                 if (OnCachedMeasurementReceived != null)
                     OnCachedMeasurementReceived(id, meas, rssi);
             });
@@ -431,15 +391,7 @@ namespace ElreTec.Model
                 Common.MeasurementFromWirelessV2 meas = new Common.MeasurementFromWirelessV2();
                 meas.InitFromBytes(raw);
 
-                lock (_onlineLock)
-                {
-                    if (!_onlineDevices.Contains(id))
-                    {
-                        _onlineDevices.Add(id);
-                        if (OnDeviceConnectionChange != null)
-                            OnDeviceConnectionChange(id, true);
-                    }
-                }
+                DeviceConnected(id);
                 if (OnCachedMeasurementReceived != null)
                     OnCachedMeasurementReceived(id, meas, rssi);
             });
@@ -458,15 +410,7 @@ namespace ElreTec.Model
                 Common.MeasurementFromWirelessV2 meas = new Common.MeasurementFromWirelessV2();
                 meas.InitFromBytesV3(raw);
 
-                lock (_onlineLock)
-                {
-                    if (!_onlineDevices.Contains(id))
-                    {
-                        _onlineDevices.Add(id);
-                        if (OnDeviceConnectionChange != null)
-                            OnDeviceConnectionChange(id, true);
-                    }
-                }
+                DeviceConnected(id);
                 if (OnCachedMeasurementReceived != null)
                     OnCachedMeasurementReceived(id, meas, rssi);
             });
@@ -485,15 +429,7 @@ namespace ElreTec.Model
                 Common.MeasurementFromWirelessV2 meas = new Common.MeasurementFromWirelessV2();
                 meas.InitFromBytesV4(raw);
 
-                lock (_onlineLock)
-                {
-                    if (!_onlineDevices.Contains(id))
-                    {
-                        _onlineDevices.Add(id);
-                        if (OnDeviceConnectionChange != null)
-                            OnDeviceConnectionChange(id, true);
-                    }
-                }
+                DeviceConnected(id);
                 if (OnCachedMeasurementReceived != null)
                     OnCachedMeasurementReceived(id, meas, rssi);
             });
